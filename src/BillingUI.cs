@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class BillingUI : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

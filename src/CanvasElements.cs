@@ -1,0 +1,11 @@
+/*
+ * An empty component whose only member is a constructor with no body.
+ */
+using UnityEngine;
+
+public class CanvasElements : MonoBehaviour {
+
+	public CanvasElements()
+	{
+	}
+}

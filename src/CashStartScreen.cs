@@ -1,0 +1,27 @@
+/*
+ * Each time this screen is enabled, asks the ad manager to request a rewarded video, if an ad
+ * manager exists.
+ */
+using UnityEngine;
+
+public class CashStartScreen : MonoBehaviour
+{
+    void OnEnable()
+    {
+        if (ALRORIOSingleton<AdManager>.I)
+        {
+            ALRORIOSingleton<AdManager>.I.RequestRewardedVideo();
+        }
+    }
+
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class HighwayUI : MonoBehaviour
+{
+
+	public Text speedLabel;
+
+	void Start () {
+	
+	}
+
+	void Update () {
+		speedLabel.text = "Distance: " + ((int)ALRORIOSingleton<HighwayManager>.I.distancePassed).ToString("0000") + "m";
+		
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class NotLoggedInUI : MonoBehaviour
+{
+    public GameObject lastMenu;
+
+    public bool showShowroom = true;
+}
