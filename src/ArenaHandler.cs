@@ -52,7 +52,7 @@ public class ArenaHandler : MonoBehaviour {
 
 		playerCar.SendMessage("DisableController");
 
-		GameObject.FindGameObjectWithTag("MainCamera").GetComponent<VehicleCamera>().enabled = false;
+		GameObject.FindGameObjectWithTag("MainCamera").GetComponent<EVP.VehicleCameraController>().enabled = false;
 
 		List<Transform> waypoints = new List<Transform>();
 
@@ -134,7 +134,7 @@ public class ArenaHandler : MonoBehaviour {
 
 		playerCar.SendMessage("EnableController");
 
-		GameObject.FindGameObjectWithTag("MainCamera").GetComponent<VehicleCamera>().enabled = true;
+		GameObject.FindGameObjectWithTag("MainCamera").GetComponent<EVP.VehicleCameraController>().enabled = true;
 
 
 		introCamera.gameObject.SetActive(false);
@@ -171,7 +171,7 @@ public class ArenaHandler : MonoBehaviour {
 		
 		playerCar.SendMessage("EnableController");
 		
-		GameObject.FindGameObjectWithTag("MainCamera").GetComponent<VehicleCamera>().enabled = true;
+		GameObject.FindGameObjectWithTag("MainCamera").GetComponent<EVP.VehicleCameraController>().enabled = true;
 
 		controllerHUD.SetActive(true);
 	}

@@ -5,7 +5,7 @@ using EVP;
 
 public class MP_GameManager : MonoBehaviour
 {
-       public s_Waypoints_MP opController;
+       public s_Waypoints opController;
 
     public GPGSActions mp;
 

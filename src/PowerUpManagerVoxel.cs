@@ -150,6 +150,39 @@ public class PowerUpManagerVoxel : MonoBehaviour {
 		currentBombs--;
 	}
 
+	void GenerateCoins()
+	{
+
+		if(currentCoins >= maxCoins)
+		{
+			return;
+		}
+
+		if(currentCoins == maxCoins){
+			currentCoins = maxCoins;
+		}
+
+		coinSpawnPosition = new Transform[coinSpawnPositions.childCount - currentCoins];
+		
+		int childCount = 0;
+		foreach(Transform t in coinSpawnPositions)
+		{
+			if(t.childCount == 0)
+			{
+				coinSpawnPosition[childCount] = t;
+				childCount++;
+			}
+		}
+
+		int powerUpIndex = Random.Range(0,coins.Length);
+		int randomLocationIndex = Random.Range(0,coinSpawnPosition.Length);
+
+		GameObject newPowerUp = (GameObject)Instantiate(coins[powerUpIndex], coinSpawnPosition[randomLocationIndex].transform.position, coinSpawnPosition[randomLocationIndex].transform.rotation);
+		newPowerUp.transform.parent = coinSpawnPosition[randomLocationIndex].transform;
+		currentCoins++;
+
+    }
+
 	void GenerateHealth()
 	{
 

@@ -17,7 +17,7 @@ public class TuningPart : MonoBehaviour {
 	void Start () {
 		int currentCarIndex = 0;
 		if (SceneManager.GetActiveScene ().buildIndex == 0) {
-			currentCarIndex = ShowroomHandler.Instance.carIndex;
+			currentCarIndex = ShopManager.Instance.activePlayerIndex;
 		} else {
 			currentCarIndex = PlayerPrefs.GetInt (PlayersList.Instance.getPrefsPrefix () + "CarIndex");
 		}
@@ -66,7 +66,7 @@ public class TuningPart : MonoBehaviour {
 		int carInd = 0;
 
 		if (SceneManager.GetActiveScene ().buildIndex == 0) {
-			carInd = ShowroomHandler.Instance.carIndex;
+			carInd = ShopManager.Instance.activePlayerIndex;
 		} else {
 			carInd = PlayerPrefs.GetInt (PlayersList.Instance.getPrefsPrefix () + "CarIndex");
 		}
@@ -111,7 +111,7 @@ public class TuningPart : MonoBehaviour {
 		int carInd = 0;
 
 		if(SceneManager.GetActiveScene().buildIndex == 0){
-			carInd = ShowroomHandler.Instance.carIndex;
+			carInd = ShopManager.Instance.activePlayerIndex;
 		} else {
 			carInd = PlayerPrefs.GetInt (PlayersList.Instance.getPrefsPrefix () + "CarIndex");
 		}

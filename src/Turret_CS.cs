@@ -7,7 +7,7 @@ public class Turret_CS : MonoBehaviour
 	// ============= UTILITIES FOR FPS/3rd Person Tanks =============
 	[Header("Manual FPS/3rd Settings")]
 	public bool isFps = false;
-	public TA_Input tankInput;
+	public TA_Inputs tankInput;
 	public GameObject mainCam;
 	public GameObject uiCam;
 	public GameObject uiCanvas;

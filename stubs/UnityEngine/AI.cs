@@ -1,0 +1,46 @@
+// Part of the Unity stand-in: navigation. No navmesh is baked, so a path runs straight from the agent to its destination.
+namespace UnityEngine.AI
+{
+    public class NavMeshPath
+    {
+        internal Vector3[] m_Corners = new Vector3[0];
+
+        public Vector3[] corners { get { return (Vector3[])m_Corners.Clone(); } }
+    }
+
+    public class NavMeshAgent : Behaviour
+    {
+        Vector3[] m_Corners = new Vector3[0];
+        Vector3 m_Destination;
+
+        public float speed { get; set; } = 3.5f;
+        public bool isStopped { get; set; }
+
+        public Vector3 destination
+        {
+            get { return m_Destination; }
+            set { SetDestination(value); }
+        }
+
+        // The path is [the agent's position, the destination].
+        public bool SetDestination(Vector3 target)
+        {
+            m_Destination = target;
+            m_Corners = new Vector3[] { transform.position, target };
+            return true;
+        }
+
+        public NavMeshPath path
+        {
+            get
+            {
+                NavMeshPath p = new NavMeshPath();
+                p.m_Corners = (Vector3[])m_Corners.Clone();
+                return p;
+            }
+        }
+
+        public void Stop() { isStopped = true; }
+        public void Resume() { isStopped = false; }
+    }
+}

@@ -1,0 +1,45 @@
+// Part of the Unity stand-in: SceneManager and Scene. Scenes are the host's builders, in the host's build list.
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        string m_Name;
+        int m_BuildIndex;
+        bool m_Valid;
+
+        internal Scene(string name, int buildIndex)
+        {
+            m_Name = name;
+            m_BuildIndex = buildIndex;
+            m_Valid = true;
+        }
+
+        public string name { get { return m_Name; } }
+        public int buildIndex { get { return m_Valid ? m_BuildIndex : -1; } }
+        public string path { get { return m_Valid ? "Assets/Scenes/" + m_Name + ".unity" : ""; } }
+        public bool isLoaded { get { return m_Valid; } }
+        public bool IsValid() { return m_Valid; }
+    }
+
+    public class SceneManager
+    {
+        public static int sceneCount { get { return 1; } }
+        public static int sceneCountInBuildSettings { get { return EngineHost.s_BuildList.Count; } }
+
+        public static Scene GetActiveScene() { return EngineHost.s_ActiveScene; }
+
+        // Only the active scene is loaded.
+        public static Scene GetSceneAt(int index) { return EngineHost.s_ActiveScene; }
+
+        // The loaded scene of that name (or path); an invalid scene, buildIndex -1, when it is not loaded.
+        public static Scene GetSceneByName(string name)
+        {
+            Scene s = EngineHost.s_ActiveScene;
+            return s.IsValid() && (s.name == name || s.path == name) ? s : default(Scene);
+        }
+
+        // Takes effect at the end of the current frame.
+        public static void LoadScene(string sceneName) { EngineHost.RequestLoad(sceneName, -1); }
+        public static void LoadScene(int sceneBuildIndex) { EngineHost.RequestLoad(null, sceneBuildIndex); }
+    }
+}
