@@ -198,7 +198,7 @@ public static class MainMenuScene {
 			Button modeButton = Btn (modeNames[i], modesView.transform,
 				() => modes.SetActiveModeIndex (index), Open (menu, shopView), shop.Spawn);
 			modeButton.gameObject.AddComponent<BoxCollider> ();
-			Txt ("Price Label", modeButton.transform, "Unlock in store");
+			Txt ("Price Label", modeButton.transform, modeNames[i] + ": unlock in the store");
 			modeObjects[i] = modeButton.gameObject;
 
 			ModeSettings mode = new ModeSettings ();
@@ -407,6 +407,7 @@ public static class MainMenuScene {
 		tuning.buyButton = buyPart.gameObject;
 		tuning.buyOn = Art ("Buy On");
 		tuning.buyOff = Art ("Buy Off");
+		tuning.tc = tuningCar.GetComponent<TuningController> ();
 		tuning.sf = tuningFollow;
 		tuning.oc = tuningOrbit;
 		tuning.cameraTargets = tuningTargets;
@@ -480,7 +481,7 @@ public static class MainMenuScene {
 		rewardNok.AddComponent<CashScreen> ();
 		Txt ("Reward Failed", rewardNok.transform, "No video available, try again later.");
 		Btn ("Continue", rewardNok.transform).gameObject.AddComponent<CashNextButton> ();
-		rewards.rewardAmount = 1000;
+		rewards.rewardAmount = 2000;
 		rewards.rewardClip = Clip ("Reward", 1f);
 		rewards.rewardStartScreen = rewardStart;
 		rewards.rewardOKView = rewardOk;

@@ -15,7 +15,7 @@ public static class Program {
 
 	// Game time run after each click; buttons that load a scene do it a second later.
 	const float afterClick = 1.5f;
-	// Game time a loaded scene runs before its labels are printed.
+	// Game time a loaded gameplay scene runs before its HUD is printed.
 	const float newScene = 5f;
 	// Game time a shown but disabled button is waited for (a countdown, say).
 	const float waitForButton = 10f;
@@ -51,10 +51,10 @@ public static class Program {
 				continue;
 			}
 			EngineHost.RunSeconds (afterClick);
-			if (SceneManager.GetActiveScene ().name != scene) {
-				EngineHost.RunSeconds (newScene);
-			}
 			Report ("Clicked " + button.gameObject.name);
+			if (SceneManager.GetActiveScene ().name != scene) {
+				GameplayScenes.RunAndReport (newScene);
+			}
 		}
 		return missed == 0 ? 0 : 1;
 	}
@@ -66,6 +66,9 @@ public static class Program {
 		MainMenuManager menu = Object.FindObjectOfType<MainMenuManager> ();
 		if (menu != null && menu.currentActiveMenu != null) {
 			System.Console.WriteLine ("Menu: " + menu.currentActiveMenu.name);
+		}
+		foreach (ShowroomRotate shown in Object.FindObjectsOfType<ShowroomRotate> ()) {
+			System.Console.WriteLine ("On display: " + shown.gameObject.name.Replace ("(Clone)", ""));
 		}
 		foreach (Text label in Object.FindObjectsOfType<Text> ()) {
 			if (label.enabled && !string.IsNullOrEmpty (label.text)) {

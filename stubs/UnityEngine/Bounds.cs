@@ -40,23 +40,25 @@ namespace UnityEngine
         public bool IntersectRay(Ray ray, out float distance)
         {
             float tMin = 0f, tMax = float.PositiveInfinity;
-            Vector3 lo = min, hi = max;
-            for (int i = 0; i < 3; i++)
+            Vector3 lo = min, hi = max, o = ray.origin, d = ray.direction;
+            if (!Slab(o.x, d.x, lo.x, hi.x, ref tMin, ref tMax) || !Slab(o.y, d.y, lo.y, hi.y, ref tMin, ref tMax) || !Slab(o.z, d.z, lo.z, hi.z, ref tMin, ref tMax))
             {
-                float o = ray.origin[i], d = ray.direction[i];
-                if (Math.Abs(d) < 1E-12f)
-                {
-                    if (o < lo[i] || o > hi[i]) { distance = 0f; return false; }
-                    continue;
-                }
-                float t1 = (lo[i] - o) / d, t2 = (hi[i] - o) / d;
-                if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
-                tMin = Math.Max(tMin, t1);
-                tMax = Math.Min(tMax, t2);
-                if (tMin > tMax) { distance = 0f; return false; }
+                distance = 0f;
+                return false;
             }
             distance = tMin;
             return true;
+        }
+
+        // Narrows [tMin, tMax] to where the ray lies between lo and hi on one axis; false when nothing is left.
+        static bool Slab(float o, float d, float lo, float hi, ref float tMin, ref float tMax)
+        {
+            if (Math.Abs(d) < 1E-12f) return o >= lo && o <= hi;
+            float t1 = (lo - o) / d, t2 = (hi - o) / d;
+            if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+            tMin = Math.Max(tMin, t1);
+            tMax = Math.Min(tMax, t2);
+            return tMin <= tMax;
         }
 
         public static bool operator ==(Bounds lhs, Bounds rhs) { return lhs.center == rhs.center && lhs.extents == rhs.extents; }

@@ -59,9 +59,8 @@ namespace UnityEngine
 
         internal override Bounds GetBounds()
         {
-            Vector3 size = new Vector3(radius, radius, radius) * 2f;
-            size[direction] = Mathf.Max(height, radius * 2f);
-            return WorldBox(center, size);
+            float d = radius * 2f, h = Mathf.Max(height, d);
+            return WorldBox(center, direction == 0 ? new Vector3(h, d, d) : direction == 2 ? new Vector3(d, d, h) : new Vector3(d, h, d));
         }
     }
 

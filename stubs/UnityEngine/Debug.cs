@@ -10,12 +10,8 @@ namespace UnityEngine
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + Text(message)); }
         public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
 
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
 
         static string Text(object message) { return message != null ? message.ToString() : "Null"; }
     }

@@ -39,8 +39,9 @@ namespace UnityEngine
             return c != null ? c.attachedRigidbody : go.GetComponentInParent<Rigidbody>();
         }
 
-        // The Collision that side self receives: the other side's collider, object, rigidbody, the contact
-        // (its normal pointing from the point towards self) and the other's velocity relative to self's.
+        // The Collision that side self receives: the other side's collider, object and rigidbody, the contact
+        // (with the normal of the other's bounds face at the point, so pointing towards self) and the other's
+        // velocity relative to self's.
         static Collision Describe(GameObject other, GameObject self, Vector3 point)
         {
             Collision c = new Collision();
@@ -48,10 +49,9 @@ namespace UnityEngine
             c.m_Collider = FirstCollider(other);
             c.m_Rigidbody = Body(other);
             Rigidbody selfBody = Body(self);
-            Vector3 normal = (self.transform.position - point).normalized;
             ContactPoint contact = new ContactPoint();
             contact.m_Point = point;
-            contact.m_Normal = normal == Vector3.zero ? Vector3.up : normal;
+            contact.m_Normal = c.m_Collider != null ? Physics.FaceNormal(c.m_Collider.bounds, point) : Vector3.up;
             c.m_Contacts = new ContactPoint[] { contact };
             c.m_RelativeVelocity = (c.m_Rigidbody != null ? c.m_Rigidbody.velocity : Vector3.zero) - (selfBody != null ? selfBody.velocity : Vector3.zero);
             return c;

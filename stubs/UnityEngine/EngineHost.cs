@@ -47,6 +47,8 @@ namespace UnityEngine
         public static string Version { get; set; } = "1.0";
         public static List<string> OpenedUrls { get; } = new List<string>();
         public static bool QuitCalled { get; set; }
+
+        // What QualitySettings.GetQualityLevel answers.
         public static int QualityLevel { get; set; }
 
         internal static bool MakingPrefab { get { return s_MakingPrefab > 0; } }
@@ -133,7 +135,6 @@ namespace UnityEngine
             Time.s_UnscaledDeltaTime = FrameStep;
             Time.s_DeltaTime = dt;
             Time.s_Time += dt;
-            Time.s_UnscaledTime += FrameStep;
 
             RunStarts();
             s_FixedAccumulator += dt;
@@ -379,7 +380,7 @@ namespace UnityEngine
 
         // ---- Instantiate: a deep copy of the hierarchy with references inside it pointed at the copies.
 
-        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent = null, bool worldSpace = true)
+        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcRoot = original as GameObject;
@@ -430,21 +431,8 @@ namespace UnityEngine
             GameObject root = (GameObject)map[srcRoot];
             Transform rt = root.m_Transform;
             root.name = srcRoot.name + "(Clone)";
-            if (parent != null)
-            {
-                rt.m_Parent = parent;
-                parent.m_Children.Add(rt);
-            }
-            if (position.HasValue)
-            {
-                rt.position = position.Value;
-                rt.rotation = rotation.Value;
-            }
-            else if (parent == null || worldSpace)
-            {
-                rt.position = srcRoot.m_Transform.position;
-                rt.rotation = srcRoot.m_Transform.rotation;
-            }
+            rt.position = position.HasValue ? position.Value : srcRoot.m_Transform.position;
+            rt.rotation = rotation.HasValue ? rotation.Value : srcRoot.m_Transform.rotation;
             RefreshTree(root);
             return (Object)map[original];
         }
@@ -495,7 +483,8 @@ namespace UnityEngine
                 return boxed;
             }
             if (map.TryGetValue(v, out mapped)) return mapped;
-            object obj = RuntimeHelpers.GetUninitializedObject(t);
+            object obj = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
             map[v] = obj;
             CopyFields(v, obj, t, map);
             return obj;
@@ -537,12 +526,11 @@ namespace UnityEngine
         }
 
         // Calls the method by name and gives back what it returned (used by StartCoroutine(string)).
-        internal static object CallByName(Component c, string name, object value, bool hasValue)
+        internal static object CallByName(Component c, string name)
         {
             bool pass;
-            MethodInfo m = Receiver(c, name, value, hasValue, out pass);
-            if (m == null) return null;
-            return m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, pass ? new object[] { value } : null, null);
+            MethodInfo m = Receiver(c, name, null, false, out pass);
+            return m != null ? m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, null, null) : null;
         }
 
         // Delivers an engine message; an IEnumerator result runs as a coroutine; exceptions are logged, as Unity does.
@@ -565,12 +553,12 @@ namespace UnityEngine
         }
 
         // SendMessage: every component of an active scene object, enabled or not.
-        internal static bool SendMessage(GameObject go, string name, object value)
+        internal static bool SendMessage(GameObject go, string name, object value, bool hasValue = true)
         {
             if (go.m_IsPrefab || !go.activeInHierarchy) return false;
             bool answered = false;
             foreach (Component c in go.m_Components.ToArray())
-                if (!c.m_Destroyed && Message(c, name, value, true)) answered = true;
+                if (!c.m_Destroyed && Message(c, name, value, hasValue)) answered = true;
             return answered;
         }
 

@@ -21,8 +21,6 @@ namespace UnityEngine
         internal virtual string GetName() { return m_Name; }
         internal virtual void SetName(string value) { m_Name = value; }
 
-        public int GetInstanceID() { return m_InstanceId; }
-
         // A copy of an asset-like object (material, clip...) for Instantiate.
         internal Object ShallowCopy()
         {
@@ -57,12 +55,8 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) { return EngineHost.Clone(original, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return EngineHost.Clone(original, position, rotation); }
-        public static Object Instantiate(Object original, Transform parent) { return EngineHost.Clone(original, null, null, parent, false); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return EngineHost.Clone(original, position, rotation, parent, true); }
         public static T Instantiate<T>(T original) where T : Object { return (T)EngineHost.Clone(original, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)EngineHost.Clone(original, position, rotation); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)EngineHost.Clone(original, null, null, parent, false); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)EngineHost.Clone(original, position, rotation, parent, true); }
 
         // Destroyed at the end of the current frame.
         public static void Destroy(Object obj) { EngineHost.ScheduleDestroy(obj, 0f); }

@@ -129,19 +129,15 @@ namespace UnityEngine
         }
 
         // The outward normal of the box face nearest to a point on its surface.
-        static Vector3 FaceNormal(Bounds b, Vector3 point)
+        internal static Vector3 FaceNormal(Bounds b, Vector3 point)
         {
-            Vector3 d = point - b.center, e = b.extents, normal = Vector3.zero;
-            float best = -1f;
-            for (int i = 0; i < 3; i++)
-            {
-                float f = e[i] > 0f ? Math.Abs(d[i]) / e[i] : 1f;
-                if (f <= best) continue;
-                best = f;
-                normal = Vector3.zero;
-                normal[i] = d[i] < 0f ? -1f : 1f;
-            }
-            return normal;
+            Vector3 d = point - b.center, e = b.extents;
+            float fx = e.x > 0f ? Math.Abs(d.x) / e.x : 1f;
+            float fy = e.y > 0f ? Math.Abs(d.y) / e.y : 1f;
+            float fz = e.z > 0f ? Math.Abs(d.z) / e.z : 1f;
+            if (fx >= fy && fx >= fz) return new Vector3(d.x < 0f ? -1f : 1f, 0f, 0f);
+            if (fy >= fz) return new Vector3(0f, d.y < 0f ? -1f : 1f, 0f);
+            return new Vector3(0f, 0f, d.z < 0f ? -1f : 1f);
         }
     }
 

@@ -17,15 +17,11 @@ namespace UnityEngine.SceneManagement
         public string name { get { return m_Name; } }
         public int buildIndex { get { return m_Valid ? m_BuildIndex : -1; } }
         public string path { get { return m_Valid ? "Assets/Scenes/" + m_Name + ".unity" : ""; } }
-        public bool isLoaded { get { return m_Valid; } }
         public bool IsValid() { return m_Valid; }
     }
 
     public class SceneManager
     {
-        public static int sceneCount { get { return 1; } }
-        public static int sceneCountInBuildSettings { get { return EngineHost.s_BuildList.Count; } }
-
         public static Scene GetActiveScene() { return EngineHost.s_ActiveScene; }
 
         // Only the active scene is loaded.

@@ -4,7 +4,6 @@ namespace UnityEngine
     public sealed class Time
     {
         internal static double s_Time;
-        internal static double s_UnscaledTime;
         internal static double s_LevelLoadTime;
         internal static float s_DeltaTime;
         internal static float s_UnscaledDeltaTime;
@@ -14,10 +13,8 @@ namespace UnityEngine
 
         public static float time { get { return (float)s_Time; } }
         public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
-        public static float unscaledTime { get { return (float)s_UnscaledTime; } }
         public static float deltaTime { get { return s_InFixedUpdate ? s_FixedDeltaTime : s_DeltaTime; } }
         public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-        public static float fixedTime { get { return (float)s_Time; } }
         public static int frameCount { get; internal set; }
 
         public static float fixedDeltaTime
@@ -34,7 +31,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            s_Time = s_UnscaledTime = s_LevelLoadTime = 0;
+            s_Time = s_LevelLoadTime = 0;
             s_DeltaTime = s_UnscaledDeltaTime = 0f;
             s_InFixedUpdate = false;
             s_TimeScale = 1f;
