@@ -258,6 +258,11 @@ public static class GameplayScenes {
 		GameObject simulator = round.simulator.gameObject;
 		Transform hud = round.hud;
 
+		// The arena is played against the clock, which each crushed opponent winds back.
+		foreach (GameObject level in round.levels) {
+			level.GetComponent<LevelTime> ().isEnabled = true;
+		}
+
 		VoxelArenaManager arena = simulator.Add<VoxelArenaManager> ();
 		arena.leaderboardID = "leaderboard_voxel_arena";
 		arena.enemyType = VoxelArenaManager.Type.Car;
@@ -271,12 +276,11 @@ public static class GameplayScenes {
 		arena.scoreLabel = Txt ("Score Label", hud, "");
 		arena.oppCounterLabel = Txt ("Opponents Label", hud, "");
 		arena.dmgCounterLabel = Txt ("Damage Label", hud, "");
+		// Active and blank until first used: VoxelArenaManager looks their texts up in Start.
 		arena.redTextLabel = Obj ("Red Label", hud);
 		Txt ("Text", arena.redTextLabel.transform, "").color = Color.red;
-		arena.redTextLabel.SetActive (false);
 		arena.greenTextLabel = Obj ("Green Label", hud);
 		Txt ("Text", arena.greenTextLabel.transform, "").color = Color.green;
-		arena.greenTextLabel.SetActive (false);
 		arena.playerSlider = Obj ("Player HP", hud).Add<Slider> ();
 
 		MiniMap miniMap = Obj ("MiniMap", hud).Add<MiniMap> ();
@@ -346,7 +350,7 @@ public static class GameplayScenes {
 		PowerUpVoxel bomb = Pickup (root);
 		bomb.explode = true;
 		bomb.radius = 8f;
-		bomb.power = 15f;
+		bomb.power = 12000f;
 		bomb.explodeParticle = Obj ("Explosion", root.transform);
 		bomb.explodeParticle.Add<ParticleSystem> ();
 		bomb.explodeParticle.SetActive (false);
@@ -374,6 +378,8 @@ public static class GameplayScenes {
 		if (round == null || round.gameManager == null) {
 			return;
 		}
+		// The intro is tapped once the scene has started (GameManager.Start clears inGame).
+		EngineHost.Frame ();
 		if (round.playButton != null && round.playButton.gameObject.activeInHierarchy) {
 			EngineHost.Click (round.playButton);
 		}
@@ -398,7 +404,7 @@ public static class GameplayScenes {
 			return;
 		}
 		foreach (Text label in canvas.GetComponentsInChildren<Text> ()) {
-			if (label.enabled && !string.IsNullOrEmpty (label.text)) {
+			if (label.enabled && !string.IsNullOrEmpty (label.text) && label.GetComponentInParent<Button> () == null) {
 				System.Console.WriteLine ("  " + label.gameObject.name + ": " + label.text);
 			}
 		}

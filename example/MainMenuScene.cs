@@ -17,6 +17,7 @@ public static class MainMenuScene {
 	// and the voxel editor read the saved mode index as a type).
 	static readonly string[] modeNames = { "Cars", "Helis", "Airplanes", "Tanks", "Bikes", "Weapons", "Characters", "Hovers", "Highway" };
 	static readonly string[] moduleTypes = { "Ammo", "Armor", "Engine", "Special", "Weapon" };
+	// Rows of the upgrade panel: the vehicles' upgrade count.
 	const int upgradeSlots = 4;
 
 	public static void Build () {

@@ -2,9 +2,11 @@
  * The start: does the host's part of what Unity does. It registers the build list and the scene
  * builders, loads the main menu (build index 0), runs the frame loop and clicks the buttons named
  * on the command line in order, printing the scene, the active menu, the labels and the buttons
- * that can be clicked after each. A scene the game loads is built and run for a few seconds.
+ * that can be clicked after each (a shown button that is disabled, by a countdown say, is waited
+ * for). A scene the game loads is built and run for a few seconds. For example, to earn coins with
+ * a rewarded video, buy the second car and start a voxel arena round with it:
  *
- *   dotnet run --project example -- Play Cars Next Buy Select Arena
+ *   dotnet run --project example -- Play Cars "Get Cash" Watch Continue Next Buy Select Arena
  */
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,5 @@
 // Part of the Unity stand-in: Component, Behaviour and MonoBehaviour.
-using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {

@@ -130,37 +130,44 @@ namespace UnityEngine
         public static void Frame()
         {
             s_InFrame = true;
-            Time.frameCount++;
-            float dt = FrameStep * Time.timeScale;
-            Time.s_UnscaledDeltaTime = FrameStep;
-            Time.s_DeltaTime = dt;
-            Time.s_Time += dt;
-
-            RunStarts();
-            s_FixedAccumulator += dt;
-            while (Time.fixedDeltaTime > 0f && s_FixedAccumulator >= Time.fixedDeltaTime - TimeEpsilon)
+            try
             {
-                s_FixedAccumulator -= Time.fixedDeltaTime;
-                Time.s_InFixedUpdate = true;
-                try { CallStarted("FixedUpdate"); }
-                finally { Time.s_InFixedUpdate = false; }
-            }
-            CallStarted("Update");
-            RunInvokes();
-            RunCoroutines(false);
-            CallStarted("LateUpdate");
-            s_InEndOfFrame = true;
-            RunCoroutines(true);
-            s_InEndOfFrame = false;
+                Time.frameCount++;
+                float dt = FrameStep * Time.timeScale;
+                Time.s_UnscaledDeltaTime = FrameStep;
+                Time.s_DeltaTime = dt;
+                Time.s_Time += dt;
 
-            RunDestroys();
-            if (s_LoadPending)
-            {
-                s_LoadPending = false;
-                Load(s_PendingName, s_PendingIndex);
+                RunStarts();
+                s_FixedAccumulator += dt;
+                while (Time.fixedDeltaTime > 0f && s_FixedAccumulator >= Time.fixedDeltaTime - TimeEpsilon)
+                {
+                    s_FixedAccumulator -= Time.fixedDeltaTime;
+                    Time.s_InFixedUpdate = true;
+                    try { CallStarted("FixedUpdate"); }
+                    finally { Time.s_InFixedUpdate = false; }
+                }
+                CallStarted("Update");
+                RunInvokes();
+                RunCoroutines(false);
+                CallStarted("LateUpdate");
+                s_InEndOfFrame = true;
+                RunCoroutines(true);
+                s_InEndOfFrame = false;
+
+                RunDestroys();
+                if (s_LoadPending)
+                {
+                    s_LoadPending = false;
+                    Load(s_PendingName, s_PendingIndex);
+                }
             }
-            Input.EndFrame();
-            s_InFrame = false;
+            finally
+            {
+                s_InEndOfFrame = false;
+                s_InFrame = false;
+                Input.EndFrame();
+            }
         }
 
         public static void RunFrames(int n)
@@ -175,7 +182,7 @@ namespace UnityEngine
             while (passed < seconds - TimeEpsilon)
             {
                 Frame();
-                passed += Time.timeScale > 0f ? Time.s_DeltaTime : FrameStep;
+                passed += Time.s_DeltaTime > 0f ? Time.s_DeltaTime : FrameStep;
             }
         }
 
@@ -280,7 +287,7 @@ namespace UnityEngine
         static void Wake(Component c)
         {
             GameObject go = c.m_GameObject;
-            if (c.m_Awoken || c.m_Destroyed || go.m_IsPrefab || s_Defer > 0 || !go.activeInHierarchy) return;
+            if (c.m_Awoken || c.m_Destroyed || c is Transform || go.m_IsPrefab || s_Defer > 0 || !go.activeInHierarchy) return;
             c.m_Awoken = true;
             Message(c, "Awake", null, false);
             RefreshLive(c);
@@ -600,8 +607,9 @@ namespace UnityEngine
             if (co.m_Done) return;
             if (!more)
             {
-                co.m_Done = true;
-                s_Coroutines.Remove(co);
+                End(co);
+                foreach (Coroutine waiting in s_Coroutines.ToArray())
+                    if (waiting.m_WaitingFor == co && !waiting.m_Done) Step(waiting);
                 return;
             }
             object y = co.m_Routine.Current;
@@ -785,10 +793,5 @@ namespace UnityEngine
             }
             return any;
         }
-    }
-
-    public class MissingReferenceException : Exception
-    {
-        public MissingReferenceException(string message) : base(message) { }
     }
 }

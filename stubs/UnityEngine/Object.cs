@@ -83,4 +83,9 @@ namespace UnityEngine
             return (Object[])result;
         }
     }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
 
         // The first enabled camera tagged "MainCamera" among the active scene objects.
@@ -112,12 +111,6 @@ namespace UnityEngine
             set { SetFirst(value); m_Instanced = false; }
         }
 
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])m_Materials.Clone(); }
-            set { m_Materials = (Material[])value.Clone(); m_Instanced = false; }
-        }
-
         // As in Unity, reading material(s) first gives the renderer its own copies of the shared materials.
         public Material material
         {
@@ -125,11 +118,7 @@ namespace UnityEngine
             set { SetFirst(value); m_Instanced = true; }
         }
 
-        public Material[] materials
-        {
-            get { Instance(); return sharedMaterials; }
-            set { m_Materials = (Material[])value.Clone(); m_Instanced = true; }
-        }
+        public Material[] materials { get { Instance(); return (Material[])m_Materials.Clone(); } }
 
         void SetFirst(Material value)
         {

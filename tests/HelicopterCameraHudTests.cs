@@ -1,0 +1,108 @@
+using System.Collections.Generic;
+using EVP;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class HelicopterCameraHudTests
+{
+	public HelicopterCameraHudTests ()
+	{
+		EngineHost.Reset ();
+	}
+
+	static GameObject Obj (string name, Transform parent = null)
+	{
+		GameObject go = new GameObject (name);
+		if (parent != null) {
+			go.transform.SetParent (parent, false);
+		}
+		return go;
+	}
+
+	// ---- 24. Helicopter
+
+	class Chopper
+	{
+		public Helicopter heli;
+		public Rigidbody rb;
+		public Collider fire;
+		public AudioSource fireSound;
+		public WheelCollider wheel;
+		public Transform sledge;
+	}
+
+	// The helicopter as its prefab holds it: body, rotors, engine sound, the engine-fire trigger
+	// and the landing sledge with its wheel colliders.
+	static Chopper BuildChopper (bool engineOn)
+	{
+		Chopper c = new Chopper ();
+		EngineHost.Build (() => {
+			GameObject root = Obj ("Helicopter");
+			root.transform.position = new Vector3 (0f, 10f, 0f);
+			c.rb = root.Add<Rigidbody> ();
+			c.heli = root.Add<Helicopter> ();
+			c.heli.rb = c.rb;
+			c.heli.audSource = root.Add<AudioSource> ();
+			c.heli.mainRotor = Obj ("Main Rotor", root.transform).transform;
+			c.heli.tailRotor = Obj ("Tail Rotor", root.transform).transform;
+			c.heli.engineConfiguration.engineOn = engineOn;
+
+			GameObject fire = Obj ("Engine Fire", root.transform);
+			c.fire = fire.Add<SphereCollider> ();
+			c.fire.isTrigger = true;
+			SendBreakeMenssage breaker = fire.Add<SendBreakeMenssage> ();
+			breaker.helicopterScript = c.heli;
+			breaker.audSource = c.fireSound = fire.Add<AudioSource> ();
+
+			GameObject sledgeRig = Obj ("Sledge Rig", root.transform);
+			ChopperSledge sledge = sledgeRig.Add<ChopperSledge> ();
+			c.wheel = Obj ("Wheel", sledgeRig.transform).Add<WheelCollider> ();
+			c.wheel.radius = 0.5f;
+			c.wheel.suspensionDistance = 0.2f;
+			Obj ("Wheel Back", sledgeRig.transform).Add<WheelCollider> ();
+			sledge.col = c.wheel;
+			sledge.sledge = c.sledge = Obj ("Sledge", root.transform).transform;
+		});
+		return c;
+	}
+
+	[Fact]
+	public void HelicopterFliesAndBreaksWhenTheEngineFireIsHit ()
+	{
+		Chopper c = BuildChopper (true);
+		EngineHost.RunSeconds (6f);
+		Assert.InRange (c.heli.engineConfiguration.enginePower, 0.999f, 1.001f);
+		Assert.NotEqual (Quaternion.identity, c.heli.mainRotor.localRotation);
+		Assert.NotEqual (Quaternion.identity, c.heli.tailRotor.localRotation);
+		Assert.True (c.heli.audSource.isPlaying);
+		Assert.Equal (c.heli.engineConfiguration.enginePower, c.heli.audSource.volume);
+		Assert.Equal (c.heli.engineConfiguration.enginePower, c.heli.audSource.pitch);
+
+		// The sledge hangs at full suspension reach below the wheel (nothing under it) and the
+		// wheels are braked.
+		Assert.Equal (9.8f, c.sledge.position.y, 3);
+		foreach (WheelCollider w in c.heli.GetComponentsInChildren<WheelCollider> ()) {
+			Assert.Equal (100f, w.brakeTorque);
+		}
+
+		// Pitch forward tilts the nose down; turning right turns the heading.
+		EngineHost.SetAxis ("Pitch", 1f);
+		EngineHost.SetAxis ("Horizontal", 1f);
+		EngineHost.RunFrames (10);
+		EngineHost.SetAxis ("Pitch", 0f);
+		EngineHost.SetAxis ("Horizontal", 0f);
+		Assert.InRange (c.heli.transform.eulerAngles.x, 1f, 89f);
+		Assert.InRange (c.heli.transform.eulerAngles.y, 1f, 90f);
+
+		// A bullet in the engine fire breaks the helicopter.
+		GameObject bullet = Obj ("Bullet");
+		EngineHost.Trigger (c.fire, bullet.Add<SphereCollider> ());
+		EngineHost.Frame ();
+		Assert.False (c.heli.engineConfiguration.engineOn);
+		Assert.Equal (0f, c.heli.engineConfiguration.enginePower);
+		Assert.True (c.fireSound.isPlaying);
+		Assert.False (c.heli.audSource.isPlaying);
+	}
+}
