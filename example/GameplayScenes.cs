@@ -278,9 +278,9 @@ public static class GameplayScenes {
 		arena.dmgCounterLabel = Txt ("Damage Label", hud, "");
 		// Active and blank until first used: VoxelArenaManager looks their texts up in Start.
 		arena.redTextLabel = Obj ("Red Label", hud);
-		Txt ("Text", arena.redTextLabel.transform, "").color = Color.red;
+		Txt ("Red Text", arena.redTextLabel.transform, "").color = Color.red;
 		arena.greenTextLabel = Obj ("Green Label", hud);
-		Txt ("Text", arena.greenTextLabel.transform, "").color = Color.green;
+		Txt ("Green Text", arena.greenTextLabel.transform, "").color = Color.green;
 		arena.playerSlider = Obj ("Player HP", hud).Add<Slider> ();
 
 		MiniMap miniMap = Obj ("MiniMap", hud).Add<MiniMap> ();
@@ -337,7 +337,7 @@ public static class GameplayScenes {
 		combo.maxDamageLabel = maxDamage;
 	}
 
-	static PowerUpVoxel Pickup (GameObject root) {
+	public static PowerUpVoxel Pickup (GameObject root) {
 		root.Add<MeshFilter> ();
 		root.Add<MeshRenderer> ();
 		root.Add<SphereCollider> ().isTrigger = true;
@@ -357,7 +357,7 @@ public static class GameplayScenes {
 	}
 
 	// count spots on a circle of the given radius, children of a parent named name.
-	static Transform Spots (string name, int count, float radius, float height) {
+	public static Transform Spots (string name, int count, float radius, float height) {
 		Transform parent = Obj (name, null).transform;
 		for (int i = 0; i < count; i++) {
 			float angle = 360f / count * i;
@@ -446,7 +446,8 @@ public static class GameplayScenes {
 		}
 	}
 
-	static GameObject Prefab (string name, System.Action<GameObject> build) {
+	// The prefab of that name, made once (as an asset is) and again after the host's Reset.
+	public static GameObject Prefab (string name, System.Action<GameObject> build) {
 		GameObject prefab;
 		if (!prefabs.TryGetValue (name, out prefab) || prefab == null) {
 			prefab = EngineHost.Prefab (name, build);
@@ -455,7 +456,7 @@ public static class GameplayScenes {
 		return prefab;
 	}
 
-	static GameObject Obj (string name, Transform parent) {
+	public static GameObject Obj (string name, Transform parent) {
 		GameObject go = new GameObject (name);
 		if (parent != null) {
 			go.transform.SetParent (parent, false);
@@ -463,25 +464,25 @@ public static class GameplayScenes {
 		return go;
 	}
 
-	static Transform At (string name, Transform parent, Vector3 position) {
+	public static Transform At (string name, Transform parent, Vector3 position) {
 		Transform t = Obj (name, parent).transform;
 		t.position = position;
 		return t;
 	}
 
-	static Text Txt (string name, Transform parent, string text) {
+	public static Text Txt (string name, Transform parent, string text) {
 		Text label = Obj (name, parent).Add<Text> ();
 		label.text = text;
 		return label;
 	}
 
-	static Image Img (string name, Transform parent, Sprite sprite) {
+	public static Image Img (string name, Transform parent, Sprite sprite) {
 		Image image = Obj (name, parent).Add<Image> ();
 		image.sprite = sprite;
 		return image;
 	}
 
-	static Button Btn (string name, Transform parent, params UnityAction[] onClick) {
+	public static Button Btn (string name, Transform parent, params UnityAction[] onClick) {
 		GameObject go = Obj (name, parent);
 		go.Add<Image> ();
 		Button button = go.Add<Button> ();
@@ -492,20 +493,20 @@ public static class GameplayScenes {
 		return button;
 	}
 
-	static AudioSource Sound (string name, Transform parent, AudioClip clip) {
+	public static AudioSource Sound (string name, Transform parent, AudioClip clip) {
 		AudioSource source = Obj (name, parent).Add<AudioSource> ();
 		source.clip = clip;
 		source.playOnAwake = false;
 		return source;
 	}
 
-	static Sprite Art (string name) {
+	public static Sprite Art (string name) {
 		Sprite sprite = new Sprite ();
 		sprite.name = name;
 		return sprite;
 	}
 
-	static AudioClip Clip (string name, float length) {
+	public static AudioClip Clip (string name, float length) {
 		return AudioClip.Create (name, (int)(length * 44100), 1, 44100, false);
 	}
 }

@@ -1,16 +1,17 @@
 /*
  * The vehicle catalogue as the scenes hold it: the PlayersList object with the player vehicles and
- * the opponents of each mode the game plays, and their prefabs built as the prefab files hold them.
- * Every vehicle is a voxel body: a Rigidbody root with the collider on its "Chasis" child, the
- * centre of mass, the voxel volume (tagged PicaVoxelVolume, its damage reported through the tag of
- * its parent, the root) with the Exploder beside it, the smoke, fire, explosion and crash
- * particles, and a VoxelDamageManager wired to them. A player vehicle is tagged Player and drives
- * with EVP.VehicleController and PlayerHandler; an opponent is tagged OtherPlayerCar, drives with
- * SAICSmartAICar (HoverController for hovers, TrafficCarController for highway traffic, Wander for
- * characters) and shows its health on a HealthBar_AI. Missing art is a blank placeholder. The
- * prefabs are made once and shared by every scene, as assets are.
+ * the opponents of each mode the game plays (there is no airplane or bike in the scripts), and
+ * their prefabs built as the prefab files hold them. A vehicle is a voxel body: a Rigidbody root
+ * with its collider on the "Chasis" child, the centre of mass, the voxel volume (tagged
+ * PicaVoxelVolume; the damage it takes is charged by the tag of its parent, the root) with the
+ * Exploder beside it, the smoke, fire, explosion and crash particles, and a VoxelDamageManager
+ * wired to them. A player vehicle is tagged Player and drives with EVP.VehicleController and
+ * PlayerHandler; an opponent is tagged OtherPlayerCar, drives with SAICSmartAICar
+ * (HoverController for hovers, TrafficCarController for highway traffic) and shows its health on
+ * a HealthBar_AI. A character walks with CharController (a zombie with Wander), a weapon is a
+ * csGun. Missing art is a blank placeholder. The prefabs are made once and shared by every scene,
+ * as assets are.
  */
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
@@ -26,8 +27,6 @@ public static class Vehicles {
 	static readonly string[] carUpgrades = { "Top Speed", "Fuel", "Armor", "Nitro" };
 	static readonly string[] weaponUpgrades = { "Damage", "Fire Rate", "Clip Size", "Reload" };
 	static readonly string[] characterUpgrades = { "Speed", "Stamina", "Armor", "Jump" };
-
-	static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject> ();
 
 	public static PlayersList CreatePlayersList () {
 		GameObject go = new GameObject ("PlayersList");
@@ -71,7 +70,7 @@ public static class Vehicles {
 
 	static PlayerSettings Player (string name, ModeSettings.Type type, int price, string[] upgrades, System.Action<GameObject> build) {
 		PlayerSettings entry = new PlayerSettings ();
-		entry.prefab = Prefab (name, build);
+		entry.prefab = GameplayScenes.Prefab (name, build);
 		entry.type = type;
 		entry.vehiclePrice = price;
 		entry.upgradeName = (string[])upgrades.Clone ();
@@ -100,18 +99,9 @@ public static class Vehicles {
 
 	static OpponentSettings Opponent (string name, ModeSettings.Type type, System.Action<GameObject> build) {
 		OpponentSettings entry = new OpponentSettings ();
-		entry.prefab = Prefab (name, build);
+		entry.prefab = GameplayScenes.Prefab (name, build);
 		entry.type = type;
 		return entry;
-	}
-
-	static GameObject Prefab (string name, System.Action<GameObject> build) {
-		GameObject prefab;
-		if (!prefabs.TryGetValue (name, out prefab) || prefab == null) {
-			prefab = EngineHost.Prefab (name, build);
-			prefabs[name] = prefab;
-		}
-		return prefab;
 	}
 
 	// ---- prefabs
@@ -127,6 +117,8 @@ public static class Vehicles {
 		PlayerHandler handler = root.Add<PlayerHandler> ();
 		handler.boostParticles = Particle ("Boost Particles", root.transform);
 		damage.useRandSphere = false;
+		// The point the voxel editor's orbit camera looks at.
+		Child ("BosstDummy", root.transform, Vector3.zero);
 	}
 
 	static void PlayerHover (GameObject root) {
@@ -192,10 +184,27 @@ public static class Vehicles {
 		root.Add<CharController> ().animator = animator;
 	}
 
+	// A gun (the zombie shooter puts it in the player's hands): csGun fires a bullet from each child
+	// of its fire point.
 	static void Weapon (GameObject root) {
 		root.tag = "TurretUpper";
 		VoxelVolume (root.transform, 2, 2, 8, 0.1f, Vector3.zero);
-		Child ("FirePoint", root.transform, new Vector3 (0f, 0f, 0.5f));
+		csGun gun = root.Add<csGun> ();
+		gun.FirePoint = Child ("FirePoint", root.transform, new Vector3 (0f, 0f, 0.5f)).transform;
+		Child ("Muzzle", gun.FirePoint, Vector3.zero);
+		gun.Bullet = GameplayScenes.Prefab ("Bullet", Bullet).transform;
+		gun.MaxBulletAmmo = 30;
+		gun.MaxReloadDelayTime = 2f;
+	}
+
+	static void Bullet (GameObject root) {
+		Rigidbody body = root.Add<Rigidbody> ();
+		body.mass = 0.1f;
+		body.useGravity = false;
+		root.Add<SphereCollider> ().radius = 0.05f;
+		csGunBullet bullet = root.Add<csGunBullet> ();
+		bullet.RigidBodyHitForce = 500f;
+		bullet.RigidBodyHitRadious = 1f;
 	}
 
 	// The voxel body shared by every vehicle. The Exploder sits in the middle of the volume, so the

@@ -105,4 +105,45 @@ public class HelicopterCameraHudTests
 		Assert.True (c.fireSound.isPlaying);
 		Assert.False (c.heli.audSource.isPlaying);
 	}
+
+	[Fact]
+	public void HelicopterPowerKeepsItsLimitsAndFixedUpdateStabilises ()
+	{
+		Chopper c = BuildChopper (true);
+		Helicopter.EngineConfiguration engine = c.heli.engineConfiguration;
+		EngineHost.RunSeconds (2.5f);
+		Assert.InRange (engine.enginePower, 0.45f, 0.55f);
+		EngineHost.RunSeconds (10f);
+		Assert.Equal (1f, engine.enginePower);
+
+		// Throttle up climbs to 1.25 and no further; the climb is capped at maxUpVelocity.
+		EngineHost.SetAxis ("Vertical", 1f);
+		EngineHost.RunSeconds (2f);
+		Assert.Equal (1.25f, engine.enginePower);
+		Assert.Equal (3f, c.rb.velocity.y, 3);
+		// Released, back to 1; throttle down sinks to 0.8 and holds there.
+		EngineHost.SetAxis ("Vertical", 0f);
+		EngineHost.RunSeconds (2f);
+		Assert.Equal (1f, engine.enginePower);
+		EngineHost.SetAxis ("Vertical", -1f);
+		EngineHost.RunSeconds (2f);
+		Assert.Equal (0.8f, engine.enginePower);
+		EngineHost.SetAxis ("Vertical", 0f);
+
+		// The horizontal speed is capped at maxVelocity, and a fall is slowed.
+		c.rb.velocity = new Vector3 (50f, -5f, -50f);
+		EngineHost.Frame ();
+		Assert.Equal (30f, c.rb.velocity.x, 3);
+		Assert.Equal (-30f, c.rb.velocity.z, 3);
+		Assert.InRange (c.rb.velocity.y, -4.9f, -4.5f);
+
+		// Off, the power runs down to 0 and nothing holds the helicopter up.
+		engine.engineOn = false;
+		EngineHost.RunSeconds (6f);
+		Assert.Equal (0f, engine.enginePower);
+		Assert.False (c.heli.audSource.isPlaying);
+		c.rb.velocity = new Vector3 (50f, -5f, 0f);
+		EngineHost.Frame ();
+		Assert.Equal (new Vector3 (50f, -5f, 0f), c.rb.velocity);
+	}
 }

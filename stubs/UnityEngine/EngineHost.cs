@@ -682,7 +682,7 @@ namespace UnityEngine
 
         // ---- scenes
 
-        static string SceneName(string nameOrPath)
+        internal static string SceneName(string nameOrPath)
         {
             int slash = nameOrPath.LastIndexOf('/');
             string name = slash >= 0 ? nameOrPath.Substring(slash + 1) : nameOrPath;

@@ -27,11 +27,11 @@ namespace UnityEngine.SceneManagement
         // Only the active scene is loaded.
         public static Scene GetSceneAt(int index) { return EngineHost.s_ActiveScene; }
 
-        // The loaded scene of that name (or path); an invalid scene, buildIndex -1, when it is not loaded.
+        // The scene of that name (or path) in the host's build list; an invalid scene, buildIndex -1, when it is absent.
         public static Scene GetSceneByName(string name)
         {
-            Scene s = EngineHost.s_ActiveScene;
-            return s.IsValid() && (s.name == name || s.path == name) ? s : default(Scene);
+            int i = EngineHost.s_BuildList.IndexOf(EngineHost.SceneName(name));
+            return i < 0 ? default(Scene) : new Scene(EngineHost.s_BuildList[i], i);
         }
 
         // Takes effect at the end of the current frame.
