@@ -180,9 +180,9 @@ public static class GameplayScenes {
 		fade.SetActive (false);
 		game.fadePanel = fade;
 
+		// Active and blank until first used, as ComboManager looks its text up before showing it.
 		GameObject lostPoints = Obj ("Lost Points Label", hud);
-		Txt ("Text", lostPoints.transform, "");
-		lostPoints.SetActive (false);
+		Txt ("Lost Points", lostPoints.transform, "");
 		menus.lostPointsLabel = lostPoints;
 
 		Btn ("Reset", hud, game.ResetCarAtPosition);

@@ -163,6 +163,7 @@ public class ShopManager : MonoBehaviour {
 			}
 
 		} else {
+			this.buyButton.interactable = true;
 
 			//handle level unlock
 			if (PlayersList.Instance.player [PlayersList.Instance.activePlayerIndexes [this.activePlayerIndex]].unlockByLevel == true) {
@@ -381,6 +382,7 @@ public class ShopManager : MonoBehaviour {
 
 		//subtract the price from players money
 		this.playerCoins -= PlayersList.Instance.player [PlayersList.Instance.activePlayerIndexes [this.activePlayerIndex]].vehiclePrice;
+		PlayerPrefs.SetInt (PlayersList.Instance.getPrefsPrefix () + "PlayerCoins", this.playerCoins);
 
 		this.playerCoinsLabel.text = "$" + this.playerCoins.ToString();
 		//update info labels
@@ -398,6 +400,7 @@ public class ShopManager : MonoBehaviour {
 		PlayerPrefs.SetInt (PlayersList.Instance.getPrefsPrefix () + "CurrentAmmo_" + this.activePlayerIndex, this.currentAmmo);
 
 		this.playerCoins -= this.clipPrice;
+		PlayerPrefs.SetInt (PlayersList.Instance.getPrefsPrefix () + "PlayerCoins", this.playerCoins);
 		this.playerCoinsLabel.text = "$" + this.playerCoins.ToString();
 
 		if (this.currentAmmo >= this.ammoDefaults.maxAmmo) {

@@ -59,6 +59,7 @@ public class TankUpgradeHandler : MonoBehaviour {
 
 	public void PullData() {
 		selectedCarIndex = GetSelectedCarIndex ();
+		playerCash = ShopManager.Instance.playerCoins;
 
 		selectedCarIndex += 100;
 		currentSpeedUpgradeIndex = PlayerPrefs.GetInt (PlayersList.Instance.getPrefsPrefix() + "SpeedIndex_" + selectedCarIndex.ToString());
@@ -169,6 +170,7 @@ public class TankUpgradeHandler : MonoBehaviour {
 		if (playerCash >= priceTopSpeed[selectedCarIndex] && currentSpeedUpgradeIndex < maxUpgrades) {
 			int next = currentSpeedUpgradeIndex + 1;
 			currentSpeedUpgradeIndex++;
+			playerCash -= priceTopSpeed[selectedCarIndex];
 			selectedCarIndex += 100;
 
 			Debug.Log (PlayersList.Instance.getPrefsPrefix() + "SpeedIndex_" + selectedCarIndex.ToString () + ", upgIndex: " + next);
@@ -186,6 +188,7 @@ public class TankUpgradeHandler : MonoBehaviour {
 		if (playerCash >= priceDriveForce[selectedCarIndex] && currentForceUpgradeIndex < maxUpgrades) {
 			int next = currentForceUpgradeIndex + 1;
 			currentForceUpgradeIndex++;
+			playerCash -= priceDriveForce[selectedCarIndex];
 			selectedCarIndex += 100;
 
 			Debug.Log (PlayersList.Instance.getPrefsPrefix() + "ForceIndex_" + selectedCarIndex.ToString () + ", upgIndex: " + next);
@@ -203,6 +206,7 @@ public class TankUpgradeHandler : MonoBehaviour {
 		if (playerCash >= priceAimSpeed[selectedCarIndex] && currentAimSpeedUpgradeIndex < maxUpgrades) {
 			int next = currentAimSpeedUpgradeIndex + 1;
 			currentAimSpeedUpgradeIndex++;
+			playerCash -= priceAimSpeed[selectedCarIndex];
 			selectedCarIndex += 100;
 
 			Debug.Log (PlayersList.Instance.getPrefsPrefix() + "AimSpeedIndex_" + selectedCarIndex.ToString () + ", upgIndex: " + next);

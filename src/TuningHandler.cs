@@ -54,6 +54,8 @@ public class TuningHandler : ALRORIOSingleton<TuningHandler> {
 
 	public void setCarGameObject(GameObject car) {
 		tc = car.GetComponent<TuningController>();
+		selectedCarIndex = ShopManager.Instance.activePlayerIndex;
+		playerCash = ShopManager.Instance.playerCoins;
 		sf.target = flyingTarget;
 		oc.target = car.transform;
 	}

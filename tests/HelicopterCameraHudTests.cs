@@ -146,4 +146,294 @@ public class HelicopterCameraHudTests
 		EngineHost.Frame ();
 		Assert.Equal (new Vector3 (50f, -5f, 0f), c.rb.velocity);
 	}
+
+	// ---- gameplay rounds
+
+	// A round of the given scene, built as GameplayScenes builds it with the mode's own objects,
+	// on level 1, and started by tapping the intro away.
+	static GameplayScenes.Round Round (string scene, System.Action<GameplayScenes.Round> mode, bool play = true)
+	{
+		PlayerPrefs.SetString (Vehicles.PrefsPrefix + "SelectedLevelGameObjectName", "Level 1");
+		GameplayScenes.Round round = null;
+		EngineHost.RegisterScenes (SceneList.BuildList ());
+		EngineHost.RegisterScene (scene, () => round = GameplayScenes.BuildRound (mode));
+		EngineHost.LoadScene (scene);
+		EngineHost.Frame ();
+		if (play) {
+			EngineHost.Click (round.playButton);
+		}
+		return round;
+	}
+
+	// ---- 26. Cameras
+
+	static CamSwitchSettings Preset (CamSwitchSettings.Mode mode, float distance, float height, string tag)
+	{
+		CamSwitchSettings p = new CamSwitchSettings ();
+		p.camMode = mode;
+		p.camDistance = distance;
+		p.camHeight = height;
+		p.viewHeightRatio = mode == CamSwitchSettings.Mode.Perspective ? 0.5f : 0f;
+		p.targetTag = tag;
+		p.followVelocity = mode == CamSwitchSettings.Mode.Perspective;
+		p.velocityDamping = distance / 2f;
+		return p;
+	}
+
+	[Fact]
+	public void CameraSwitchAppliesItsPresetsToTheVehicleCameraAndWraps ()
+	{
+		CameraSwitch cs = null;
+		GameObject overview = null;
+		GameplayScenes.Round round = Round (SceneList.VoxelArena, r => {
+			overview = Obj ("Overview", r.levels[0].transform);
+			overview.tag = "CamTargetCOM";
+			cs = r.vehicleCamera.gameObject.Add<CameraSwitch> ();
+			cs.persCamera = Obj ("Perspective Camera", cs.transform);
+			cs.persCamera.Add<Camera> ();
+			cs.orthCamera = Obj ("Orthographic Camera", cs.transform);
+			cs.orthCamera.Add<Camera> ();
+			cs.camSettings = new CamSwitchSettings[] {
+				Preset (CamSwitchSettings.Mode.Perspective, 6f, 2f, "Player"),
+				Preset (CamSwitchSettings.Mode.Ortographic, 30f, 20f, "CamTargetCOM"),
+			};
+		});
+		CameraSmoothFollowSettings follow = round.vehicleCamera.smoothFollowSettings;
+		EngineHost.RunSeconds (0.3f);
+		Assert.Equal (8f, follow.distance);
+
+		EngineHost.RunSeconds (0.3f);
+		Assert.Equal (new float[] { 6f, 2f, 0.5f, 3f }, new float[] { follow.distance, follow.height, follow.viewHeightRatio, follow.velocityDamping });
+		Assert.True (follow.followVelocity);
+		Assert.True (cs.persCamera.activeSelf);
+		Assert.False (cs.orthCamera.activeSelf);
+		Assert.Same (round.gameManager.playerObject.transform, round.vehicleCamera.target);
+
+		cs.NextCamera ();
+		Assert.Equal (new float[] { 30f, 20f, 0f, 15f }, new float[] { follow.distance, follow.height, follow.viewHeightRatio, follow.velocityDamping });
+		Assert.False (follow.followVelocity);
+		Assert.False (cs.persCamera.activeSelf);
+		Assert.True (cs.orthCamera.activeSelf);
+		Assert.Same (overview.transform, round.vehicleCamera.target);
+
+		cs.NextCamera ();
+		Assert.Equal (0, cs.camSettingIndex);
+		Assert.Equal (6f, follow.distance);
+		Assert.True (cs.persCamera.activeSelf);
+		Assert.Same (round.gameManager.playerObject.transform, round.vehicleCamera.target);
+	}
+
+	static NextCamPosition CamPositions (Transform parent, string name, params float[] distances)
+	{
+		NextCamPosition ncp = Obj (name, parent).Add<NextCamPosition> ();
+		ncp.camPos = new CamPositions[distances.Length];
+		for (int i = 0; i < distances.Length; i++) {
+			ncp.camPos[i] = new CamPositions ();
+			ncp.camPos[i].camDistance = new float[] { distances[i] };
+			ncp.camPos[i].camHeight = new float[] { distances[i] / 4f };
+		}
+		return ncp;
+	}
+
+	[Theory]
+	[InlineData ("No", 0f, 0f)]
+	[InlineData ("Yes", 8f, 6f)]
+	public void CamPositionStartsAtTheSavedIndexAndSavesEachChange (string special, float farther, float higher)
+	{
+		string key = Vehicles.PrefsPrefix + "_camPosIndex";
+		PlayerPrefs.SetInt (key, 2);
+		PlayerPrefs.SetString (Vehicles.PrefsPrefix + "isSpecial", special);
+		VehicleCameraController cam = null;
+		CamConfigSwitch config = null;
+		NextCamPosition tank = null;
+		EngineHost.Build (() => {
+			Vehicles.CreatePlayersList ();
+			cam = Obj ("Main Camera").Add<VehicleCameraController> ();
+			config = Obj ("Cam Config").Add<CamConfigSwitch> ();
+			CamPositions (config.transform, "Car", 4f, 8f, 12f).playerCam = cam;
+			tank = CamPositions (config.transform, "Tank", 20f, 40f);
+			tank.playerCam = cam;
+			tank.gameObject.SetActive (false);
+		});
+		EngineHost.Frame ();
+		Assert.Equal ("Car", config.ncp.name);
+		CameraSmoothFollowSettings follow = cam.smoothFollowSettings;
+		Assert.Equal (12f + farther, follow.distance);
+		Assert.Equal (3f + higher, follow.height);
+		Assert.Equal (special == "Yes" ? 0f : 0.5f, follow.viewHeightRatio);
+
+		// The last preset wraps to the first; each change is saved.
+		config.ChangeCamPosition ();
+		Assert.Equal (4f + farther, follow.distance);
+		Assert.Equal (1f + higher, follow.height);
+		Assert.Equal (0, PlayerPrefs.GetInt (key));
+		config.ChangeCamPosition ();
+		Assert.Equal (8f + farther, follow.distance);
+		Assert.Equal (1, PlayerPrefs.GetInt (key));
+	}
+
+	[Fact]
+	public void CameraFollowersTrackTheirTargets ()
+	{
+		Transform car = null, com = null, blob = null, cam = null, billboard = null, nameTag = null;
+		OrbitCamera orbit = null;
+		SmootherFollow follow = null;
+		EngineHost.Build (() => {
+			GameObject camera = Obj ("Main Camera");
+			camera.tag = "MainCamera";
+			camera.Add<Camera> ();
+			cam = camera.transform;
+			cam.position = new Vector3 (0f, 10f, -10f);
+			cam.rotation = Quaternion.Euler (30f, 15f, 0f);
+
+			car = Obj ("Car").transform;
+			car.tag = "Player";
+			com = Obj ("CoM", car).transform;
+			com.localPosition = new Vector3 (0f, 0.6f, 0f);
+			car.gameObject.Add<VehicleController> ().centerOfMass = com;
+			blob = Obj ("BlobShadow", car).transform;
+			blob.localPosition = new Vector3 (0f, 0.1f, 0f);
+			car.gameObject.Add<BlobFollow> ();
+
+			billboard = Obj ("Health Bar", car).transform;
+			billboard.gameObject.Add<Billboard> ();
+			nameTag = Obj ("Name Tag", car).transform;
+			nameTag.gameObject.Add<AINameTag> ().cam = cam;
+
+			orbit = Obj ("Orbit Camera").Add<OrbitCamera> ();
+			orbit.target = car;
+			follow = Obj ("Follow Camera").Add<SmootherFollow> ();
+			follow.target = car;
+			follow.distance = 6f;
+			follow.maxDriftRange = 1f;
+		});
+		EngineHost.Frame ();
+		car.position = new Vector3 (20f, 3f, 5f);
+		car.rotation = Quaternion.Euler (15f, 90f, 0f);
+		EngineHost.RunSeconds (1f);
+
+		// The blob shadow stays under the car, 0.5 below its centre of mass, turned to its yaw only.
+		Assert.Null (blob.parent);
+		Assert.Equal (new Vector3 (20f, com.position.y - 0.5f, 5f), blob.position);
+		Assert.Equal (90f, blob.eulerAngles.y, 2);
+		Assert.Equal (0f, blob.eulerAngles.x, 2);
+		// The health bar faces as the camera does; the name tag looks at the camera.
+		Assert.True (Quaternion.Angle (cam.rotation, billboard.rotation) < 0.1f);
+		Assert.True (Vector3.Dot (nameTag.forward, (cam.position - nameTag.position).normalized) > 0.9999f);
+		// The orbit camera keeps its distance, turning 10 degrees a second round the car; the follow
+		// camera keeps within its drift range of its view point and looks at the car.
+		Assert.Equal (10f, Vector3.Distance (orbit.transform.position, car.position), 3);
+		Assert.Equal (10f * Time.time, orbit.transform.eulerAngles.y, 2);
+		Vector3 wanted = car.position + Quaternion.Euler (20f, 0f, 0f) * new Vector3 (0f, 0f, -6f);
+		Assert.InRange (Vector3.Distance (follow.transform.position, wanted), 0f, 1.001f);
+	}
+
+	[Fact]
+	public void ShakesRunForTheirTimeAndFieldOfViewPresetsWrap ()
+	{
+		CameraPerlinShake shake = null;
+		CamSwitchTank tank = null;
+		EngineHost.Build (() => {
+			Transform rig = Obj ("Camera Rig").transform;
+			shake = Obj ("Shake Camera", rig).Add<CameraPerlinShake> ();
+			Camera camera = Obj ("Tank Camera").Add<Camera> ();
+			tank = camera.gameObject.Add<CamSwitchTank> ();
+			tank.mainCamera = camera;
+			tank.camSettings = new TankCamSettings[] { new TankCamSettings (), new TankCamSettings (), new TankCamSettings () };
+			for (int i = 0; i < 3; i++) {
+				tank.camSettings[i].fieldOfView = 40 + 10 * i;
+			}
+			tank.camSettingIndex = 1;
+		});
+		EngineHost.Frame ();
+		shake.ShakeBaby (0.5f);
+		EngineHost.RunSeconds (0.3f);
+		Assert.True (shake.isShaking);
+		Assert.NotEqual (Vector3.zero, shake.transform.localPosition);
+		EngineHost.RunSeconds (0.3f);
+		Assert.False (shake.isShaking);
+		shake.Enable ();
+		Assert.True (shake.isShaking);
+		shake.Disable ();
+		Assert.False (shake.isShaking);
+		Assert.Equal (Vector3.zero, shake.transform.localPosition);
+
+		Assert.Equal (50f, tank.mainCamera.fieldOfView);
+		tank.NextCamera ();
+		Assert.Equal (60f, tank.mainCamera.fieldOfView);
+		tank.NextCamera ();
+		Assert.Equal (40f, tank.mainCamera.fieldOfView);
+	}
+
+	// ---- 27. HUD and effects
+
+	[Fact]
+	public void NitroButtonBoostsThePlayerAndTheBoostMeterFollows ()
+	{
+		GameplayScenes.Round round = Round (SceneList.VoxelArena, GameplayScenes.VoxelArena);
+		EngineHost.RunSeconds (1f);
+		PlayerHandler player = round.gameManager.playerObject.GetComponent<PlayerHandler> ();
+		Slider meter = round.hud.Find ("Boost Meter").GetComponent<Slider> ();
+		Image fill = meter.fillRect.GetComponent<Image> ();
+		Assert.Equal (100f, meter.maxValue);
+		Assert.Equal (100f, meter.value);
+		Assert.Equal (Color.cyan, fill.color);
+
+		Assert.True (EngineHost.Click (round.hud.Find ("Nitro").GetComponent<Button> ()));
+		EngineHost.Frame ();
+		Assert.Equal (50f, player.currentBoost);
+		Assert.Equal (player.transform.forward * player.boostVelocity, player.GetComponent<Rigidbody> ().velocity);
+		Assert.Equal (50f, meter.value);
+		Assert.Equal (Color.gray, fill.color);
+	}
+
+	[Fact]
+	public void BoostMeterGreysAt50AndBelowAndNitroWaitsForPlay ()
+	{
+		GameplayScenes.Round round = Round (SceneList.VoxelArena, GameplayScenes.VoxelArena, false);
+		EngineHost.RunSeconds (1f);
+		PlayerHandler player = round.gameManager.playerObject.GetComponent<PlayerHandler> ();
+		Slider meter = round.hud.Find ("Boost Meter").GetComponent<Slider> ();
+		Image fill = meter.fillRect.GetComponent<Image> ();
+
+		// Before play the nitro does nothing and the meter stands still.
+		player.currentBoost = 80f;
+		EngineHost.Click (round.hud.Find ("Nitro").GetComponent<Button> ());
+		EngineHost.Frame ();
+		Assert.Equal (80f, player.currentBoost);
+		Assert.Equal (100f, meter.value);
+
+		EngineHost.Click (round.playButton);
+		foreach (float boost in new float[] { 50.5f, 50f, 20f, 51f }) {
+			player.currentBoost = boost;
+			EngineHost.Frame ();
+			Assert.Equal (boost, meter.value);
+			Assert.Equal (boost > 50f ? Color.cyan : Color.gray, fill.color);
+		}
+	}
+
+	[Fact]
+	public void ShootButtonCoolsDownForTimerLimit ()
+	{
+		Button fire = null;
+		ShootUITimeout timeout = null;
+		EngineHost.Build (() => {
+			GameObject go = Obj ("Fire Button");
+			go.Add<Image> ();
+			fire = go.Add<Button> ();
+			timeout = go.Add<ShootUITimeout> ();
+			timeout.timerLimit = 1.5f;
+			fire.onClick.AddListener (timeout.Cooldown);
+		});
+		EngineHost.Frame ();
+		Assert.True (EngineHost.Click (fire));
+		EngineHost.RunSeconds (1.4f);
+		Assert.False (EngineHost.Click (fire));
+		Assert.True (timeout.isCooling);
+		Assert.InRange (fire.GetComponent<Image> ().color.a, 1.3f, 1.5f);
+		EngineHost.RunSeconds (0.2f);
+		Assert.False (timeout.isCooling);
+		Assert.Equal (0f, timeout.timer);
+		Assert.True (EngineHost.Click (fire));
+	}
 }
