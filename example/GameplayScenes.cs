@@ -50,6 +50,8 @@ public static class GameplayScenes {
 
 	public static void Register () {
 		EngineHost.RegisterScene (SceneList.VoxelArena, () => BuildRound (VoxelArena));
+		EngineHost.RegisterScene (SceneList.Race, () => BuildRound (RaceScene.Build));
+		EngineHost.RegisterScene (SceneList.TimeTrial, () => BuildRound (RaceScene.TimeTrial));
 	}
 
 	// ---- the round

@@ -27,6 +27,7 @@ public static class Program {
 		EngineHost.Version = "1.0";
 		EngineHost.RegisterScenes (SceneList.BuildList ());
 		EngineHost.RegisterScene (SceneList.MainMenu, MainMenuScene.Build);
+		EngineHost.RegisterScene (SceneList.VoxelEditor, VoxelEditorScene.Build);
 		GameplayScenes.Register ();
 
 		EngineHost.LoadScene (0);

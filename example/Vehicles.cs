@@ -127,7 +127,7 @@ public static class Vehicles {
 		hover.CoM = root.transform.FindChild ("CoM");
 	}
 
-	static void OpponentCar (GameObject root) {
+	public static void OpponentCar (GameObject root) {
 		root.tag = "OtherPlayerCar";
 		VoxelBody (root, false);
 

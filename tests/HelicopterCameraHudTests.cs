@@ -12,7 +12,7 @@ public class HelicopterCameraHudTests
 		EngineHost.Reset ();
 	}
 
-	static GameObject Obj (string name, Transform parent = null)
+	internal static GameObject Obj (string name, Transform parent = null)
 	{
 		GameObject go = new GameObject (name);
 		if (parent != null) {
@@ -151,7 +151,7 @@ public class HelicopterCameraHudTests
 
 	// A round of the given scene, built as GameplayScenes builds it with the mode's own objects,
 	// on level 1, and started by tapping the intro away.
-	static GameplayScenes.Round Round (string scene, System.Action<GameplayScenes.Round> mode, bool play = true)
+	internal static GameplayScenes.Round Round (string scene, System.Action<GameplayScenes.Round> mode, bool play = true)
 	{
 		PlayerPrefs.SetString (Vehicles.PrefsPrefix + "SelectedLevelGameObjectName", "Level 1");
 		GameplayScenes.Round round = null;
