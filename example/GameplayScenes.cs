@@ -49,9 +49,11 @@ public static class GameplayScenes {
 	static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject> ();
 
 	public static void Register () {
-		EngineHost.RegisterScene (SceneList.VoxelArena, () => BuildRound (VoxelArena));
+		EngineHost.RegisterScene (SceneList.VoxelArena, () => BuildRound (TankScene.TankMode () ? TankScene.Build : VoxelArena));
 		EngineHost.RegisterScene (SceneList.Race, () => BuildRound (RaceScene.Build));
 		EngineHost.RegisterScene (SceneList.TimeTrial, () => BuildRound (RaceScene.TimeTrial));
+		ArenaEndlessScene.Register ();
+		EngineHost.RegisterScene (SceneList.Zombies, () => BuildRound (ZombieScene.Build));
 	}
 
 	// ---- the round

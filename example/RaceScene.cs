@@ -65,7 +65,7 @@ public static class RaceScene {
 		template.transform.SetParent (board, false);
 		PositionLabel label = template.Add<PositionLabel> ();
 		label.numLabel = GameplayScenes.Txt ("Number", template.transform, "#");
-		label.nameLabel = GameplayScenes.Txt ("Name", template.transform, "Player");
+		label.nameLabel = GameplayScenes.Txt ("Name", template.transform, "");
 		label.timeLabel = GameplayScenes.Txt ("Time", template.transform, "00:00");
 		racing.posLabelTemplate = template;
 		template.SetActive (false);

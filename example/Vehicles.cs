@@ -8,9 +8,9 @@
  * wired to them. A player vehicle is tagged Player and drives with EVP.VehicleController and
  * PlayerHandler; an opponent is tagged OtherPlayerCar, drives with SAICSmartAICar
  * (HoverController for hovers, TrafficCarController for highway traffic) and shows its health on
- * a HealthBar_AI. A character walks with CharController (a zombie with Wander), a weapon is a
- * csGun. Missing art is a blank placeholder. The prefabs are made once and shared by every scene,
- * as assets are.
+ * a HealthBar_AI. A character walks with CharController (a zombie, built in ZombieScene, with
+ * Wander), a weapon is a csGun. Missing art is a blank placeholder. The prefabs are made once and
+ * shared by every scene, as assets are.
  */
 using UnityEngine;
 using UnityEngine.AI;
@@ -40,13 +40,16 @@ public static class Vehicles {
 			Stars (Player ("Cube Monster", ModeSettings.Type.Car, 3000, carUpgrades, PlayerCar), 6),
 			Level (Player ("Brick Racer", ModeSettings.Type.Car, 5000, carUpgrades, PlayerCar), 3),
 			Player ("Voxel Chopper", ModeSettings.Type.Heli, 0, carUpgrades, PlayerCar),
-			Player ("Block Tank", ModeSettings.Type.Tank, 0, carUpgrades, PlayerCar),
-			Player ("Heavy Block Tank", ModeSettings.Type.Tank, 4000, carUpgrades, PlayerCar),
+			Player ("Block Tank", ModeSettings.Type.Tank, 0, carUpgrades, root => { PlayerCar (root); TankScene.PlayerTank (root, false); }),
+			Player ("Heavy Block Tank", ModeSettings.Type.Tank, 4000, carUpgrades, root => { PlayerCar (root); TankScene.PlayerTank (root, true); }),
 			Player ("Voxel Blaster", ModeSettings.Type.Weapon, 0, weaponUpgrades, Weapon),
 			Player ("Block Runner", ModeSettings.Type.Character, 0, characterUpgrades, Character),
 			Player ("Hover Cube", ModeSettings.Type.Hover, 0, carUpgrades, PlayerHover),
 			Player ("Highway Hatch", ModeSettings.Type.Highway, 0, carUpgrades, PlayerCar),
 			Player ("Highway Truck", ModeSettings.Type.Highway, 2000, carUpgrades, PlayerCar),
+			// Cars with a weapon module (a turret with VehicleWeaponModule).
+			Player ("Gun Buggy", ModeSettings.Type.Car, 2500, carUpgrades, root => { PlayerCar (root); TankScene.WeaponCar (root, false); }),
+			Player ("Laser Buggy", ModeSettings.Type.Car, 3500, carUpgrades, root => { PlayerCar (root); TankScene.WeaponCar (root, true); }),
 		};
 
 		list.opponent = new OpponentSettings[] {
@@ -58,7 +61,7 @@ public static class Vehicles {
 			Opponent ("AI Tank", ModeSettings.Type.Tank, OpponentTank),
 			Opponent ("AI Heavy Tank", ModeSettings.Type.Tank, OpponentTank),
 			Opponent ("AI Hover", ModeSettings.Type.Hover, OpponentHover),
-			Opponent ("Zombie", ModeSettings.Type.Character, Zombie),
+			Opponent ("Zombie", ModeSettings.Type.Character, ZombieScene.Zombie),
 			Opponent ("Traffic Hatch", ModeSettings.Type.Highway, Traffic),
 			Opponent ("Traffic Van", ModeSettings.Type.Highway, Traffic),
 			Opponent ("Traffic Truck", ModeSettings.Type.Highway, Traffic),
@@ -141,6 +144,7 @@ public static class Vehicles {
 	static void OpponentTank (GameObject root) {
 		OpponentCar (root);
 		root.GetComponent<SAICSmartAICar> ().isTank = true;
+		TankScene.OpponentTank (root);
 	}
 
 	static void OpponentHover (GameObject root) {
@@ -160,17 +164,6 @@ public static class Vehicles {
 		traffic.CoM = Child ("CoM", root.transform, new Vector3 (0f, -0.2f, 0f)).transform;
 	}
 
-	static void Zombie (GameObject root) {
-		root.tag = "OtherPlayerCar";
-		Rigidbody body = root.Add<Rigidbody> ();
-		body.mass = 80f;
-		body.constraints = RigidbodyConstraints.FreezeRotation;
-		BoxCollider collider = Child ("Body", root.transform, new Vector3 (0f, 0.9f, 0f)).Add<BoxCollider> ();
-		collider.size = new Vector3 (0.6f, 1.8f, 0.4f);
-		VoxelVolume (root.transform, 4, 12, 3, 0.15f, new Vector3 (0f, 0.9f, 0f));
-		root.Add<Wander> ();
-	}
-
 	static void Character (GameObject root) {
 		root.tag = "Player";
 		Rigidbody body = root.Add<Rigidbody> ();
@@ -185,7 +178,8 @@ public static class Vehicles {
 	}
 
 	// A gun (the zombie shooter puts it in the player's hands): csGun fires a bullet from each child
-	// of its fire point.
+	// of its fire point. WeaponFPS in those hands keeps the magazine and reloads it, so the gun itself
+	// never holds fire to reload.
 	static void Weapon (GameObject root) {
 		root.tag = "TurretUpper";
 		VoxelVolume (root.transform, 2, 2, 8, 0.1f, Vector3.zero);
@@ -194,7 +188,7 @@ public static class Vehicles {
 		Child ("Muzzle", gun.FirePoint, Vector3.zero);
 		gun.Bullet = GameplayScenes.Prefab ("Bullet", Bullet).transform;
 		gun.MaxBulletAmmo = 30;
-		gun.MaxReloadDelayTime = 2f;
+		gun.MaxReloadDelayTime = 0f;
 	}
 
 	static void Bullet (GameObject root) {

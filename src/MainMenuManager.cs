@@ -245,7 +245,7 @@ public class MainMenuManager : ALRORIOSingleton<MainMenuManager> {
 	}
 	
 	public void SetSceneLevel(int levelNumber){
-		PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix()+"SceneIndex", "Level 1");
+		PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix()+"SceneIndex", "Level "+levelNumber);
 		PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix()+"SelectedLevelGameObjectName", "Level 1");
 		string sName = "Game_Crash_Blocky"+levelNumber.ToString();
 		Debug.Log("Loading scene: Game_Crash_Blocky"+levelNumber);

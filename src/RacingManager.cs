@@ -436,7 +436,7 @@ public class RacingManager : MonoBehaviour {
 				// calculate a try at an estimated time they would have finished
 				int wpstotal = racingWaypoints.childCount;
 				int wpsc = racingOpponents [kvp.Key].waypointsPassed;
-				float thisPositiveRandomVariance = racingOpponents [kvp.Key].totalRaceTime / wpsc; 
+				float thisPositiveRandomVariance = wpsc > 0 ? racingOpponents [kvp.Key].totalRaceTime / wpsc : 0;
 
 				if (thisPositiveRandomVariance == 0) {
 					thisPositiveRandomVariance = (player.totalRaceTime / player.waypointsPassed) + Random.Range (0.2f, 1f);

@@ -359,10 +359,10 @@ public class Turret_CS : MonoBehaviour
 		    float[] values = new float[vam.activeAiTransforms.Length];
 		    int counter = 0;
 		    foreach (Transform part in vam.activeAiTransforms) {
-			values[counter] = (part.position - transform.position).sqrMagnitude;
+			values[counter] = part.GetComponent<VoxelDamageManager>().isDead ? Mathf.Infinity : (part.position - transform.position).sqrMagnitude;
 			counter++;
 		    }
-		    float closestDistance = MinValue(values);
+		    float closestDistance = currentTargetDistance = MinValue(values);
 		    int index = 0, closestIndex = 0;
 		    foreach (float dist in values) {
 			if (dist == closestDistance && !vam.activeAiTransforms[index].GetComponent<VoxelDamageManager>().isDead) {

@@ -136,7 +136,8 @@ public class VoxelFpsManager : MonoBehaviour {
 	}
 	
 	IEnumerator SpawnZombie(){
-		for(int i=0;i<lo.waveSettings[currentWaveIndex].maxOpponents;i++){
+		int waveIndex = currentWaveIndex;
+		for(int i=0;i<lo.waveSettings[waveIndex].maxOpponents;i++){
 			int randomZombieIndex = Random.Range(0, PlayersList.Instance.activeOpponentIndexes.Length);
 			int randomSpawnPos = Random.Range(0,spawnPositions.Length);
 			GameObject zombie = Instantiate(PlayersList.Instance.opponent[PlayersList.Instance.activeOpponentIndexes[randomZombieIndex]].prefab, spawnPositions[randomSpawnPos].position, spawnPositions[randomSpawnPos].rotation);

@@ -1,7 +1,5 @@
-using System.Collections.Generic;
 using EVP;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -19,6 +17,22 @@ public class HelicopterCameraHudTests
 			go.transform.SetParent (parent, false);
 		}
 		return go;
+	}
+
+	// A round of the given scene, built as GameplayScenes builds it with the mode's own objects,
+	// on level 1, and started by tapping the intro away.
+	internal static GameplayScenes.Round Round (string scene, System.Action<GameplayScenes.Round> mode, bool play = true)
+	{
+		PlayerPrefs.SetString (Vehicles.PrefsPrefix + "SelectedLevelGameObjectName", "Level 1");
+		GameplayScenes.Round round = null;
+		EngineHost.RegisterScenes (SceneList.BuildList ());
+		EngineHost.RegisterScene (scene, () => round = GameplayScenes.BuildRound (mode));
+		EngineHost.LoadScene (scene);
+		EngineHost.Frame ();
+		if (play) {
+			EngineHost.Click (round.playButton);
+		}
+		return round;
 	}
 
 	// ---- 24. Helicopter
@@ -145,24 +159,6 @@ public class HelicopterCameraHudTests
 		c.rb.velocity = new Vector3 (50f, -5f, 0f);
 		EngineHost.Frame ();
 		Assert.Equal (new Vector3 (50f, -5f, 0f), c.rb.velocity);
-	}
-
-	// ---- gameplay rounds
-
-	// A round of the given scene, built as GameplayScenes builds it with the mode's own objects,
-	// on level 1, and started by tapping the intro away.
-	internal static GameplayScenes.Round Round (string scene, System.Action<GameplayScenes.Round> mode, bool play = true)
-	{
-		PlayerPrefs.SetString (Vehicles.PrefsPrefix + "SelectedLevelGameObjectName", "Level 1");
-		GameplayScenes.Round round = null;
-		EngineHost.RegisterScenes (SceneList.BuildList ());
-		EngineHost.RegisterScene (scene, () => round = GameplayScenes.BuildRound (mode));
-		EngineHost.LoadScene (scene);
-		EngineHost.Frame ();
-		if (play) {
-			EngineHost.Click (round.playButton);
-		}
-		return round;
 	}
 
 	// ---- 26. Cameras
@@ -373,13 +369,13 @@ public class HelicopterCameraHudTests
 		GameplayScenes.Round round = Round (SceneList.VoxelArena, GameplayScenes.VoxelArena);
 		EngineHost.RunSeconds (1f);
 		PlayerHandler player = round.gameManager.playerObject.GetComponent<PlayerHandler> ();
-		Slider meter = round.hud.Find ("Boost Meter").GetComponent<Slider> ();
+		Slider meter = Object.FindObjectOfType<BoostMeter> ().GetComponent<Slider> ();
 		Image fill = meter.fillRect.GetComponent<Image> ();
 		Assert.Equal (100f, meter.maxValue);
 		Assert.Equal (100f, meter.value);
 		Assert.Equal (Color.cyan, fill.color);
 
-		Assert.True (EngineHost.Click (round.hud.Find ("Nitro").GetComponent<Button> ()));
+		Assert.True (EngineHost.Click (Object.FindObjectOfType<NitroUp> ().GetComponent<Button> ()));
 		EngineHost.Frame ();
 		Assert.Equal (50f, player.currentBoost);
 		Assert.Equal (player.transform.forward * player.boostVelocity, player.GetComponent<Rigidbody> ().velocity);
@@ -393,12 +389,12 @@ public class HelicopterCameraHudTests
 		GameplayScenes.Round round = Round (SceneList.VoxelArena, GameplayScenes.VoxelArena, false);
 		EngineHost.RunSeconds (1f);
 		PlayerHandler player = round.gameManager.playerObject.GetComponent<PlayerHandler> ();
-		Slider meter = round.hud.Find ("Boost Meter").GetComponent<Slider> ();
+		Slider meter = Object.FindObjectOfType<BoostMeter> ().GetComponent<Slider> ();
 		Image fill = meter.fillRect.GetComponent<Image> ();
 
 		// Before play the nitro does nothing and the meter stands still.
 		player.currentBoost = 80f;
-		EngineHost.Click (round.hud.Find ("Nitro").GetComponent<Button> ());
+		EngineHost.Click (Object.FindObjectOfType<NitroUp> ().GetComponent<Button> ());
 		EngineHost.Frame ();
 		Assert.Equal (80f, player.currentBoost);
 		Assert.Equal (100f, meter.value);
@@ -435,5 +431,55 @@ public class HelicopterCameraHudTests
 		Assert.False (timeout.isCooling);
 		Assert.Equal (0f, timeout.timer);
 		Assert.True (EngineHost.Click (fire));
+	}
+
+	[Fact]
+	public void HudWidgetsCountDownBlinkAndSwitch ()
+	{
+		RoomConnectionUI room = null;
+		SloMoCamUI sloMo = null;
+		GearBoxUI gear = null;
+		Sprite forward = new Sprite (), backward = new Sprite ();
+		GameObject explosion = null;
+		EngineHost.Build (() => {
+			room = Obj ("Room Connection").Add<RoomConnectionUI> ();
+			room.backButton = Obj ("Back", room.transform);
+			room.retryButton = Obj ("Retry", room.transform);
+			room.counterLabel = Obj ("Counter", room.transform).Add<Text> ();
+			sloMo = Obj ("SloMo Camera").Add<SloMoCamUI> ();
+			sloMo.bgImg = Obj ("SloMo Background");
+			sloMo.textLabel = Obj ("SloMo Text");
+			gear = Obj ("GearBox").Add<GearBoxUI> ();
+			gear.gearboxButton = Obj ("Gear Button");
+			gear.gearboxButton.Add<Image> ().sprite = forward;
+			gear.backwardSprite = backward;
+			explosion = Obj ("Explosion");
+			Obj ("Sparks", explosion.transform).Add<AutoDestroy> ().destroyTime = 2f;
+		});
+		EngineHost.RunSeconds (0.4f);
+		Assert.False (sloMo.bgImg.activeSelf);
+		Assert.False (sloMo.textLabel.activeSelf);
+		EngineHost.RunSeconds (0.3f);
+		Assert.True (sloMo.bgImg.activeSelf);
+		sloMo.gameObject.SetActive (false);
+		EngineHost.RunSeconds (0.3f);
+		Assert.False (sloMo.bgImg.activeSelf);
+
+		gear.ChangeDirection ();
+		EngineHost.Frame ();
+		Assert.Same (backward, gear.gearboxButton.GetComponent<Image> ().sprite);
+		gear.ChangeDirection ();
+		EngineHost.Frame ();
+		Assert.Same (forward, gear.gearboxButton.GetComponent<Image> ().sprite);
+
+		Assert.Equal ("9.0", room.counterLabel.text);
+		Assert.False (room.backButton.activeSelf);
+		EngineHost.RunSeconds (1.1f);
+		Assert.True (explosion == null);
+		EngineHost.RunSeconds (8f);
+		Assert.Equal ("0.0", room.counterLabel.text);
+		Assert.True (room.backButton.activeSelf && room.retryButton.activeSelf);
+		room.ResetTime ();
+		Assert.False (room.backButton.activeSelf || room.retryButton.activeSelf);
 	}
 }

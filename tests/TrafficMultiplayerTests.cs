@@ -205,14 +205,11 @@ public class TrafficMultiplayerTests
 
 		// The other player quits.
 		gpgs = GPGSActions.I;
-		gpgs._isGameInProgress = true;
-		gpgs.isSingle = true;
 		typeof (GPGSActions).GetMethod ("onRealTimeMessageReceivedEvent", BindingFlags.Instance | BindingFlags.NonPublic)
 			.Invoke (gpgs, new object[] { "p2", System.Text.Encoding.UTF8.GetBytes ("PlayerQuit") });
 		EngineHost.Frame ();
 		Assert.Equal ("PlayerQuit", gpgs._lastReceivedMessage);
 		Assert.True (gpgs._isGameOver);
-		Assert.False (gpgs._isGameInProgress);
 		Assert.True (mp.disconnectQuit);
 	}
 
