@@ -1,13 +1,11 @@
 /*
  * The zombie shooter scene as its scene file holds it: the round of GameplayScenes with
- * VoxelFpsManager on the SimulatorManager object. Each level holds LevelOpponents (its message and
- * waves), Start/StartingPosition where the player stands and End/EndTarget the zombies walk to,
- * with the dead zone (a trigger tagged DeadZone) before it and the end line (ZombieEndLine) on it.
- * The tap on Play starts the round (GameHowToStart.ResetTime, then VoxelFpsManager.StartFpsGame).
- * The player is the FPS player prefab: VoxelFpsPlayer with its cameras, canvas and minimap, the
- * FP_* input, WeaponFPS and ThirdPersonController over the voxel body; the weapon chosen in the
- * shop goes in its hands. The zombies are the Character opponents of PlayersList. No vehicle is
- * driven, so the round has no vehicle spawner and no semaphore, and its clock runs from the tap.
+ * VoxelFpsManager on the SimulatorManager object. Each level holds LevelOpponents (message and
+ * waves), Start/StartingPosition for the player and End/EndTarget the zombies walk to, with the
+ * dead zone (a trigger tagged DeadZone) and the end line (ZombieEndLine). Play starts the round
+ * (GameHowToStart.ResetTime, then VoxelFpsManager.StartFpsGame), which puts the FPS player there
+ * with the shop's weapon in its hands. No vehicle is driven, so the round has no vehicle spawner
+ * and no semaphore, and its clock runs from the tap.
  */
 using UnityEngine;
 using UnityEngine.AI;

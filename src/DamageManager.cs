@@ -167,7 +167,7 @@ public class DamageManager : MonoBehaviour {
 		// Cash is paid for every part except the last: with totalParts 8, parts one to seven pay
 		// and the eighth triggers the wreck below. Nothing is paid in special mode or outside a
 		// running game.
-		if(detachedParts < totalParts && !isDead && isAI && GameManager.I.inGame && !aem.specialMode){
+		if(detachedParts < totalParts && !isDead && isAI && GameManager.I.inGame && (aem == null || !aem.specialMode)){
 			SimulatorManager.I.gameObject.SendMessage("AddCashForPartDeducted", gameObject.GetComponent<SAICSmartAICar>().partValue, SendMessageOptions.DontRequireReceiver);
 		}
 
@@ -178,7 +178,7 @@ public class DamageManager : MonoBehaviour {
 		// The condition is the same as detachedParts >= totalParts, so the last detached part
 		// wrecks an opponent.
 		if(isAI && detachedParts > totalParts-1){
-			if(aem.specialMode) {
+			if(aem != null && aem.specialMode) {
 				StartCoroutine(DelayedKinematic());
 			} else {
 				StartCoroutine(DelayedKinematic());
@@ -253,7 +253,7 @@ public class DamageManager : MonoBehaviour {
 		// Only opponents outside special mode are wrecked here; the player's currentDamage rises
 		// with no effect in this class. Unlike DeductPart, the body freezes at once and the AI
 		// loses control and its waypoint.
-		if(currentDamage >= maxDamage && isAI && !aem.specialMode){
+		if(currentDamage >= maxDamage && isAI && (aem == null || !aem.specialMode)){
 			gameObject.GetComponent<SAICSmartAICar>().canControl = false;
 			gameObject.GetComponent<SAICSmartAICar>().waypoint = null;
 			gameObject.GetComponent<SAICSmartAICar>().brakeOnEnd = true;

@@ -138,7 +138,8 @@ public class WeaponFPS : MonoBehaviour {
         else
         {
             Debug.Log("Empty");
-            StartCoroutine(Reload());
+            if (!reloading)
+                StartCoroutine(Reload());
         }
         // Set even on an empty trigger, so empty clicks are rate limited too.
         delay = Time.time + shootRate;

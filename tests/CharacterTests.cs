@@ -1,7 +1,6 @@
 using System.Reflection;
 using EVP;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class CharacterTests
@@ -13,11 +12,7 @@ public class CharacterTests
 
 	static GameObject Obj (string name, Transform parent = null)
 	{
-		GameObject go = new GameObject (name);
-		if (parent != null) {
-			go.transform.SetParent (parent, false);
-		}
-		return go;
+		return GameplayScenes.Obj (name, parent);
 	}
 
 	static void Near (Vector3 expected, Vector3 actual)
@@ -171,7 +166,7 @@ public class CharacterTests
 			types.altPlayerPrefab = GameplayScenes.Prefab ("Walker", Walker);
 			types.primaryControls = new GameObject[] { drive };
 			types.altControls = new GameObject[] { walk };
-			Button button = GameplayScenes.Btn ("Switch", controls.transform, types.SwitchPlayerType);
+			GameplayScenes.Btn ("Switch", controls.transform, types.SwitchPlayerType);
 		});
 		EngineHost.RunSeconds (0.6f);
 		GameObject walker = (GameObject)typeof (MultiPlayerTypeManager).GetField ("activeAltPlayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (types);

@@ -49,7 +49,7 @@ public class HelicopterCameraHudTests
 
 	// The helicopter as its prefab holds it: body, rotors, engine sound, the engine-fire trigger
 	// and the landing sledge with its wheel colliders.
-	static Chopper BuildChopper (bool engineOn)
+	static Chopper BuildChopper ()
 	{
 		Chopper c = new Chopper ();
 		EngineHost.Build (() => {
@@ -61,7 +61,7 @@ public class HelicopterCameraHudTests
 			c.heli.audSource = root.Add<AudioSource> ();
 			c.heli.mainRotor = Obj ("Main Rotor", root.transform).transform;
 			c.heli.tailRotor = Obj ("Tail Rotor", root.transform).transform;
-			c.heli.engineConfiguration.engineOn = engineOn;
+			c.heli.engineConfiguration.engineOn = true;
 
 			GameObject fire = Obj ("Engine Fire", root.transform);
 			c.fire = fire.Add<SphereCollider> ();
@@ -69,6 +69,7 @@ public class HelicopterCameraHudTests
 			SendBreakeMenssage breaker = fire.Add<SendBreakeMenssage> ();
 			breaker.helicopterScript = c.heli;
 			breaker.audSource = c.fireSound = fire.Add<AudioSource> ();
+			c.fireSound.playOnAwake = false;
 
 			GameObject sledgeRig = Obj ("Sledge Rig", root.transform);
 			ChopperSledge sledge = sledgeRig.Add<ChopperSledge> ();
@@ -85,7 +86,7 @@ public class HelicopterCameraHudTests
 	[Fact]
 	public void HelicopterFliesAndBreaksWhenTheEngineFireIsHit ()
 	{
-		Chopper c = BuildChopper (true);
+		Chopper c = BuildChopper ();
 		EngineHost.RunSeconds (6f);
 		Assert.InRange (c.heli.engineConfiguration.enginePower, 0.999f, 1.001f);
 		Assert.NotEqual (Quaternion.identity, c.heli.mainRotor.localRotation);
@@ -111,6 +112,7 @@ public class HelicopterCameraHudTests
 		Assert.InRange (c.heli.transform.eulerAngles.y, 1f, 90f);
 
 		// A bullet in the engine fire breaks the helicopter.
+		Assert.False (c.fireSound.isPlaying);
 		GameObject bullet = Obj ("Bullet");
 		EngineHost.Trigger (c.fire, bullet.Add<SphereCollider> ());
 		EngineHost.Frame ();
@@ -123,7 +125,7 @@ public class HelicopterCameraHudTests
 	[Fact]
 	public void HelicopterPowerKeepsItsLimitsAndFixedUpdateStabilises ()
 	{
-		Chopper c = BuildChopper (true);
+		Chopper c = BuildChopper ();
 		Helicopter.EngineConfiguration engine = c.heli.engineConfiguration;
 		EngineHost.RunSeconds (2.5f);
 		Assert.InRange (engine.enginePower, 0.45f, 0.55f);

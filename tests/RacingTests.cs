@@ -93,8 +93,7 @@ public class RacingTests
 	{
 		RacingManager race = Load ();
 		EngineHost.RunSeconds (5.2f);
-		Transform first = race.racingOpponents.Count > 0 ? Object.FindObjectsOfType<SAICSmartAICar> ()[0].transform : null;
-		race.RegisterRacer (first, 0, 1);
+		race.RegisterRacer (Object.FindObjectOfType<SAICSmartAICar> ().transform, 0, 1);
 		race.UpdateNextRacerWaypointIndex (0, 1);
 		race.UpdateNextRacerWaypointIndex (0, 2);
 		race.UpdateNextRacerWaypointIndex (1, 1);

@@ -117,8 +117,7 @@ public class ZombieShooterTests
 		Assert.Same (player.mainCamera.GetComponent<Camera> (), GameManager.I.mainPlayerCam);
 		Assert.Equal (farClip, GameManager.I.mainPlayerCam.farClipPlane);
 		Assert.Equal (new float[] { 12.5f, 4f }, fps.upgradeValues);
-		Assert.Equal (100f, player.hpSlider.value);
-		Assert.Equal (100f, player.hpSlider.maxValue);
+		Assert.Equal (new float[] { 100f, 100f }, new float[] { player.hpSlider.value, player.hpSlider.maxValue });
 		Transform gun = player.weaponTransform.GetChild (0);
 		Assert.Equal ("Voxel Blaster(Clone)", gun.name);
 		Assert.Equal (Vector3.zero, gun.localPosition);
@@ -159,10 +158,8 @@ public class ZombieShooterTests
 		Assert.Equal ("Body", torso.parent.name);
 		Assert.Equal (4, Blast (Part (zombie, "Left Forearm"), 0.1f));
 		Assert.True (enemy.isDead);
-		Assert.False (zombie.GetComponent<Wander> ().enabled);
-		Assert.False (zombie.GetComponent<CharacterController> ().enabled);
-		Assert.False (zombie.GetComponent<Animator> ().enabled);
-		Assert.False (zombie.GetComponent<NavMeshAgent> ().enabled);
+		Assert.False (zombie.GetComponent<Wander> ().enabled || zombie.GetComponent<CharacterController> ().enabled
+			|| zombie.GetComponent<Animator> ().enabled || zombie.GetComponent<NavMeshAgent> ().enabled);
 		Assert.All (enemy.picaVoxelParts, p => Assert.NotNull (p.GetComponent<Rigidbody> ()));
 		Assert.Equal ("Targets: 1/2", Player ().targetsInfoLabel.text);
 
@@ -283,13 +280,11 @@ public class ZombieShooterTests
 		EngineHost.Frame ();
 		Assert.False (weapon.gunMesh.activeSelf);
 		Assert.False (muzzle.activeSelf);
-		Assert.False (weapon.crosshairNormal.activeSelf);
-		Assert.True (weapon.crosshairSniper.activeSelf);
+		Assert.True (!weapon.crosshairNormal.activeSelf && weapon.crosshairSniper.activeSelf);
 		Assert.Equal (1f, look.LookSensitivity);
 		Assert.Equal (30f, view.fieldOfView);
 		Assert.True (weapon.zoomSlider.gameObject.activeSelf);
-		Assert.Equal (30f, weapon.zoomSlider.minValue);
-		Assert.Equal (50f, weapon.zoomSlider.maxValue);
+		Assert.Equal (new float[] { 30f, 50f }, new float[] { weapon.zoomSlider.minValue, weapon.zoomSlider.maxValue });
 		weapon.zoomSlider.value = 45f;
 		weapon.SliderUpdateZoom ();
 		EngineHost.Frame ();
@@ -298,9 +293,7 @@ public class ZombieShooterTests
 		EngineHost.SetButton ("Fire2", false);
 		EngineHost.SetButton ("Fire2", true);
 		EngineHost.Frame ();
-		Assert.True (weapon.gunMesh.activeSelf);
-		Assert.True (muzzle.activeSelf);
-		Assert.True (weapon.crosshairNormal.activeSelf);
+		Assert.True (weapon.gunMesh.activeSelf && muzzle.activeSelf && weapon.crosshairNormal.activeSelf);
 		Assert.False (weapon.zoomSlider.gameObject.activeSelf);
 		Assert.Equal (2f, look.LookSensitivity);
 		Assert.Equal (60f, view.fieldOfView);
