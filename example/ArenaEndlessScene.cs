@@ -17,9 +17,9 @@
  *
  * The cars: the player's car has DamageManager with DetachablePart parts and EVP.VehicleDamage
  * over its painted body; the second car of the catalogue is deformed instead (its damage counts
- * against maxDamage); a tank carries its turret, tagged Turret. An opponent has DamageManager with
- * DetachablePartAI parts, VehicleDamageAI, SAICSmartAICar and a name tag, and in the endless arena
- * a HealthBar_AI over it.
+ * against maxDamage); a tank carries the tank scene's turret, tagged Turret. An opponent has
+ * DamageManager with DetachablePartAI parts, VehicleDamageAI, SAICSmartAICar and a name tag, and
+ * in the endless arena a HealthBar_AI over it.
  */
 using UnityEngine;
 using UnityEngine.AI;
@@ -50,7 +50,7 @@ public static class ArenaEndlessScene {
 	public static void Build (GameplayScenes.Round round) {
 		GameObject simulator = round.simulator.gameObject;
 		Transform hud = round.hud;
-		PlayerCars ("Arena", true);
+		int cars = PlayerCars ("Arena", true);
 
 		ArenaEndlessManager arena = simulator.Add<ArenaEndlessManager> ();
 		arena.overridePlayerData = true;
@@ -76,9 +76,9 @@ public static class ArenaEndlessScene {
 		arena.loadingHowToLabel = intro.howTo.GetComponent<Text> ();
 		arena.loadingHowToLabel.text = "Crash the opponents apart, part by part, and keep your own car in one piece.";
 
-		// Each car of the catalogue meets opponents up to four past its own index.
+		// Each car of the catalogue meets the opponents up to four past its own index.
 		arena.spawnPositions = GameplayScenes.Spots ("Opponent Spawn Positions", 6, 40f, 0.5f);
-		arena.opponentCars = new GameObject[8];
+		arena.opponentCars = new GameObject[cars + 3];
 		for (int i = 0; i < arena.opponentCars.Length; i++) {
 			string name = "Arena " + opponentNames[i % opponentNames.Length];
 			arena.opponentCars[i] = GameplayScenes.Prefab (name, root => Opponent (root, true));
@@ -201,20 +201,22 @@ public static class ArenaEndlessScene {
 	// ---- the cars
 
 	// The player entries of the catalogue this scene drives: its cars (the second one deformed)
-	// and its tanks.
-	static void PlayerCars (string scene, bool guide) {
-		int cars = 0;
+	// and its tanks (the second one with the laser, as in the catalogue). Gives the number of cars.
+	static int PlayerCars (string scene, bool guide) {
+		int cars = 0, tanks = 0;
 		foreach (PlayerSettings entry in PlayersList.Instance.player) {
 			if (entry.type == ModeSettings.Type.Car) {
 				bool deform = cars++ == 1;
 				entry.prefab = GameplayScenes.Prefab (scene + (deform ? " Deform Car" : " Car"), root => PlayerCar (root, deform, guide));
 			} else if (entry.type == ModeSettings.Type.Tank) {
-				entry.prefab = GameplayScenes.Prefab (scene + " Tank", root => {
+				bool laser = tanks++ == 1;
+				entry.prefab = GameplayScenes.Prefab (scene + (laser ? " Heavy Tank" : " Tank"), root => {
 					PlayerCar (root, false, guide);
-					Child ("Turret", root.transform, new Vector3 (0f, 0.8f, 0f)).tag = "Turret";
+					TankScene.PlayerTank (root, laser);
 				});
 			}
 		}
+		return cars;
 	}
 
 	static void PlayerCar (GameObject root, bool deform, bool guide) {
@@ -245,7 +247,7 @@ public static class ArenaEndlessScene {
 		}
 	}
 
-	public static void Opponent (GameObject root, bool healthBar) {
+	static void Opponent (GameObject root, bool healthBar) {
 		root.tag = "OtherPlayerCar";
 		Body (root);
 		SAICSmartAICar ai = root.Add<SAICSmartAICar> ();
