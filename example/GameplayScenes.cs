@@ -184,9 +184,10 @@ public static class GameplayScenes {
 		fade.SetActive (false);
 		game.fadePanel = fade;
 
-		// Active and blank until first used, as ComboManager looks its text up before showing it.
+		// The points a combo's hit earns, shown for a second by ComboManager.
 		GameObject lostPoints = Obj ("Lost Points Label", hud);
 		Txt ("Lost Points", lostPoints.transform, "");
+		lostPoints.SetActive (false);
 		menus.lostPointsLabel = lostPoints;
 
 		Btn ("Reset", hud, game.ResetCarAtPosition);

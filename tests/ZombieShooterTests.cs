@@ -44,12 +44,9 @@ public class ZombieShooterTests
 
 	// A shot's blast at a zombie part: an Exploder there carves the part's voxels within the radius
 	// and charges the part with them. Gives the voxels carved.
-	static int Blast (Transform part, float radius, Vector3 offset = default (Vector3))
+	static int Blast (Transform part, float radius)
 	{
-		GameObject blast = new GameObject ("Blast");
-		blast.transform.SetParent (part, false);
-		blast.transform.localPosition = offset;
-		Exploder exploder = blast.AddComponent<Exploder> ();
+		Exploder exploder = GameplayScenes.Obj ("Blast", part).AddComponent<Exploder> ();
 		exploder.ExplosionRadius = radius;
 		Frame frame = part.GetComponent<Volume> ().GetCurrentFrame ();
 		int before = frame.CountVoxels ();
