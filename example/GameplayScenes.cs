@@ -54,6 +54,8 @@ public static class GameplayScenes {
 		EngineHost.RegisterScene (SceneList.TimeTrial, () => BuildRound (RaceScene.TimeTrial));
 		ArenaEndlessScene.Register ();
 		EngineHost.RegisterScene (SceneList.Zombies, () => BuildRound (ZombieScene.Build));
+		EngineHost.RegisterScene (SceneList.Highway, () => BuildRound (HighwayScene.Build));
+		EngineHost.RegisterScene (SceneList.Parking, () => BuildRound (ParkingScene.Build));
 	}
 
 	// ---- the round

@@ -37,8 +37,9 @@ public static class Vehicles {
 			// Cars: the first of each mode is the one the shop gives for free.
 			Player ("Blocky Coupe", ModeSettings.Type.Car, 0, carUpgrades, PlayerCar),
 			Player ("Voxel Muscle", ModeSettings.Type.Car, 1500, carUpgrades, PlayerCar),
-			Stars (Player ("Cube Monster", ModeSettings.Type.Car, 3000, carUpgrades, PlayerCar), 6),
-			Level (Player ("Brick Racer", ModeSettings.Type.Car, 5000, carUpgrades, PlayerCar), 3),
+			// The last two cars carry a weapon module: a turret with VehicleWeaponModule.
+			Stars (Player ("Cube Monster", ModeSettings.Type.Car, 3000, carUpgrades, root => { PlayerCar (root); TankScene.WeaponCar (root, true); }), 6),
+			Level (Player ("Brick Racer", ModeSettings.Type.Car, 5000, carUpgrades, root => { PlayerCar (root); TankScene.WeaponCar (root, false); }), 3),
 			Player ("Voxel Chopper", ModeSettings.Type.Heli, 0, carUpgrades, PlayerCar),
 			Player ("Block Tank", ModeSettings.Type.Tank, 0, carUpgrades, root => { PlayerCar (root); TankScene.PlayerTank (root, false); }),
 			Player ("Heavy Block Tank", ModeSettings.Type.Tank, 4000, carUpgrades, root => { PlayerCar (root); TankScene.PlayerTank (root, true); }),
@@ -47,9 +48,6 @@ public static class Vehicles {
 			Player ("Hover Cube", ModeSettings.Type.Hover, 0, carUpgrades, PlayerHover),
 			Player ("Highway Hatch", ModeSettings.Type.Highway, 0, carUpgrades, PlayerCar),
 			Player ("Highway Truck", ModeSettings.Type.Highway, 2000, carUpgrades, PlayerCar),
-			// Cars with a weapon module (a turret with VehicleWeaponModule).
-			Player ("Gun Buggy", ModeSettings.Type.Car, 2500, carUpgrades, root => { PlayerCar (root); TankScene.WeaponCar (root, false); }),
-			Player ("Laser Buggy", ModeSettings.Type.Car, 3500, carUpgrades, root => { PlayerCar (root); TankScene.WeaponCar (root, true); }),
 		};
 
 		list.opponent = new OpponentSettings[] {

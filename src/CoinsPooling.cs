@@ -1,8 +1,9 @@
 /*
- * Keeps one clone per coin prefab and recycles the clones ahead of the player. Initializing must
- * run first: it clones each prefab under this object and places it at a random spawn line's x, 100
- * to 4999 units ahead in z. Every frame, a clone that is too far from the player or more than 20
- * units behind is moved to a fresh spot ahead and reactivated.
+ * Keeps one clone per coin prefab and recycles the clones ahead of the player. Start finds the
+ * player by its tag unless one is set, then Initializing clones each prefab under this object and
+ * places it at a random spawn line's x, 100 to 4999 units ahead in z. Every frame, a clone that
+ * is too far from the player or more than 20 units behind is moved to a fresh spot ahead and
+ * reactivated.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -40,7 +41,9 @@ public class CoinsPooling : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-	
+		if(!player)
+			player = GameObject.FindGameObjectWithTag("Player").transform;
+		Initializing();
 	}
 
 

@@ -67,6 +67,11 @@ public class VoxelArenaManager : MonoBehaviour {
 
 		StartCoroutine(PreparePlayerValues());
 
+        int tempSpawnDelayCar = PlayerPrefs.GetInt(PlayersList.Instance.getPrefsPrefix() + "_spawnDelayCar");
+		if (tempSpawnDelayCar > 0){
+			spawnDelay = tempSpawnDelayCar;
+		}
+
 		PoolAllCars();
 
 		currentWave = 1;
@@ -88,11 +93,6 @@ public class VoxelArenaManager : MonoBehaviour {
                 maxOpponents = tempMaxOppCar;
             }
         }
-        
-        int tempSpawnDelayCar = PlayerPrefs.GetInt(PlayersList.Instance.getPrefsPrefix() + "_spawnDelayCar");
-		if (tempSpawnDelayCar > 0){
-			spawnDelay = tempSpawnDelayCar;
-		}
 
 		gameMode = (int)0;
     }

@@ -8,7 +8,7 @@ public class TankWeaponTests
 {
 	const string P = Vehicles.PrefsPrefix;
 	// PlayersList indexes of the vehicles; their index in their mode's list is the saved CarIndex.
-	const int BlockTank = 5, HeavyTank = 6, GunBuggy = 12, LaserBuggy = 13;
+	const int BlockTank = 5, HeavyTank = 6, WeaponCar = 3, LaserCar = 2;
 
 	public TankWeaponTests ()
 	{
@@ -41,6 +41,11 @@ public class TankWeaponTests
 		return Object.FindObjectOfType<VoxelArenaManager> ().activeAiTransforms;
 	}
 
+	static float Angle (Vector3 a, Vector3 b)
+	{
+		return (float)System.Math.Acos (Mathf.Clamp (Vector3.Dot (a.normalized, b.normalized), -1f, 1f)) * Mathf.Rad2Deg;
+	}
+
 	static int Shells ()
 	{
 		return Object.FindObjectsOfType<TankShell> ().Length;
@@ -69,7 +74,7 @@ public class TankWeaponTests
 		Assert.True (Object.FindObjectOfType<CameraPerlinShake> ().isShaking);
 		TankShell shell = Object.FindObjectsOfType<TankShell> ().Single (s => (s.transform.position - launcher.position).magnitude < 0.1f);
 		Vector3 flight = shell.rb.velocity;
-		Assert.True (Vector3.Angle (flight, turret.target.position - launcher.position) < 2f);
+		Assert.True (Angle (flight, turret.target.position - launcher.position) < 2f);
 
 		// The shell meets the opponent's nearest hit box on its way and blasts the voxels there.
 		RaycastHit hit;
@@ -85,12 +90,12 @@ public class TankWeaponTests
 	[Fact]
 	public void WeaponCarEmptiesItsGunAndReloads ()
 	{
-		// The values the upgrade menu saves for the car (index 4 among the cars).
-		PlayerPrefs.SetFloat (P + "AmmoValue_4", 50f);
-		PlayerPrefs.SetFloat (P + "DamageValue_4", 200f);
-		PlayerPrefs.SetFloat (P + "RangeValue_4", 35f);
-		PlayerPrefs.SetFloat (P + "AimSpeedValue_4", 90f);
-		GameObject player = Play (GunBuggy, 4, ModeSettings.Type.Car);
+		// The values the upgrade menu saves for the car (its CarIndex).
+		PlayerPrefs.SetFloat (P + "AmmoValue_3", 50f);
+		PlayerPrefs.SetFloat (P + "DamageValue_3", 200f);
+		PlayerPrefs.SetFloat (P + "RangeValue_3", 35f);
+		PlayerPrefs.SetFloat (P + "AimSpeedValue_3", 90f);
+		GameObject player = Play (WeaponCar, 3, ModeSettings.Type.Car);
 		EngineHost.RunSeconds (0.1f);
 		VehicleWeaponModule module = player.GetComponent<VehicleWeaponModule> ();
 		csGun gun = player.GetComponentInChildren<csGun> ();
@@ -128,11 +133,10 @@ public class TankWeaponTests
 	[Fact]
 	public void TurretTakesTheNearestLiveOpponentInRangeAndTheLockHoldsIt ()
 	{
-		PlayerPrefs.SetInt (P + "_spawnDelayCar", 1);
 		// In this mode the lock button finds the turret 3 s after the start.
 		GameObject player = Play (BlockTank, 0, ModeSettings.Type.Tank, "Yes");
 		Turret_CS turret = player.GetComponentInChildren<Turret_CS> ();
-		EngineHost.RunSeconds (7.5f);
+		EngineHost.RunSeconds (25.5f);   // opponents come out at 5, 15 and 25 s
 		Transform[] opp = Opponents ();
 		Assert.Equal (3, opp.Length);
 		opp[0].position = new Vector3 (8f, 0.5f, 0f);
@@ -169,7 +173,7 @@ public class TankWeaponTests
 		EngineHost.RunSeconds (5.1f);
 		Transform opponent = Assert.Single (Opponents ());
 		opponent.position = new Vector3 (0f, 0.5f, 15f);
-		opponent.rotation = Quaternion.LookRotation (Vector3.back);
+		opponent.rotation = Quaternion.LookRotation (new Vector3 (0f, 0f, -1f));
 		Turret_CS ai = opponent.GetComponentInChildren<Turret_CS> ();
 		GameObject wall = null;
 		EngineHost.Build (() => {
@@ -223,10 +227,10 @@ public class TankWeaponTests
 		Click ("Aim");
 		EngineHost.Frame ();
 		Transform cupola = player.GetComponent<TankTurret> ().turret.transform;
-		Assert.True (Vector3.Angle (cupola.forward, opponent.position - player.transform.position) < 1f);
+		Assert.True (Angle (cupola.forward, opponent.position - player.transform.position) < 1f);
 		opponent.position = new Vector3 (-20f, 0.5f, 0f);
 		EngineHost.Frame ();
-		Assert.True (Vector3.Angle (cupola.forward, new Vector3 (1f, 0f, 1f)) < 1f);
+		Assert.True (Angle (cupola.forward, new Vector3 (1f, 0f, 1f)) < 1f);
 		int shells = Shells ();
 		Click ("Shoot");
 		Assert.Equal (shells + 1, Shells ());
@@ -241,10 +245,10 @@ public class TankWeaponTests
 	[Fact]
 	public void LaserDrainsWhileFiringAndReloads ()
 	{
-		PlayerPrefs.SetFloat (P + "AmmoValue_5", 3f);
-		PlayerPrefs.SetFloat (P + "DamageValue_5", 50f);
-		PlayerPrefs.SetFloat (P + "RangeValue_5", 25f);
-		GameObject player = Play (LaserBuggy, 5, ModeSettings.Type.Car);
+		PlayerPrefs.SetFloat (P + "AmmoValue_2", 3f);
+		PlayerPrefs.SetFloat (P + "DamageValue_2", 50f);
+		PlayerPrefs.SetFloat (P + "RangeValue_2", 25f);
+		GameObject player = Play (LaserCar, 2, ModeSettings.Type.Car);
 		EngineHost.RunSeconds (0.1f);
 		VehicleWeaponModule module = player.GetComponent<VehicleWeaponModule> ();
 		csLaser_ContinueFiring beam = module.laser.ContinueLaser[0];
