@@ -45,39 +45,6 @@ public class PartJointAI
 /// The opponent cars' counterpart of DetachablePart: a hit whose relative speed is above
 /// breakForce knocks the part off once and the car's DamageManager counts it with DeductPart.
 /// </summary>
-public class DetachablePartAI : MonoBehaviour
+public class DetachablePartAI : DetachablePart
 {
-	public float looseForce;
-	public float breakForce;
-
-	private bool detached;
-
-	void OnCollisionEnter(Collision col)
-	{
-		if(detached)
-		{
-			return;
-		}
-		if(col.relativeVelocity.magnitude > breakForce)
-		{
-			Detach();
-		}
-	}
-
-	void Detach()
-	{
-		detached = true;
-		DamageManager dm = GetComponentInParent<DamageManager>();
-		transform.parent = null;
-		Rigidbody rb = gameObject.GetComponent<Rigidbody>();
-		if(rb == null)
-		{
-			rb = gameObject.AddComponent<Rigidbody>();
-		}
-		rb.isKinematic = false;
-		if(dm != null)
-		{
-			dm.DeductPart();
-		}
-	}
 }
