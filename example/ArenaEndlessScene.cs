@@ -163,20 +163,7 @@ public static class ArenaEndlessScene {
 		Transform hud = round.hud;
 		PlayerCars ("Crash", false);
 
-		// This scene's camera is a rig: the round's single camera makes way for it.
-		GameObject single = round.mainCamera.gameObject;
-		single.tag = "Untagged";
-		single.SetActive (false);
-		Object.Destroy (single);
-		GameObject rig = GameplayScenes.Obj ("Camera Rig", null);
-		rig.tag = "MainCamera";
-		round.vehicleCamera = rig.Add<VehicleCameraController> ();
-		round.vehicleCamera.smoothFollowSettings.distance = 8f;
-		round.vehicleCamera.smoothFollowSettings.height = 3f;
-		round.mainCamera = GameplayScenes.Obj ("Gameplay Camera", rig.transform).Add<Camera> ();
-		round.mainCamera.gameObject.Add<AudioListener> ();
-		round.gameManager.vcc = round.vehicleCamera;
-		round.gameManager.mainPlayerCam = round.mainCamera;
+		GameplayScenes.CameraRig (round);
 
 		ArenaHandler handler = GameplayScenes.Obj ("ArenaHandler", null).Add<ArenaHandler> ();
 		handler.countDownTimer = 5;
@@ -223,11 +210,11 @@ public static class ArenaEndlessScene {
 		root.tag = "Player";
 		Body (root);
 		VehicleController controller = root.Add<VehicleController> ();
-		controller.centerOfMass = Child ("CoM", root.transform, new Vector3 (0f, -0.2f, 0f)).transform;
-		root.Add<PlayerHandler> ().boostParticles = Particle ("Boost Particles", root.transform);
+		controller.centerOfMass = Vehicles.Child ("CoM", root.transform, new Vector3 (0f, -0.2f, 0f)).transform;
+		root.Add<PlayerHandler> ().boostParticles = Vehicles.Particle ("Boost Particles", root.transform);
 
 		// The paint goes on the body mesh VehicleDamage lists.
-		GameObject body = Child ("Body", root.transform, Vector3.zero);
+		GameObject body = Vehicles.Child ("Body", root.transform, Vector3.zero);
 		MeshFilter mesh = body.Add<MeshFilter> ();
 		body.Add<MeshRenderer> ().sharedMaterial = new Material (Shader.Find ("3DAutosports/Car Paint"));
 		VehicleDamage damage = root.Add<VehicleDamage> ();
@@ -251,7 +238,7 @@ public static class ArenaEndlessScene {
 		root.tag = "OtherPlayerCar";
 		Body (root);
 		SAICSmartAICar ai = root.Add<SAICSmartAICar> ();
-		ai.COM = Child ("COM", root.transform, new Vector3 (0f, -0.2f, 0f)).transform;
+		ai.COM = Vehicles.Child ("COM", root.transform, new Vector3 (0f, -0.2f, 0f)).transform;
 		ai.navigator = root.Add<NavMeshAgent> ();
 		ai.engineTorque = 600f;
 		ai.antiRoll = 5000f;
@@ -260,21 +247,21 @@ public static class ArenaEndlessScene {
 		root.Add<VehicleDamageAI> ().minVelocity = 10f;
 		Damage (root, true, OpponentParts);
 
-		GameObject tag = Child ("Name Tag", root.transform, new Vector3 (0f, 2f, 0f));
+		GameObject tag = Vehicles.Child ("Name Tag", root.transform, new Vector3 (0f, 2f, 0f));
 		tag.Add<AINameTag> ();
 		tag.Add<Text> ().text = root.name;
 		if (healthBar) {
-			GameObject canvas = Child ("HP Canvas", root.transform, new Vector3 (0f, 1.5f, 0f));
+			GameObject canvas = Vehicles.Child ("HP Canvas", root.transform, new Vector3 (0f, 1.5f, 0f));
 			canvas.Add<Billboard> ();
 			HealthBar_AI bar = canvas.Add<HealthBar_AI> ();
 			bar.isVoxel = false;
-			bar.aislider = Child ("HP Slider", canvas.transform, Vector3.zero).Add<Slider> ();
+			bar.aislider = Vehicles.Child ("HP Slider", canvas.transform, Vector3.zero).Add<Slider> ();
 		}
 	}
 
 	static void Body (GameObject root) {
 		root.Add<Rigidbody> ().mass = 1200f;
-		GameObject chasis = Child ("Chasis", root.transform, Vector3.zero);
+		GameObject chasis = Vehicles.Child ("Chasis", root.transform, Vector3.zero);
 		chasis.tag = "Chasis";
 		chasis.Add<BoxCollider> ().size = new Vector3 (1.8f, 0.9f, 3f);
 	}
@@ -290,7 +277,7 @@ public static class ArenaEndlessScene {
 		damage.breakForce = 5f;
 		damage.parts = new GameObject[count];
 		for (int i = 0; i < count; i++) {
-			GameObject part = Child (partNames[i], root.transform, Quaternion.Euler (0f, 360f / count * i, 0f) * new Vector3 (0f, 0.2f, 1.4f));
+			GameObject part = Vehicles.Child (partNames[i], root.transform, Quaternion.Euler (0f, 360f / count * i, 0f) * new Vector3 (0f, 0.2f, 1.4f));
 			part.Add<BoxCollider> ().size = new Vector3 (0.8f, 0.4f, 0.2f);
 			part.Add<MeshFilter> ();
 			part.Add<MeshRenderer> ();
@@ -305,23 +292,10 @@ public static class ArenaEndlessScene {
 			}
 			damage.parts[i] = part;
 		}
-		damage.smokeParticle = Particle ("Smoke", root.transform);
-		damage.impactParticle = Particle ("Impact", root.transform);
-		damage.fireParticle = Particle ("Fire", root.transform);
-		damage.explodeParticle = Particle ("Explosion", root.transform);
+		damage.smokeParticle = Vehicles.Particle ("Smoke", root.transform);
+		damage.impactParticle = Vehicles.Particle ("Impact", root.transform);
+		damage.fireParticle = Vehicles.Particle ("Fire", root.transform);
+		damage.explodeParticle = Vehicles.Particle ("Explosion", root.transform);
 		return damage;
-	}
-
-	static GameObject Particle (string name, Transform parent) {
-		GameObject go = Child (name, parent, Vector3.zero);
-		go.Add<ParticleSystem> ();
-		return go;
-	}
-
-	static GameObject Child (string name, Transform parent, Vector3 localPosition) {
-		GameObject go = new GameObject (name);
-		go.transform.SetParent (parent);
-		go.transform.localPosition = localPosition;
-		return go;
 	}
 }

@@ -380,6 +380,23 @@ public static class GameplayScenes {
 	// Plays the round the last scene load built, if the active scene is one: taps Play, runs
 	// seconds of game time and prints the HUD; then, unless the round has ended by itself, leaves
 	// it through the pause menu, and prints the game-over screen once it has shown.
+	// The round's single camera makes way for a rig with the gameplay camera as its child.
+	public static void CameraRig (Round round) {
+		GameObject single = round.mainCamera.gameObject;
+		single.tag = "Untagged";
+		single.SetActive (false);
+		Object.Destroy (single);
+		GameObject rig = Obj ("Camera Rig", null);
+		rig.tag = "MainCamera";
+		round.vehicleCamera = rig.Add<VehicleCameraController> ();
+		round.vehicleCamera.smoothFollowSettings.distance = 8f;
+		round.vehicleCamera.smoothFollowSettings.height = 3f;
+		round.mainCamera = Obj ("Gameplay Camera", rig.transform).Add<Camera> ();
+		round.mainCamera.gameObject.Add<AudioListener> ();
+		round.gameManager.vcc = round.vehicleCamera;
+		round.gameManager.mainPlayerCam = round.mainCamera;
+	}
+
 	public static void RunAndReport (float seconds) {
 		Round round = current;
 		if (round == null || round.gameManager == null) {

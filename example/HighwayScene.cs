@@ -20,7 +20,7 @@ public static class HighwayScene {
 
 	public static void Build (GameplayScenes.Round round) {
 		Transform hud = round.hud;
-		CameraRig (round);
+		GameplayScenes.CameraRig (round);
 		foreach (GameObject level in round.levels) {
 			level.GetComponent<LevelTime> ().isEnabled = true;
 		}
@@ -97,23 +97,6 @@ public static class HighwayScene {
 			model.Add<MeshFilter> ();
 			model.Add<MeshRenderer> ();
 		}
-	}
-
-	// The round's single camera makes way for a rig with the gameplay camera as its child.
-	static void CameraRig (GameplayScenes.Round round) {
-		GameObject single = round.mainCamera.gameObject;
-		single.tag = "Untagged";
-		single.SetActive (false);
-		Object.Destroy (single);
-		GameObject rig = GameplayScenes.Obj ("Camera Rig", null);
-		rig.tag = "MainCamera";
-		round.vehicleCamera = rig.Add<VehicleCameraController> ();
-		round.vehicleCamera.smoothFollowSettings.distance = 8f;
-		round.vehicleCamera.smoothFollowSettings.height = 3f;
-		round.mainCamera = GameplayScenes.Obj ("Gameplay Camera", rig.transform).Add<Camera> ();
-		round.mainCamera.gameObject.Add<AudioListener> ();
-		round.gameManager.vcc = round.vehicleCamera;
-		round.gameManager.mainPlayerCam = round.mainCamera;
 	}
 
 	// Lanes 4 units apart across the road; on the two-way road the left two come the other way.

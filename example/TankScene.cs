@@ -63,14 +63,14 @@ public static class TankScene {
 		handler.tsf = ShellFire (turret);
 
 		TankTurret cupola = root.Add<TankTurret> ();
-		cupola.turret = Child ("Cupola", root.transform, new Vector3 (0.5f, 1.1f, -0.5f));
-		cupola.barrel = Child ("Cupola Barrel", cupola.turret.transform, new Vector3 (0f, 0f, 0.3f));
-		cupola.target = Child ("Aim Point", root.transform, new Vector3 (0f, 0f, 10f)).transform;
+		cupola.turret = Vehicles.Child ("Cupola", root.transform, new Vector3 (0.5f, 1.1f, -0.5f));
+		cupola.barrel = Vehicles.Child ("Cupola Barrel", cupola.turret.transform, new Vector3 (0f, 0f, 0.3f));
+		cupola.target = Vehicles.Child ("Aim Point", root.transform, new Vector3 (0f, 0f, 10f)).transform;
 		handler.tankTurret = cupola;
 
 		VehicleController controller = root.GetComponent<VehicleController> ();
 		foreach (float side in new float[] { -1f, 1f }) {
-			GameObject track = Child (side < 0f ? "Track L" : "Track R", root.transform, new Vector3 (side, -0.3f, 0f));
+			GameObject track = Vehicles.Child (side < 0f ? "Track L" : "Track R", root.transform, new Vector3 (side, -0.3f, 0f));
 			track.Add<MeshRenderer> ().sharedMaterial = new Material (Shader.Find ("Tracks"));
 			track.Add<TankTracks> ().vc = controller;
 		}
@@ -94,7 +94,7 @@ public static class TankScene {
 	}
 
 	static Turret_CS Turret (GameObject root, bool laser, bool player) {
-		GameObject turretObject = Child ("Turret", root.transform, new Vector3 (0f, 0.6f, 0f));
+		GameObject turretObject = Vehicles.Child ("Turret", root.transform, new Vector3 (0f, 0.6f, 0f));
 		if (player) {
 			turretObject.tag = "Turret";
 		}
@@ -103,11 +103,11 @@ public static class TankScene {
 		turret.maxTargetingDistance = 40f;
 		turret.timerLimit = 1f;
 
-		GameObject upper = Child ("TurretUpper", Child ("Turret", turretObject.transform, Vector3.zero).transform, new Vector3 (0f, 0.3f, 0f));
+		GameObject upper = Vehicles.Child ("TurretUpper", Vehicles.Child ("Turret", turretObject.transform, Vector3.zero).transform, new Vector3 (0f, 0.3f, 0f));
 		upper.tag = "TurretUpper";
-		turret.gun = Child ("Gun", upper.transform, new Vector3 (0f, 0f, 0.6f)).transform;
+		turret.gun = Vehicles.Child ("Gun", upper.transform, new Vector3 (0f, 0f, 0.6f)).transform;
 		if (laser) {
-			csLaser_ContinueFiring beam = Child ("Laser Beam", turret.gun, Vector3.zero).Add<csLaser_ContinueFiring> ();
+			csLaser_ContinueFiring beam = Vehicles.Child ("Laser Beam", turret.gun, Vector3.zero).Add<csLaser_ContinueFiring> ();
 			beam.RigidBodyHitForce = 800f;
 			beam.RigidbodyHitRadious = 2f;
 			beam.MaxLength = 30f;
@@ -115,8 +115,8 @@ public static class TankScene {
 			upper.Add<csLaserFireController> ().ContinueLaser = new csLaser_ContinueFiring[] { beam };
 		} else {
 			csGun gun = upper.Add<csGun> ();
-			gun.FirePoint = Child ("FirePoint", turret.gun, Vector3.zero).transform;
-			Child ("Muzzle", gun.FirePoint, Vector3.zero);
+			gun.FirePoint = Vehicles.Child ("FirePoint", turret.gun, Vector3.zero).transform;
+			Vehicles.Child ("Muzzle", gun.FirePoint, Vector3.zero);
 			gun.Bullet = GameplayScenes.Prefab ("Rocket", Rocket).transform;
 		}
 		return turret;
@@ -125,8 +125,8 @@ public static class TankScene {
 	static TankShellFire ShellFire (Turret_CS turret) {
 		TankShellFire fire = turret.gameObject.Add<TankShellFire> ();
 		fire.Projectile = GameplayScenes.Prefab ("Tank Shell", Shell);
-		fire.Launcher = Child ("Launcher", turret.gun, Vector3.zero).transform;
-		fire.smokeEffect = Child ("Smoke", turret.gun, Vector3.zero);
+		fire.Launcher = Vehicles.Child ("Launcher", turret.gun, Vector3.zero).transform;
+		fire.smokeEffect = Vehicles.Child ("Smoke", turret.gun, Vector3.zero);
 		fire.smokeEffect.Add<ParticleSystem> ();
 		fire.smokeEffect.Add<AudioSource> ().clip = GameplayScenes.Clip ("Cannon", 1f);
 		return fire;
@@ -145,18 +145,11 @@ public static class TankScene {
 		body.mass = 20f;
 		root.Add<BoxCollider> ().size = new Vector3 (0.2f, 0.2f, 0.5f);
 		root.Add<TrailRenderer> ();
-		Child ("Shell Mesh", root.transform, Vector3.zero).Add<MeshRenderer> ();
+		Vehicles.Child ("Shell Mesh", root.transform, Vector3.zero).Add<MeshRenderer> ();
 		TankShell shell = root.Add<TankShell> ();
 		shell.rb = body;
-		shell.impactParticle = Child ("Impact", root.transform, Vector3.zero);
+		shell.impactParticle = Vehicles.Child ("Impact", root.transform, Vector3.zero);
 		shell.impactParticle.Add<ParticleSystem> ();
 		shell.impactParticle.SetActive (false);
-	}
-
-	static GameObject Child (string name, Transform parent, Vector3 localPosition) {
-		GameObject go = new GameObject (name);
-		go.transform.SetParent (parent);
-		go.transform.localPosition = localPosition;
-		return go;
 	}
 }

@@ -278,13 +278,13 @@ public static class Vehicles {
 		return wheels;
 	}
 
-	static GameObject Particle (string name, Transform parent) {
+	public static GameObject Particle (string name, Transform parent) {
 		GameObject go = Child (name, parent, Vector3.zero);
 		go.Add<ParticleSystem> ();
 		return go;
 	}
 
-	static GameObject Child (string name, Transform parent, Vector3 localPosition) {
+	public static GameObject Child (string name, Transform parent, Vector3 localPosition) {
 		GameObject go = new GameObject (name);
 		go.transform.SetParent (parent);
 		go.transform.localPosition = localPosition;

@@ -70,21 +70,21 @@ public static class ZombieScene {
 		FP_CameraLook look = root.Add<FP_CameraLook> ();
 		VoxelFpsPlayer player = root.Add<VoxelFpsPlayer> ();
 
-		GameObject body = Child ("Body", root.transform, Vector3.zero);
+		GameObject body = Vehicles.Child ("Body", root.transform, Vector3.zero);
 		Volume head = Voxels ("Head", body.transform, new Vector3 (0f, 1.7f, 0f), 4, 4, 4);
 
-		GameObject camera = Child ("Main Camera", root.transform, new Vector3 (0f, 1.6f, 0f));
+		GameObject camera = Vehicles.Child ("Main Camera", root.transform, new Vector3 (0f, 1.6f, 0f));
 		camera.Add<Camera> ().fieldOfView = 60f;
 		camera.SetActive (false);
 		player.mainCamera = camera;
-		GameObject gun = Child ("Gun Mesh", camera.transform, new Vector3 (0.3f, -0.3f, 0.5f));
+		GameObject gun = Vehicles.Child ("Gun Mesh", camera.transform, new Vector3 (0.3f, -0.3f, 0.5f));
 		gun.Add<Animator> ();
-		player.weaponTransform = Child ("Weapon Holder", gun.transform, Vector3.zero).transform;
-		player.uiCamera = Child ("UI Camera", root.transform, Vector3.zero);
+		player.weaponTransform = Vehicles.Child ("Weapon Holder", gun.transform, Vector3.zero).transform;
+		player.uiCamera = Vehicles.Child ("UI Camera", root.transform, Vector3.zero);
 		player.uiCamera.Add<Camera> ();
 		player.uiCamera.SetActive (false);
 
-		Transform canvas = Child ("Player Canvas", root.transform, Vector3.zero).transform;
+		Transform canvas = Vehicles.Child ("Player Canvas", root.transform, Vector3.zero).transform;
 		player.hpSlider = GameplayScenes.Obj ("HP", canvas).Add<Slider> ();
 		player.waveInfoLabel = GameplayScenes.Txt ("Wave", canvas, "");
 		player.targetsInfoLabel = GameplayScenes.Txt ("Targets", canvas, "");
@@ -107,7 +107,7 @@ public static class ZombieScene {
 		ThirdPersonController character = root.Add<ThirdPersonController> ();
 		character.charAnimator = body.Add<Animator> ();
 		character.headVolume = head.transform;
-		character.headPlaceholder = Child ("Head Placeholder", camera.transform, new Vector3 (0f, 0.1f, -0.1f)).transform;
+		character.headPlaceholder = Vehicles.Child ("Head Placeholder", camera.transform, new Vector3 (0f, 0.1f, -0.1f)).transform;
 		character.mainCam = camera;
 		character.uiCam = player.uiCamera;
 		character.playerCanvas = canvas.gameObject;
@@ -129,12 +129,12 @@ public static class ZombieScene {
 		VoxelEnemy enemy = root.Add<VoxelEnemy> ();
 		enemy.charAnimator = animator;
 		enemy.wanderSounds = new AudioClip[] { GameplayScenes.Clip ("Zombie Groan", 1.2f), GameplayScenes.Clip ("Zombie Growl", 0.9f) };
-		Transform body = Child ("Body", root.transform, new Vector3 (0f, 1.2f, 0f)).transform;
-		Transform neck = Child ("Neck", body, new Vector3 (0f, 0.4f, 0f)).transform;
-		Transform leftArm = Child ("Left Arm", body, new Vector3 (-0.4f, 0.35f, 0f)).transform;
-		Transform rightArm = Child ("Right Arm", body, new Vector3 (0.4f, 0.35f, 0f)).transform;
-		Transform leftLeg = Child ("Left Leg", root.transform, new Vector3 (-0.15f, 0.8f, 0f)).transform;
-		Transform rightLeg = Child ("Right Leg", root.transform, new Vector3 (0.15f, 0.8f, 0f)).transform;
+		Transform body = Vehicles.Child ("Body", root.transform, new Vector3 (0f, 1.2f, 0f)).transform;
+		Transform neck = Vehicles.Child ("Neck", body, new Vector3 (0f, 0.4f, 0f)).transform;
+		Transform leftArm = Vehicles.Child ("Left Arm", body, new Vector3 (-0.4f, 0.35f, 0f)).transform;
+		Transform rightArm = Vehicles.Child ("Right Arm", body, new Vector3 (0.4f, 0.35f, 0f)).transform;
+		Transform leftLeg = Vehicles.Child ("Left Leg", root.transform, new Vector3 (-0.15f, 0.8f, 0f)).transform;
+		Transform rightLeg = Vehicles.Child ("Right Leg", root.transform, new Vector3 (0.15f, 0.8f, 0f)).transform;
 		enemy.picaVoxelParts = new Transform[] {
 			Voxels ("Torso", body, Vector3.zero, 6, 8, 3).transform,
 			Voxels ("Head", neck, new Vector3 (0f, 0.2f, 0f), 4, 4, 4).transform,
@@ -146,17 +146,11 @@ public static class ZombieScene {
 	}
 
 	static Volume Voxels (string name, Transform parent, Vector3 position, int x, int y, int z) {
-		Volume volume = Child (name, parent, position).Add<Volume> ();
+		Volume volume = Vehicles.Child (name, parent, position).Add<Volume> ();
 		volume.XSize = x;
 		volume.YSize = y;
 		volume.ZSize = z;
 		volume.VoxelSize = 0.1f;
 		return volume;
-	}
-
-	static GameObject Child (string name, Transform parent, Vector3 localPosition) {
-		GameObject go = GameplayScenes.Obj (name, parent);
-		go.transform.localPosition = localPosition;
-		return go;
 	}
 }
