@@ -76,16 +76,7 @@ public static class GameplayScenes {
 
 		round.timeManager = Obj ("TimeManager", null).Add<TimeManager> ();
 
-		AdManager ads = Obj ("AdManager", null).Add<AdManager> ();
-		ads.amh = ads.gameObject.Add<AdManagerHelper> ();
-		ads.androidBannerUnitId = "android-banner";
-		ads.iosBannerUnitId = "ios-banner";
-		ads.androidInterstitialUnitId = "android-interstitial";
-		ads.iosInterstitialUnitId = "ios-interstitial";
-		ads.androidNativeUnitId = "android-native";
-		ads.iosNativeUnitId = "ios-native";
-		ads.androidRewardedId = "android-rewarded";
-		ads.iosRewardedId = "ios-rewarded";
+		Ads ();
 
 		GPGSActions gpgs = Obj ("GPGSActions", null).Add<GPGSActions> ();
 		gpgs.lead_ID = "leaderboard_best_score";
@@ -375,11 +366,21 @@ public static class GameplayScenes {
 		return parent;
 	}
 
-	// ---- the example's run of a round
+	// The ad manager with its helper and the ad unit ids, as every scene holds it.
+	public static AdManager Ads () {
+		AdManager ads = Obj ("AdManager", null).Add<AdManager> ();
+		ads.amh = ads.gameObject.Add<AdManagerHelper> ();
+		ads.androidBannerUnitId = "android-banner";
+		ads.iosBannerUnitId = "ios-banner";
+		ads.androidInterstitialUnitId = "android-interstitial";
+		ads.iosInterstitialUnitId = "ios-interstitial";
+		ads.androidNativeUnitId = "android-native";
+		ads.iosNativeUnitId = "ios-native";
+		ads.androidRewardedId = "android-rewarded";
+		ads.iosRewardedId = "ios-rewarded";
+		return ads;
+	}
 
-	// Plays the round the last scene load built, if the active scene is one: taps Play, runs
-	// seconds of game time and prints the HUD; then, unless the round has ended by itself, leaves
-	// it through the pause menu, and prints the game-over screen once it has shown.
 	// The round's single camera makes way for a rig with the gameplay camera as its child.
 	public static void CameraRig (Round round) {
 		GameObject single = round.mainCamera.gameObject;
@@ -397,6 +398,11 @@ public static class GameplayScenes {
 		round.gameManager.mainPlayerCam = round.mainCamera;
 	}
 
+	// ---- the example's run of a round
+
+	// Plays the round the last scene load built, if the active scene is one: taps Play, runs
+	// seconds of game time and prints the HUD; then, unless the round has ended by itself, leaves
+	// it through the pause menu, and prints the game-over screen once it has shown.
 	public static void RunAndReport (float seconds) {
 		Round round = current;
 		if (round == null || round.gameManager == null) {

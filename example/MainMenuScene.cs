@@ -27,16 +27,7 @@ public static class MainMenuScene {
 		AnalyticsManager analytics = Manager<AnalyticsManager> ("Analytics Manager");
 		analytics.googleAnalytics = analytics.gameObject.AddComponent<GoogleAnalyticsV4> ();
 
-		AdManager ads = Manager<AdManager> ("Ad Manager");
-		ads.amh = ads.gameObject.AddComponent<AdManagerHelper> ();
-		ads.androidBannerUnitId = "android-banner";
-		ads.iosBannerUnitId = "ios-banner";
-		ads.androidInterstitialUnitId = "android-interstitial";
-		ads.iosInterstitialUnitId = "ios-interstitial";
-		ads.androidNativeUnitId = "android-native";
-		ads.iosNativeUnitId = "ios-native";
-		ads.androidRewardedId = "android-rewarded";
-		ads.iosRewardedId = "ios-rewarded";
+		AdManager ads = GameplayScenes.Ads ();
 
 		GPGSActions gpgs = Manager<GPGSActions> ("GPGS Actions");
 		gpgs.lead_ID = "leaderboard_best_score";
