@@ -486,11 +486,12 @@ public static class GameplayScenes {
 		return prefab;
 	}
 
-	public static GameObject Obj (string name, Transform parent) {
+	public static GameObject Obj (string name, Transform parent, bool active = true) {
 		GameObject go = new GameObject (name);
 		if (parent != null) {
 			go.transform.SetParent (parent, false);
 		}
+		go.SetActive (active);
 		return go;
 	}
 

@@ -10,6 +10,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using static GameplayScenes;
 
 public static class MainMenuScene {
 
@@ -463,7 +464,7 @@ public static class MainMenuScene {
 		// Reward screens: watch a video for coins (RewardsHandler and the Cash* buttons)
 		GameObject rewardStart = Obj ("Reward Start Screen", ui, false);
 		rewardStart.AddComponent<CashStartScreen> ();
-		Txt ("Label", Btn ("Watch", rewardStart.transform).gameObject.AddComponent<CashWatchButton> ().transform, "");
+		Btn ("Watch", rewardStart.transform).gameObject.AddComponent<CashWatchButton> ();
 		Btn ("Back", rewardStart.transform).gameObject.AddComponent<CashBackButton> ();
 		GameObject rewardOk = Obj ("Reward OK Screen", ui, false);
 		rewardOk.AddComponent<CashScreen> ();
@@ -650,59 +651,10 @@ public static class MainMenuScene {
 		return Obj (name, null).AddComponent<T> ();
 	}
 
-	static GameObject Obj (string name, Transform parent, bool active = true) {
-		GameObject obj = new GameObject (name);
-		if (parent != null) {
-			obj.transform.SetParent (parent);
-		}
-		if (!active) {
-			obj.SetActive (false);
-		}
-		return obj;
-	}
-
-	static Transform At (string name, Transform parent, Vector3 position) {
-		Transform t = Obj (name, parent).transform;
-		t.position = position;
-		return t;
-	}
-
 	static void Place (Transform t, Vector3 position, Vector3 lookAt) {
 		t.position = position;
 		if (lookAt != position) {
 			t.rotation = Quaternion.LookRotation (lookAt - position);
 		}
-	}
-
-	static Button Btn (string name, Transform parent, params UnityAction[] onClick) {
-		GameObject obj = Obj (name, parent);
-		obj.AddComponent<Image> ();
-		Button button = obj.AddComponent<Button> ();
-		foreach (UnityAction action in onClick) {
-			button.onClick.AddListener (action);
-		}
-		return button;
-	}
-
-	static Text Txt (string name, Transform parent, string text) {
-		Text label = Obj (name, parent).AddComponent<Text> ();
-		label.text = text;
-		return label;
-	}
-
-	static Image Img (string name, Transform parent, Sprite sprite) {
-		Image image = Obj (name, parent).AddComponent<Image> ();
-		image.sprite = sprite;
-		return image;
-	}
-
-	static Sprite Art (string name) {
-		Sprite sprite = new Sprite ();
-		sprite.name = name;
-		return sprite;
-	}
-
-	static AudioClip Clip (string name, float length) {
-		return AudioClip.Create (name, (int)(length * 44100), 1, 44100, false);
 	}
 }

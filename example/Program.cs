@@ -73,8 +73,9 @@ public static class Program {
 		foreach (ShowroomRotate shown in Object.FindObjectsOfType<ShowroomRotate> ()) {
 			System.Console.WriteLine ("On display: " + shown.gameObject.name.Replace ("(Clone)", ""));
 		}
+		// A button's caption, its name, is listed with the buttons.
 		foreach (Text label in Object.FindObjectsOfType<Text> ()) {
-			if (label.enabled && !string.IsNullOrEmpty (label.text)) {
+			if (label.enabled && !string.IsNullOrEmpty (label.text) && (label.transform.parent == null || label.text != label.transform.parent.name)) {
 				System.Console.WriteLine ("  " + label.gameObject.name + ": " + label.text.Replace ("\r", "").Replace ("\n", " / "));
 			}
 		}

@@ -13,6 +13,7 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Lean;
+using static GameplayScenes;
 
 public static class VoxelEditorScene {
 
@@ -100,27 +101,5 @@ public static class VoxelEditorScene {
 		lta.vca = vca;
 		lta.vem = vem;
 		lta.touchArea = touchPad;
-	}
-
-	static GameObject Obj (string name, Transform parent) {
-		GameObject go = new GameObject (name);
-		if (parent != null) {
-			go.transform.SetParent (parent, false);
-		}
-		return go;
-	}
-
-	static Button Btn (string name, Transform parent, UnityAction onClick) {
-		GameObject go = Obj (name, parent);
-		go.AddComponent<Image> ();
-		Button button = go.AddComponent<Button> ();
-		button.onClick.AddListener (onClick);
-		return button;
-	}
-
-	static Sprite Art (string name) {
-		Sprite sprite = new Sprite ();
-		sprite.name = name;
-		return sprite;
 	}
 }

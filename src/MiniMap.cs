@@ -1,6 +1,6 @@
 /*
  * Keeps a blip on the minimap for every registered target (an opponent car or a zombie). A blip
- * is a copy of blipPrefab, or a bare object when none is set; each LateUpdate it moves to its
+ * is a copy of blipPrefab; each LateUpdate it moves to its
  * target's position, and it is removed once the target or the blip is destroyed. The target is
  * handed its blip through the RegisterBlip message, so it can hide the blip when it dies.
  */
@@ -16,16 +16,7 @@ public class MiniMap : MonoBehaviour {
 
 	public void RegisterNewMiniMapBlip(GameObject target)
 	{
-		GameObject blip;
-		if(blipPrefab != null)
-		{
-			blip = Instantiate(blipPrefab, target.transform.position, Quaternion.identity) as GameObject;
-		}
-		else
-		{
-			blip = new GameObject("MiniMapBlip");
-			blip.transform.position = target.transform.position;
-		}
+		GameObject blip = Instantiate(blipPrefab, target.transform.position, Quaternion.identity) as GameObject;
 		blips.Add(blip.transform);
 		targets.Add(target);
 		target.SendMessage("RegisterBlip", blip.transform, SendMessageOptions.DontRequireReceiver);

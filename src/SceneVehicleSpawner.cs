@@ -35,11 +35,7 @@ public class SceneVehicleSpawner : MonoBehaviour {
 
 		ALRORIOSingleton<GameManager>.I.playerObject = this.playerObject;
 
-		EVP.VehicleCameraController cameraController = ALRORIOSingleton<GameManager>.I.vcc;
-		if (cameraController == null) {
-			cameraController = FindObjectOfType<EVP.VehicleCameraController> ();
-		}
-		cameraController.target = this.playerObject.transform;
+		ALRORIOSingleton<GameManager>.I.vcc.target = this.playerObject.transform;
 	}
 
 	void Start () {

@@ -241,10 +241,10 @@ public class MainMenuLevelsRewardsTests : IDisposable
 		Assert.False (shop.activeSelf);
 		Assert.True (AdManager.I.isRewardedReady);
 		Button watch = Shown ("Watch");
-		Assert.Equal ("WAIT 4.9s", Label ("Label"));
+		Assert.Equal ("WAIT 4.9s", watch.GetComponentInChildren<Text> ().text);
 		Assert.False (EngineHost.Click (watch));
 		EngineHost.RunSeconds (5f);
-		Assert.Equal ("WATCH NOW", Label ("Label"));
+		Assert.Equal ("WATCH NOW", watch.GetComponentInChildren<Text> ().text);
 
 		Assert.True (EngineHost.Click (watch));
 		Assert.Equal ("2000", Label ("Coins"));

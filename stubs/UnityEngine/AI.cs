@@ -11,21 +11,13 @@ namespace UnityEngine.AI
     public class NavMeshAgent : Behaviour
     {
         Vector3[] m_Corners = new Vector3[0];
-        Vector3 m_Destination;
 
         public float speed { get; set; } = 3.5f;
         public bool isStopped { get; set; }
 
-        public Vector3 destination
-        {
-            get { return m_Destination; }
-            set { SetDestination(value); }
-        }
-
         // The path is [the agent's position, the destination].
         public bool SetDestination(Vector3 target)
         {
-            m_Destination = target;
             m_Corners = new Vector3[] { transform.position, target };
             return true;
         }

@@ -67,7 +67,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
 
         internal override Bounds GetBounds()
         {
@@ -82,9 +81,7 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float suspensionDistance { get; set; } = 0.3f;
-        public float motorTorque { get; set; }
         public float brakeTorque { get; set; }
-        public float steerAngle { get; set; }
 
         internal override Bounds GetBounds() { return WorldSphere(center, radius); }
 

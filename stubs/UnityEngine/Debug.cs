@@ -6,7 +6,6 @@ namespace UnityEngine
     public sealed class Debug
     {
         public static void Log(object message) { Console.WriteLine(Text(message)); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + Text(message)); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + Text(message)); }
         public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
 

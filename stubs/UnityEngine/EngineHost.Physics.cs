@@ -6,7 +6,6 @@ namespace UnityEngine
     {
         public static void Collide(GameObject a, GameObject b, Vector3 point) { DeliverCollision("OnCollisionEnter", a, b, point); }
         public static void CollideStay(GameObject a, GameObject b, Vector3 point) { DeliverCollision("OnCollisionStay", a, b, point); }
-        public static void CollideExit(GameObject a, GameObject b, Vector3 point) { DeliverCollision("OnCollisionExit", a, b, point); }
 
         // OnTriggerEnter(Collider) goes to the trigger's side with the other collider, and to the other side with the trigger.
         public static void Trigger(Collider trigger, Collider other) { DeliverTrigger("OnTriggerEnter", trigger, other); }

@@ -97,7 +97,7 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
-        // Searches this object first, then its children depth first; inactive objects only when includeInactive.
+        // Searches this object first, whether active or not, then its children depth first; inactive children only when includeInactive.
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             T[] all = GetComponentsInChildren<T>(includeInactive);
@@ -131,11 +131,12 @@ namespace UnityEngine
                 if (c is T) list.Add((T)(object)c);
         }
 
-        // This object and its descendants, depth first; inactive ones (and what is below them) only when includeInactive.
+        // This object, active or not, and its descendants, depth first; inactive ones (and what is below them) only when includeInactive.
         internal static List<GameObject> Tree(GameObject root, bool includeInactive)
         {
             List<GameObject> list = new List<GameObject>();
             if (includeInactive || root.activeInHierarchy) AddTree(root, includeInactive, list);
+            else list.Add(root);
             return list;
         }
 

@@ -17,7 +17,6 @@ namespace UnityEngine.SceneManagement
         public string name { get { return m_Name; } }
         public int buildIndex { get { return m_Valid ? m_BuildIndex : -1; } }
         public string path { get { return m_Valid ? "Assets/Scenes/" + m_Name + ".unity" : ""; } }
-        public bool IsValid() { return m_Valid; }
     }
 
     public class SceneManager

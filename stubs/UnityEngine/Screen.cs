@@ -13,7 +13,5 @@ namespace UnityEngine
     public static class QualitySettings
     {
         public static int GetQualityLevel() { return EngineHost.QualityLevel; }
-
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { EngineHost.QualityLevel = index; }
     }
 }

@@ -194,7 +194,6 @@ namespace UnityEngine
         }
 
         public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-        public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
         // Pose copy used by Instantiate and when a RectTransform replaces a Transform.
         internal void CopyLocal(Transform from)

@@ -9,18 +9,10 @@ namespace UnityEngine.UI
     public struct ColorBlock
     {
         Color m_NormalColor;
-        Color m_HighlightedColor;
-        Color m_PressedColor;
         Color m_DisabledColor;
-        float m_ColorMultiplier;
-        float m_FadeDuration;
 
         public Color normalColor { get { return m_NormalColor; } set { m_NormalColor = value; } }
-        public Color highlightedColor { get { return m_HighlightedColor; } set { m_HighlightedColor = value; } }
-        public Color pressedColor { get { return m_PressedColor; } set { m_PressedColor = value; } }
         public Color disabledColor { get { return m_DisabledColor; } set { m_DisabledColor = value; } }
-        public float colorMultiplier { get { return m_ColorMultiplier; } set { m_ColorMultiplier = value; } }
-        public float fadeDuration { get { return m_FadeDuration; } set { m_FadeDuration = value; } }
 
         public static ColorBlock defaultColorBlock
         {
@@ -28,11 +20,7 @@ namespace UnityEngine.UI
             {
                 ColorBlock c = new ColorBlock();
                 c.m_NormalColor = new Color(1f, 1f, 1f, 1f);
-                c.m_HighlightedColor = new Color(0.9607843f, 0.9607843f, 0.9607843f, 1f);
-                c.m_PressedColor = new Color(0.78431374f, 0.78431374f, 0.78431374f, 1f);
                 c.m_DisabledColor = new Color(0.78431374f, 0.78431374f, 0.78431374f, 0.5019608f);
-                c.m_ColorMultiplier = 1f;
-                c.m_FadeDuration = 0.1f;
                 return c;
             }
         }
