@@ -117,8 +117,7 @@ public static class ArenaEndlessScene {
 
 	// A label shown for a moment: hidden, its text on a child.
 	static GameObject Label (string name, Transform hud) {
-		GameObject label = GameplayScenes.Obj (name, hud);
-		GameplayScenes.Txt ("Text", label.transform, "");
+		GameObject label = GameplayScenes.Txt (name, hud, "").gameObject;
 		label.SetActive (false);
 		return label;
 	}

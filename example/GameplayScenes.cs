@@ -178,8 +178,7 @@ public static class GameplayScenes {
 		game.fadePanel = fade;
 
 		// The points a combo's hit earns, shown for a second by ComboManager.
-		GameObject lostPoints = Obj ("Lost Points Label", hud);
-		Txt ("Lost Points", lostPoints.transform, "");
+		GameObject lostPoints = Txt ("Lost Points Label", hud, "").gameObject;
 		lostPoints.SetActive (false);
 		menus.lostPointsLabel = lostPoints;
 
@@ -275,8 +274,9 @@ public static class GameplayScenes {
 		arena.oppCounterLabel = Txt ("Opponents Label", hud, "");
 		arena.dmgCounterLabel = Txt ("Damage Label", hud, "");
 		// Active and blank until first used: VoxelArenaManager looks their texts up in Start.
-		arena.redTextLabel = Obj ("Red Label", hud);
-		Txt ("Red Text", arena.redTextLabel.transform, "").color = Color.red;
+		Text red = Txt ("Red Label", hud, "");
+		red.color = Color.red;
+		arena.redTextLabel = red.gameObject;
 		arena.greenTextLabel = Obj ("Green Label", hud);
 		Txt ("Green Text", arena.greenTextLabel.transform, "").color = Color.green;
 		arena.playerSlider = Obj ("Player HP", hud).Add<Slider> ();

@@ -243,7 +243,7 @@ public class ArenaEndlessManager : MonoBehaviour {
 
 	IEnumerator OpponentReadyNotif ()
 	{
-		notificationLabel.gameObject.GetComponentInChildren<Text> (true).text = "Next opponent ready!";
+		notificationLabel.gameObject.GetComponentInChildren<Text> ().text = "Next opponent ready!";
 		notificationLabel.SetActive (true);
 		yield return new WaitForSeconds (1f);
 		notificationLabel.SetActive (false);
@@ -305,7 +305,7 @@ public class ArenaEndlessManager : MonoBehaviour {
 
 	IEnumerator EndGameDelay ()
 	{
-		notificationLabel.gameObject.GetComponentInChildren<Text> (true).text = "Player crushed. Game over.";
+		notificationLabel.gameObject.GetComponentInChildren<Text> ().text = "Player crushed. Game over.";
 		notificationLabel.SetActive (true);
 		yield return new WaitForSeconds (1f);
 		notificationLabel.SetActive (false);
@@ -339,7 +339,7 @@ public class ArenaEndlessManager : MonoBehaviour {
 	IEnumerator OpponentDied ()
 	{
 		if (GameManager.I.inGame) {
-			notificationLabel.gameObject.GetComponentInChildren<Text> (true).text = "Opponent crushed!!!";
+			notificationLabel.gameObject.GetComponentInChildren<Text> ().text = "Opponent crushed!!!";
 			notificationLabel.SetActive (true);
 
 			SoundEffects (MenuHandlerGameplay.Instance.blastSFX);
@@ -359,7 +359,7 @@ public class ArenaEndlessManager : MonoBehaviour {
 			if (!specialMode) {
 				GameManager.I.playerObject.GetComponent<EVP.VehicleDamage> ().RepairReset (3);
 
-				repairLabel.gameObject.GetComponentInChildren<Text> (true).text = "Repairing...";
+				repairLabel.gameObject.GetComponentInChildren<Text> ().text = "Repairing...";
 				repairLabel.SetActive (true);
 				yield return new WaitForSeconds (1f);
 				repairLabel.SetActive (false);

@@ -119,7 +119,7 @@ public class ArenaManager : MonoBehaviour {
 
 	IEnumerator ShowDeadLabel( )
 	{
-		notificationLabel.gameObject.GetComponentInChildren<Text>(true).text = "Opponent crushed!!!";
+		notificationLabel.gameObject.GetComponentInChildren<Text>().text = "Opponent crushed!!!";
 		notificationLabel.SetActive(true);
 		yield return new WaitForSeconds(1f);
 		notificationLabel.SetActive(false);

@@ -144,7 +144,7 @@ public class ComboManager : MonoBehaviour
 
 	IEnumerator ShowPointsLabel(float amount)
 	{
-		MenuHandlerGameplay.Instance.lostPointsLabel.GetComponentInChildren<Text> (true).text = "+ $"+amount.ToString();
+		MenuHandlerGameplay.Instance.lostPointsLabel.GetComponentInChildren<Text> ().text = "+ $"+amount.ToString();
 		MenuHandlerGameplay.Instance.lostPointsLabel.SetActive (true);
 		yield return new WaitForSeconds (1f);
 		MenuHandlerGameplay.Instance.lostPointsLabel.SetActive (false);

@@ -370,7 +370,7 @@ public class GameManager : ALRORIOSingleton<GameManager> {
 	IEnumerator RespawnVehiclePosition() {
 		VoxelArenaManager aem = ALRORIOSingleton<SimulatorManager>.I.GetComponent<VoxelArenaManager>();
 
-		Text text = aem.redTextLabel.GetComponentInChildren<Text>(true);
+		Text text = aem.redTextLabel.GetComponentInChildren<Text>();
 		text.text = "Respawn in 3 sec...";
 		aem.redTextLabel.SetActive(true);
 		yield return new WaitForSeconds(1.0f);

@@ -145,7 +145,7 @@ public class PowerUpManager : MonoBehaviour {
 		aem.oppCounterLabel.text = "Coins collected: " + aem.coinsCollectedCount;
 		aem.coinCashCollected += g.GetComponent<PowerUp> ().coinValue;
 		aem.dmgCounterLabel.text = "Cash Earned: $" + aem.coinCashCollected;
-		powerUpLabel.gameObject.GetComponentInChildren<Text>(true).text = "+ $" + g.GetComponent<PowerUp>().coinValue + " cash";
+		powerUpLabel.gameObject.GetComponentInChildren<Text>().text = "+ $" + g.GetComponent<PowerUp>().coinValue + " cash";
 		powerUpLabel.SetActive (true);
 		SendCoinToRespawn (g);
 		yield return new WaitForSeconds (1);
@@ -159,7 +159,7 @@ public class PowerUpManager : MonoBehaviour {
 	// Pops up a label over the car to indicate the powerup was collected and repairs car
 	private IEnumerator RepairPowerUpDelayed (GameObject g) {
 		GameManager.I.playerObject.GetComponent<EVP.VehicleDamage>().RepairReset(3);
-		powerUpLabel.gameObject.GetComponentInChildren<Text>(true).text = "Repairing...";
+		powerUpLabel.gameObject.GetComponentInChildren<Text>().text = "Repairing...";
 		powerUpLabel.SetActive (true);
 		SendPowerUpToRespawn (g);
 		yield return new WaitForSeconds (1);
@@ -172,7 +172,7 @@ public class PowerUpManager : MonoBehaviour {
 
 	// Pops up a label over the car to indicate the powerup was collected and adds 100 boost to the current boost value
 	private IEnumerator BoostPowerUpDelayed (GameObject g) {
-		powerUpLabel.gameObject.GetComponentInChildren<Text>(true).text = "Boost Added...";
+		powerUpLabel.gameObject.GetComponentInChildren<Text>().text = "Boost Added...";
 		GameManager.I.playerObject.GetComponent<PlayerHandler>().currentBoost += 100.0f;
 		powerUpLabel.SetActive (true);
 		SendPowerUpToRespawn (g);
@@ -186,7 +186,7 @@ public class PowerUpManager : MonoBehaviour {
 
 	// Hides the powerup, then pops up a label over the car to indicate the powerup was collected
 	private IEnumerator ExplosionPowerUpDelayed (GameObject g) {
-		powerUpLabel.gameObject.GetComponentInChildren<Text>(true).text = "BOOOM!!!";
+		powerUpLabel.gameObject.GetComponentInChildren<Text>().text = "BOOOM!!!";
 		g.GetComponent<MeshRenderer> ().enabled = false;
 		yield return new WaitForSeconds (1);
 		powerUpLabel.SetActive (true);
@@ -202,7 +202,7 @@ public class PowerUpManager : MonoBehaviour {
 
 	// Pops up a label over the car to indicate the powerup was collected
 	private IEnumerator StrengthPowerUpDelayed (GameObject g) {
-		powerUpLabel.gameObject.GetComponentInChildren<Text>(true).text = "Invincible...";
+		powerUpLabel.gameObject.GetComponentInChildren<Text>().text = "Invincible...";
 		powerUpLabel.SetActive (true);
 		SendPowerUpToRespawn (g);
 		yield return new WaitForSeconds (1);
