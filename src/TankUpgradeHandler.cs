@@ -171,6 +171,7 @@ public class TankUpgradeHandler : MonoBehaviour {
 			int next = currentSpeedUpgradeIndex + 1;
 			currentSpeedUpgradeIndex++;
 			playerCash -= priceTopSpeed[selectedCarIndex];
+			ShopManager.Instance.playerCoins -= priceTopSpeed[selectedCarIndex];
 			selectedCarIndex += 100;
 
 			Debug.Log (PlayersList.Instance.getPrefsPrefix() + "SpeedIndex_" + selectedCarIndex.ToString () + ", upgIndex: " + next);
@@ -179,6 +180,7 @@ public class TankUpgradeHandler : MonoBehaviour {
 			selectedCarIndex -= 100;
 
 			PlayerPrefs.SetInt (PlayersList.Instance.getPrefsPrefix() + "PlayerCoins", playerCash);
+			ShopManager.Instance.playerCoinsLabel.text = ShopManager.Instance.playerCoins.ToString();
 
 			SetSliderValues ();
 		}
@@ -189,6 +191,7 @@ public class TankUpgradeHandler : MonoBehaviour {
 			int next = currentForceUpgradeIndex + 1;
 			currentForceUpgradeIndex++;
 			playerCash -= priceDriveForce[selectedCarIndex];
+			ShopManager.Instance.playerCoins -= priceDriveForce[selectedCarIndex];
 			selectedCarIndex += 100;
 
 			Debug.Log (PlayersList.Instance.getPrefsPrefix() + "ForceIndex_" + selectedCarIndex.ToString () + ", upgIndex: " + next);
@@ -197,6 +200,7 @@ public class TankUpgradeHandler : MonoBehaviour {
 			selectedCarIndex -= 100;
 		
 			PlayerPrefs.SetInt (PlayersList.Instance.getPrefsPrefix() + "PlayerCoins", playerCash);
+			ShopManager.Instance.playerCoinsLabel.text = ShopManager.Instance.playerCoins.ToString();
 
 			SetSliderValues ();
 		}
@@ -207,6 +211,7 @@ public class TankUpgradeHandler : MonoBehaviour {
 			int next = currentAimSpeedUpgradeIndex + 1;
 			currentAimSpeedUpgradeIndex++;
 			playerCash -= priceAimSpeed[selectedCarIndex];
+			ShopManager.Instance.playerCoins -= priceAimSpeed[selectedCarIndex];
 			selectedCarIndex += 100;
 
 			Debug.Log (PlayersList.Instance.getPrefsPrefix() + "AimSpeedIndex_" + selectedCarIndex.ToString () + ", upgIndex: " + next);
@@ -215,6 +220,7 @@ public class TankUpgradeHandler : MonoBehaviour {
 			selectedCarIndex -= 100;
 
 			PlayerPrefs.SetInt (PlayersList.Instance.getPrefsPrefix() + "PlayerCoins", playerCash);
+			ShopManager.Instance.playerCoinsLabel.text = ShopManager.Instance.playerCoins.ToString();
 
 			SetSliderValues ();
 		}

@@ -294,17 +294,16 @@ public class MainMenuLevelsRewardsTests : IDisposable
 		Assert.Equal (0, Count ("Rewarded video shown"));
 	}
 
-	// The ad service's completion callback for the Get Cash menu gives RewardedVideoHandler's reward.
+	// A video watched from the Get Cash menu gives RewardedVideoHandler's reward.
 	[Fact]
 	public void FreeCashMenuRewardIsSavedAndClosesTheMenu ()
 	{
 		LoadMenu ();
 		RewardedVideoHandler handler = UnityEngine.Object.FindObjectOfType<RewardedVideoHandler> ();
 		Button freeCash = Shown ("Free Cash");
-		Click ("Free Cash");
-		Assert.NotNull (GameObject.Find ("Get Cash Menu"));
-		handler.TriggerReward ();
-		EngineHost.RunSeconds (1.1f);
+		Click ("Free Cash", "Watch Video");
+		Assert.NotNull (GameObject.Find ("Cash OK Page"));
+		EngineHost.RunSeconds (0.5f);
 		Assert.Equal (10000, PlayerPrefs.GetInt (P + "PlayerCoins"));
 		Assert.Null (GameObject.Find ("Get Cash Menu"));
 		Assert.False (freeCash.gameObject.activeSelf);

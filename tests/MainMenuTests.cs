@@ -364,6 +364,8 @@ public class MainMenuTests
 		Click ("Speed");
 		Assert.Equal (1, PlayerPrefs.GetInt (P + "SpeedIndex_100"));
 		Assert.Equal (50, PlayerPrefs.GetInt (P + "PlayerCoins"));
+		Assert.Equal (50, ShopManager.Instance.playerCoins);
+		Assert.Equal ("50", ShopManager.Instance.playerCoinsLabel.text);
 		Assert.Equal (17f, tank.speedSlider.value);
 		Assert.False (Clickable ("Speed") || Clickable ("Force") || Clickable ("Aim"));
 		Click ("Back");

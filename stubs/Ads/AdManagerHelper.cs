@@ -1,7 +1,8 @@
 /*
  * Stand-in for the mobile ad service: loads an ad at once when asked and tells the AdManager it
  * is ready. Shown ads are written to the log; a shown rewarded video plays to its end and the
- * reward is given through the RewardsHandler, when the scene has one.
+ * reward is given by the handler that showed it: the RewardedVideoHandler while its get-cash menu
+ * is open, else the RewardsHandler, when the scene has one.
  */
 using UnityEngine;
 
@@ -40,7 +41,10 @@ public class AdManagerHelper : MonoBehaviour {
 		}
 		Debug.Log("Rewarded video shown");
 
-		if (RewardsHandler.Instance != null)
+		RewardedVideoHandler getCash = FindObjectOfType<RewardedVideoHandler>();
+		if (getCash != null && getCash.getCashMenu.activeInHierarchy)
+			getCash.TriggerReward();
+		else if (RewardsHandler.Instance != null)
 			RewardsHandler.Instance.TriggerReward();
 	}
 
