@@ -91,6 +91,8 @@ public static class TankScene {
 		VehicleWeaponModule module = root.Add<VehicleWeaponModule> ();
 		module.isPooling = !laser;
 		module.maxPooledBullets = 10;
+		// The laser's charges (a gun's ammo is the gun's).
+		module.maxAmmo = 3;
 	}
 
 	static Turret_CS Turret (GameObject root, bool laser, bool player) {

@@ -21,11 +21,12 @@ public class TankUpgrades : MonoBehaviour {
 		// Get variables from upgrade system
 		vc = GetComponent<VehicleController>();
 
-		// The speed key always uses index 0, not the saved CarIndex read in ApplyUpgradeValues.
-		int carIndex = 0;
+		// The speed key always uses the tank upgrade panel's index (its tank 0 + 100), not the
+		// saved CarIndex read in ApplyUpgradeValues.
+		int carIndex = 100;
 		float currentSpeedUpgradeValue = 0;
-		if (PlayerPrefs.HasKey(PlayersList.Instance.getPrefsPrefix()+"TankSpeedValue_" + carIndex.ToString())) {
-			currentSpeedUpgradeValue = PlayerPrefs.GetFloat(PlayersList.Instance.getPrefsPrefix()+"TankSpeedValue_" + carIndex.ToString());
+		if (PlayerPrefs.HasKey(PlayersList.Instance.getPrefsPrefix()+"SpeedValue_" + carIndex.ToString())) {
+			currentSpeedUpgradeValue = PlayerPrefs.GetFloat(PlayersList.Instance.getPrefsPrefix()+"SpeedValue_" + carIndex.ToString());
 		}
 
 		Debug.Log ("currentSpeedUpgradeValue=" + currentSpeedUpgradeValue);
@@ -50,9 +51,11 @@ public class TankUpgrades : MonoBehaviour {
 		if (PlayerPrefs.HasKey(PlayersList.Instance.getPrefsPrefix()+"CarIndex")) {
 			carIndex = PlayerPrefs.GetInt(PlayersList.Instance.getPrefsPrefix()+"CarIndex");
 		}
+		// The tank upgrade panel saves under the tank's index + 100.
+		carIndex += 100;
 		
-		if (PlayerPrefs.HasKey(PlayersList.Instance.getPrefsPrefix()+"ShootForceValue_" + carIndex.ToString())) {
-			currentForceUpgradeValue = PlayerPrefs.GetFloat(PlayersList.Instance.getPrefsPrefix()+"ShootForceValue_" + carIndex.ToString());
+		if (PlayerPrefs.HasKey(PlayersList.Instance.getPrefsPrefix()+"ForceValue_" + carIndex.ToString())) {
+			currentForceUpgradeValue = PlayerPrefs.GetFloat(PlayersList.Instance.getPrefsPrefix()+"ForceValue_" + carIndex.ToString());
 		}
 		
 		if (PlayerPrefs.HasKey(PlayersList.Instance.getPrefsPrefix()+"AimSpeedValue_" + carIndex.ToString())) {

@@ -222,8 +222,13 @@ public class VehicleWeaponModule : MonoBehaviour
 
     void SetUpgradeValues()
     {
-        turret.turretDegreesPerSecond = currentAimUpgradeValue;
-        turret.maxTargetingDistance = currentRangeUpgradeValue;
+        // A value never saved reads 0: the turret, gun and laser keep their own for it.
+        if(currentAimUpgradeValue != 0)
+            turret.turretDegreesPerSecond = currentAimUpgradeValue;
+        if(currentRangeUpgradeValue != 0)
+            turret.maxTargetingDistance = currentRangeUpgradeValue;
+        if(currentDamageUpgradeValue == 0)
+            currentDamageUpgradeValue = 100;
         
         if(isLaser == false)
         {
@@ -233,7 +238,8 @@ public class VehicleWeaponModule : MonoBehaviour
             {
                 bullet.GetComponent<csGuidedMissile>().RigidBodyHitForce *= currentDamageUpgradeValue / 100;
                 bullet.GetComponent<csGuidedMissile>().RigidBodyHitRadious *= currentDamageUpgradeValue / 100;
-                gun.MaxBulletAmmo = Mathf.CeilToInt(gun.MaxBulletAmmo * (currentAmmoUpgradeValue / 100));
+                if(currentAmmoUpgradeValue != 0)
+                    gun.MaxBulletAmmo = Mathf.CeilToInt(gun.MaxBulletAmmo * (currentAmmoUpgradeValue / 100));
 
                 currentAmmo = gun.BulletAmmo;
                 maxAmmo = gun.MaxBulletAmmo;
@@ -248,7 +254,8 @@ public class VehicleWeaponModule : MonoBehaviour
             {
                 bullet.GetComponent<csGunBullet>().RigidBodyHitForce *= currentDamageUpgradeValue / 100;
                 bullet.GetComponent<csGunBullet>().RigidBodyHitRadious *= currentDamageUpgradeValue / 100;
-                gun.MaxBulletAmmo = Mathf.CeilToInt(gun.MaxBulletAmmo * (currentAmmoUpgradeValue / 100));
+                if(currentAmmoUpgradeValue != 0)
+                    gun.MaxBulletAmmo = Mathf.CeilToInt(gun.MaxBulletAmmo * (currentAmmoUpgradeValue / 100));
 
                 currentAmmo = gun.BulletAmmo;
                 maxAmmo = gun.MaxBulletAmmo;
@@ -264,10 +271,12 @@ public class VehicleWeaponModule : MonoBehaviour
             {
                 bullet.GetComponent<csLaser_OnceFiring>().RigidBodyHitForce *= currentDamageUpgradeValue / 100;
                 bullet.GetComponent<csLaser_OnceFiring>().RigidbodyHitRadious *= currentDamageUpgradeValue / 100;
-                bullet.GetComponent<csLaser_OnceFiring>().MaxLength = currentRangeUpgradeValue;
+                if(currentRangeUpgradeValue != 0)
+                    bullet.GetComponent<csLaser_OnceFiring>().MaxLength = currentRangeUpgradeValue;
 
-                currentAmmo = (int)currentAmmoUpgradeValue;
-                maxAmmo = currentAmmo;
+                if(currentAmmoUpgradeValue != 0)
+                    maxAmmo = (int)currentAmmoUpgradeValue;
+                currentAmmo = maxAmmo;
             }
         }
         else
@@ -276,10 +285,12 @@ public class VehicleWeaponModule : MonoBehaviour
             {
                 cf.RigidBodyHitForce *= currentDamageUpgradeValue / 100;
                 cf.RigidbodyHitRadious *= currentDamageUpgradeValue / 100;
-                cf.MaxLength = currentRangeUpgradeValue;
+                if(currentRangeUpgradeValue != 0)
+                    cf.MaxLength = currentRangeUpgradeValue;
 
-                currentAmmo = (int)currentAmmoUpgradeValue;
-                maxAmmo = currentAmmo;
+                if(currentAmmoUpgradeValue != 0)
+                    maxAmmo = (int)currentAmmoUpgradeValue;
+                currentAmmo = maxAmmo;
             }
         }
     }

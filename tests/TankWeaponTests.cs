@@ -8,7 +8,7 @@ public class TankWeaponTests
 {
 	const string P = Vehicles.PrefsPrefix;
 	// PlayersList indexes of the vehicles; their index in their mode's list is the saved CarIndex.
-	const int BlockTank = 5, HeavyTank = 6, WeaponCar = 3, LaserCar = 2;
+	const int BlockTank = 5, WeaponCar = 3, LaserCar = 2;
 
 	public TankWeaponTests ()
 	{
@@ -29,6 +29,21 @@ public class TankWeaponTests
 		EngineHost.Frame ();
 		Click ("Play");
 		return GameManager.I.playerObject;
+	}
+
+	// The menu as the program loads it, Tanks bought in the store; the named buttons are clicked.
+	static void Menu (params string[] names)
+	{
+		EngineHost.RegisterScenes (SceneList.BuildList ());
+		EngineHost.RegisterScene (SceneList.MainMenu, MainMenuScene.Build);
+		GameplayScenes.Register ();
+		EngineHost.LoadScene (0);
+		EngineHost.RunSeconds (1f);
+		Object.FindObjectOfType<LevelHandler> ().Purchase (3);
+		foreach (string name in names) {
+			Assert.True (EngineHost.Click (MainMenuScene.FindButton (name)), name);
+			EngineHost.RunSeconds (0.6f);
+		}
 	}
 
 	static void Click (string name)
@@ -90,33 +105,29 @@ public class TankWeaponTests
 	[Fact]
 	public void WeaponCarEmptiesItsGunAndReloads ()
 	{
-		// The values the upgrade menu saves for the car (its CarIndex).
-		PlayerPrefs.SetFloat (P + "AmmoValue_3", 50f);
-		PlayerPrefs.SetFloat (P + "DamageValue_3", 200f);
-		PlayerPrefs.SetFloat (P + "RangeValue_3", 35f);
-		PlayerPrefs.SetFloat (P + "AimSpeedValue_3", 90f);
+		// No weapon upgrade saved: the gun and turret keep their own values.
 		GameObject player = Play (WeaponCar, 3, ModeSettings.Type.Car);
 		EngineHost.RunSeconds (0.1f);
 		VehicleWeaponModule module = player.GetComponent<VehicleWeaponModule> ();
 		csGun gun = player.GetComponentInChildren<csGun> ();
 		Assert.Same (gun, module.gun);
-		Assert.Equal (15, module.maxAmmo);
-		Assert.Equal (15, module.currentAmmo);
-		Assert.Equal (90f, module.turret.turretDegreesPerSecond);
-		Assert.Equal (35f, module.turret.maxTargetingDistance);
-		Assert.Equal (4000f, gun.Bullet.GetComponent<csGuidedMissile> ().RigidBodyHitForce);
+		Assert.Equal (30, module.maxAmmo);
+		Assert.Equal (30, module.currentAmmo);
+		Assert.Equal (270f, module.turret.turretDegreesPerSecond);
+		Assert.Equal (40f, module.turret.maxTargetingDistance);
+		Assert.Equal (2000f, gun.Bullet.GetComponent<csGuidedMissile> ().RigidBodyHitForce);
 		Assert.Equal (10, gun.pooledBullets.Length);
 
 		EngineHost.SetAxis ("FireVoxelWeapon", 1f);
 		EngineHost.RunFrames (5);
-		Assert.Equal (10, module.currentAmmo);
-		EngineHost.RunFrames (11);
+		Assert.Equal (25, module.currentAmmo);
+		EngineHost.RunFrames (26);
 		Assert.True (module.isReloading && module.reloadingShown);
 		Assert.Equal (0, module.currentAmmo);
 		EngineHost.SetAxis ("FireVoxelWeapon", 0f);
 		EngineHost.RunSeconds (2.1f);
 		Assert.False (module.isReloading || module.reloadingShown);
-		Assert.Equal (15, module.currentAmmo);
+		Assert.Equal (30, module.currentAmmo);
 		// The shots were the pooled rockets.
 		Assert.All (Object.FindObjectsOfType<csGuidedMissile> (), m => Assert.Contains (m.transform, gun.pooledBullets));
 
@@ -198,16 +209,17 @@ public class TankWeaponTests
 	[Fact]
 	public void PlayerTankUpgradesTracksCupolaShootButtonAndLostRound ()
 	{
-		// TankUpgrades reads the speed under index 0 and the rest under the saved CarIndex.
-		PlayerPrefs.SetFloat (P + "TankSpeedValue_0", 33f);
-		PlayerPrefs.SetFloat (P + "ShootForceValue_1", 15000f);
-		PlayerPrefs.SetFloat (P + "AimSpeedValue_1", 120f);
-		GameObject player = Play (HeavyTank, 1, ModeSettings.Type.Tank);
+		// The tank upgrade panel's speed, force and aim, bought and saved on Back, reach the tank.
+		PlayerPrefs.SetInt (P + "PlayerCoins", 1000);
+		Menu ("Play", "Tanks", "Tank Upgrades", "Speed", "Aim", "Aim", "Back", "Select", "Arena");
+		EngineHost.RunSeconds (1f);
+		Click ("Play");
+		GameObject player = GameManager.I.playerObject;
 		Turret_CS turret = player.GetComponentInChildren<Turret_CS> ();
 		EngineHost.RunSeconds (0.2f);
-		Assert.Equal (33f, player.GetComponent<VehicleController> ().maxSpeedForward);
-		Assert.Equal (15000f, turret.GetComponent<TankShellFire> ().shellForce);
-		Assert.Equal (120f, turret.turretDegreesPerSecond);
+		Assert.Equal (17f, player.GetComponent<VehicleController> ().maxSpeedForward);
+		Assert.Equal (2500f, turret.GetComponent<TankShellFire> ().shellForce);
+		Assert.Equal (60f, turret.turretDegreesPerSecond);
 
 		Rigidbody body = player.GetComponent<Rigidbody> ();
 		Material track = player.transform.FindChild ("Track L").GetComponent<Renderer> ().materials[0];
@@ -245,16 +257,13 @@ public class TankWeaponTests
 	[Fact]
 	public void LaserDrainsWhileFiringAndReloads ()
 	{
-		PlayerPrefs.SetFloat (P + "AmmoValue_2", 3f);
-		PlayerPrefs.SetFloat (P + "DamageValue_2", 50f);
-		PlayerPrefs.SetFloat (P + "RangeValue_2", 25f);
 		GameObject player = Play (LaserCar, 2, ModeSettings.Type.Car);
 		EngineHost.RunSeconds (0.1f);
 		VehicleWeaponModule module = player.GetComponent<VehicleWeaponModule> ();
 		csLaser_ContinueFiring beam = module.laser.ContinueLaser[0];
 		Assert.Equal (3, module.maxAmmo);
-		Assert.Equal (25f, beam.MaxLength);
-		Assert.Equal (400f, beam.RigidBodyHitForce);
+		Assert.Equal (30f, beam.MaxLength);
+		Assert.Equal (800f, beam.RigidBodyHitForce);
 
 		// One step of ammo per half second of firing; empty, it reloads in laserReloadTime.
 		EngineHost.SetAxis ("FireVoxelWeapon", 1f);
