@@ -5,9 +5,10 @@
  * picks one), the road objects (coins, fuel, repair and speed pickups), the zombies that stroll on
  * the road and the checkpoint laid ahead. Each level is played against the clock, which each
  * checkpoint winds back. The HUD shows the zombies hit, the red label, the distance (HighwayUI),
- * the player's HP and fuel. CoinsPooling keeps coins ahead on the lanes; CollectableObjets shows
- * and spins the pickups placed along the road. The camera is a rig tagged MainCamera with the
- * gameplay camera as its child; the rig takes the orbit camera of the round's end.
+ * the player's HP and fuel; HighwayHandler pays the near misses. CoinsPooling keeps coins ahead on
+ * the lanes; CollectableObjets shows and spins the pickups placed along the road. The camera is a
+ * rig tagged MainCamera with the gameplay camera as its child; the rig takes the orbit camera of
+ * the round's end.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -57,12 +58,18 @@ public static class HighwayScene {
 		highway.maxCharRightX = 7f;
 
 		highway.checkPointPrefab = GameplayScenes.Prefab ("Highway Checkpoint", root => {
+			root.tag = "Checkpoint";
 			root.Add<MeshFilter> ();
 			root.Add<MeshRenderer> ();
 			BoxCollider gate = root.Add<BoxCollider> ();
 			gate.size = new Vector3 (20f, 6f, 2f);
 			gate.isTrigger = true;
 		});
+
+		// HighwayHandler looks for traffic (the TrafficCars layer) beside the car for near misses.
+		HighwayHandler handler = GameplayScenes.Sound ("HighwayHandler", null, null).gameObject.Add<HighwayHandler> ();
+		handler.trafficCarsLayer = 1 << LayerMask.NameToLayer ("TrafficCars");
+		handler.nearMissClips = new AudioClip[] { GameplayScenes.Clip ("Near Miss 1", 0.8f), GameplayScenes.Clip ("Near Miss 2", 0.8f) };
 
 		highway.scoreLabel = GameplayScenes.Txt ("Zombies Label", hud, "");
 		// Active and blank until first used: HighwayManager looks its text up in Start.

@@ -157,6 +157,7 @@ public static class Vehicles {
 	static void Traffic (GameObject root) {
 		root.tag = "OtherPlayerCar";
 		VoxelBody (root, false);
+		root.transform.Find ("Chasis").gameObject.layer = LayerMask.NameToLayer ("TrafficCars");
 
 		TrafficCarController traffic = root.Add<TrafficCarController> ();
 		traffic.CoM = Child ("CoM", root.transform, new Vector3 (0f, -0.2f, 0f)).transform;

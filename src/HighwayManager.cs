@@ -219,7 +219,8 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 		vdmPlayer = ALRORIOSingleton<GameManager>.I.playerObject.GetComponent<VoxelDamageManager>() as VoxelDamageManager;
 		if(useFuel)
 		{
-			playerFuel = (int)PlayerPrefs.GetFloat(PlayersList.Instance.getPrefsPrefix() + "UpgradeValue_1_" + realPlayerIndex);
+			// Until the Upgrades screen saves it, the car has its starting fuel.
+			playerFuel = (int)PlayerPrefs.GetFloat(PlayersList.Instance.getPrefsPrefix() + "UpgradeValue_1_" + realPlayerIndex, PlayersList.Instance.player[realPlayerIndex].startingValue[1]);
 			playerGasSlider.minValue = 0;
 			playerGasSlider.maxValue = playerFuel;
 			startingPlayerFuel = playerFuel;

@@ -2,7 +2,8 @@
  * On the player's vehicle. DoSuperBoost spends boostCost of the boost for an instant forward
  * velocity change of boostVelocity on the Rigidbody; it does nothing while less is left.
  * DisableController/EnableController switch the vehicle controller (ArenaHandler's intro) and
- * GameWin ends the game as a win.
+ * GameWin ends the game as a win. Passing the highway's checkpoint (tagged Checkpoint) moves it on
+ * and adds its time.
  */
 using UnityEngine;
 using EVP;
@@ -39,5 +40,11 @@ public class PlayerHandler : MonoBehaviour {
 
 	public void GameWin () {
 		ALRORIOSingleton<GameManager>.I.EndGame ("Win");
+	}
+
+	void OnTriggerEnter (Collider col) {
+		if (col.gameObject.tag == "Checkpoint") {
+			ALRORIOSingleton<HighwayManager>.I.RepositionCheckpoint ();
+		}
 	}
 }

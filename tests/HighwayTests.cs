@@ -17,15 +17,14 @@ public class HighwayTests
 		GameplayScenes.Register ();
 	}
 
-	// The round the menu starts with the first highway car, fuel 12 (its upgrade slot 1), the
-	// difficulty and game type saved unless -1: the scene loads and Play is tapped.
+	// The round the menu starts with the first highway car, the difficulty and game type saved
+	// unless -1: the scene loads and Play is tapped.
 	HighwayManager Load (int difficulty = -1, int gameType = -1)
 	{
 		PlayerPrefs.SetString (P + "SelectedLevelGameObjectName", "Level 1");
 		PlayerPrefs.SetInt (P + "SelectedGameType", (int)ModeSettings.Type.Highway);
 		PlayerPrefs.SetInt (P + "CarIndex", 10);
 		PlayerPrefs.SetInt (P + "RealPlayerIndex", 10);
-		PlayerPrefs.SetFloat (P + "UpgradeValue_1_10", 12f);
 		if (difficulty >= 0) {
 			PlayerPrefs.SetInt (P + "_difficultyLevelIndex", difficulty);
 		}
@@ -84,7 +83,8 @@ public class HighwayTests
 		Assert.All (highway.activeCars, c => Assert.Equal (highway.activeTrafficLines[c.GetComponent<TrafficCarController> ().lineIndex].position.x, c.transform.position.x));
 		Assert.All (highway.activeCars, c => Assert.InRange (c.transform.position.z, 25f, 51f));
 		Assert.Equal (4, highway.activeRoadChars.Count);
-		Assert.Equal (12f, highway.playerGasSlider.maxValue);
+		// Never upgraded, the car has its starting fuel, 15.
+		Assert.Equal (15f, highway.playerGasSlider.maxValue);
 		Assert.Equal (1f, car.GetComponent<VehicleController> ().throttleInput);
 
 		// Traffic drives its lane; a zombie hit by the car flies apart and is counted.
@@ -124,8 +124,8 @@ public class HighwayTests
 		Assert.All (highway.activeCars, c => Assert.True (c.transform.position.z > z - 45f));
 		Assert.All (highway.activeObjects, o => Assert.True (o.transform.position.z > z - 60f));
 
-		// Fuel runs out after 12 s: the car stops, the orbit camera circles it, then the round ends.
-		Drive (6.6f);
+		// Fuel runs out after 15 s: the car stops, the orbit camera circles it, then the round ends.
+		Drive (9.6f);
 		Assert.Equal (0f, highway.playerGasSlider.value);
 		Assert.True (highway.outOfFuel);
 		Assert.Equal (0.5f, Time.timeScale);
@@ -141,6 +141,7 @@ public class HighwayTests
 		Assert.Equal (distance + 100, PlayerPrefs.GetInt (P + "PlayerCoins"));
 		EngineHost.RunSeconds (3f);
 		Assert.Equal ("Best so far: $" + (distance + 100), GameObject.Find ("Best Round").GetComponent<Text> ().text);
+		Assert.True (MenuHandlerGameplay.Instance.gameoverCanvas.activeSelf);
 	}
 
 	// The earning factor is (difficultyValue - 2) / 10, less 0.1 on the one-way road (type 0) or
@@ -155,9 +156,15 @@ public class HighwayTests
 		Assert.Same (twoWay ? highway.linesParent2 : highway.linesParent1, highway.trafficSpawnParent);
 		Assert.All (highway.activeCars, c => Assert.Equal (highway.activeTrafficLines[c.GetComponent<TrafficCarController> ().lineIndex].rotation, c.transform.rotation));
 
-		highway.RegisterNearMiss (false);
+		// A car 3 m beside is a near miss, once; an oncoming one pays double.
+		highway.activeCars[0].transform.position = car.transform.position + new Vector3 (3f, 0f, 0f);
+		highway.activeCars[0].transform.rotation = Quaternion.identity;
+		EngineHost.Frame ();
 		Assert.Equal (nearMiss, Red ());
-		highway.RegisterNearMiss (true);
+		Assert.True (HighwayHandler.Instance.GetComponent<AudioSource> ().isPlaying);
+		highway.activeCars[1].transform.position = car.transform.position - new Vector3 (3f, 0f, 0f);
+		highway.activeCars[1].transform.rotation = Quaternion.Euler (0f, 180f, 0f);
+		EngineHost.Frame ();
 		Assert.Equal (doubled, Red ());
 		Assert.Equal (coinPay * 3, highway.nearMissScore);
 
@@ -173,6 +180,7 @@ public class HighwayTests
 	[Fact]
 	public void FuelAndRepairRefillUpToTheirLimits ()
 	{
+		PlayerPrefs.SetFloat (P + "UpgradeValue_1_10", 12f);
 		Load ();
 		EngineHost.RunSeconds (3.1f);
 		Assert.Equal (9f, highway.playerGasSlider.value);
@@ -235,7 +243,7 @@ public class HighwayTests
 		Assert.Equal (1400f, checkpoint.transform.position.z);
 		Assert.Equal (60f, TimeManager.I.timeToComplete);
 		Drive (1f);
-		highway.RepositionCheckpoint ();
+		Touch (checkpoint.GetComponent<Collider> ());
 		Assert.Equal (105f, TimeManager.I.timeToComplete);
 		float z = car.transform.position.z;
 		EngineHost.RunSeconds (1.1f);
