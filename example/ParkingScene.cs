@@ -5,7 +5,7 @@
  * box with the particle that turns green while the car is wholly inside; its timer shows on the
  * HUD), the parked cars and the wall tagged Death, and coins between the start and the spot
  * (level n has n + 2 of them, a star each up to three). The game-over canvas holds the
- * next-level button the spot shows once the car is parked.
+ * next-level button the spot shows once the car is parked; it saves the next level and reloads.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -21,7 +21,8 @@ public static class ParkingScene {
 		SpeedParkingManager parking = round.simulator.gameObject.Add<SpeedParkingManager> ();
 		parking.useBumps = true;
 		parking.maxBumps = 3;
-		parking.nextLevelButton = GameplayScenes.Btn ("Next Level", round.gameOver).gameObject;
+		parking.nextLevelButton = GameplayScenes.Btn ("Next Level", round.gameOver, parking.NextLevel).gameObject;
+		parking.nextLevelButton.Add<LevelReset> ();
 		parking.nextLevelButton.SetActive (false);
 
 		Text timer = GameplayScenes.Txt ("Parking Timer", round.hud, "");

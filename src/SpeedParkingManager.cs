@@ -2,7 +2,8 @@
  * Runs a parking level, on the SimulatorManager object. levelNumber is the level chosen in the
  * menu. With useBumps, each bump RegisterBump gets counts, and one beyond maxBumps ends the game
  * as a fail by bumps. Coins picked up arrive as CoinCollected. Parking in the spot saves the level
- * as the highest unlocked one and shows the next-level button.
+ * as the highest unlocked one and shows the next-level button, whose NextLevel saves the next level
+ * as the menu's level buttons save a chosen one (its LevelReset then reloads the scene).
  */
 using UnityEngine;
 
@@ -60,5 +61,10 @@ public class SpeedParkingManager : MonoBehaviour {
 
 	public void ToggleNextLevel (bool state) {
 		this.nextLevelButton.SetActive (state);
+	}
+
+	public void NextLevel () {
+		PlayerPrefs.SetInt (PlayersList.Instance.getPrefsPrefix () + "_OrderLevelNumber", this.levelNumber + 1);
+		PlayerPrefs.SetString (PlayersList.Instance.getPrefsPrefix () + "SelectedLevelGameObjectName", "Level " + (this.levelNumber + 1));
 	}
 }

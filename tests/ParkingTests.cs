@@ -98,6 +98,12 @@ public class ParkingTests
 		Assert.Equal (3, PlayerPrefs.GetInt (P + "_starsForLevel_2"));
 		Assert.Equal (3, PlayerPrefs.GetInt (P + "_totalGameStars"));
 		Assert.Equal (4, PlayerPrefs.GetInt (P + "PlayerCoins"));
+
+		// Next Level starts the round on level 3.
+		EngineHost.Click (parking.nextLevelButton.GetComponent<Button> ());
+		EngineHost.RunSeconds (0.1f);
+		Assert.Equal (3, SpeedParkingManager.Instance.levelNumber);
+		Assert.Equal ("Level 3", SimulatorManager.I.currentLevelName);
 	}
 
 	[Fact]
