@@ -33,6 +33,9 @@ public class ComboManager : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
+        if (TimeManager.I.isGamePaused)
+            return;
+
         if (isCrashing && TimeManager.I.timer - lastComboTime > timeStepMax / 2)
         {
             isCrashing = false;

@@ -108,6 +108,8 @@ public class MPLevelManager : ALRORIOSingleton<MPLevelManager> {
 
         int levelNum = 1 + 0;
 
+        PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix() + "isSurvival", "No");
+        PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix() + "isSpecial", "No");
         PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix() + "SceneIndex", "Level " + levelNum.ToString());
         PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix() + "SelectedLevelGameObjectName", "Level " + levelNum.ToString());
 

@@ -221,6 +221,8 @@ public class VoxelDamageManager : MonoBehaviour {
 
     isCollided = true;
 
+    if (isPlayer && col.transform.root.tag == "OtherPlayerCar" && FindObjectOfType<ComboManager>() != null)
+      FindObjectOfType<ComboManager>().RecordHit(col.collider.name);
 
     // Super bounce pushes the other object's root rigidbody away. The blast point is lowered by up
     // to 0.4 units, which tilts the push upward.
@@ -429,6 +431,8 @@ public class VoxelDamageManager : MonoBehaviour {
       vdm.destroyedChunks += amount;
       //update self + score
       destroyedChunks += amount;
+      if (FindObjectOfType<ComboManager>() != null)
+        FindObjectOfType<ComboManager>().RecordDamage(amount);
     }
     else
       destroyedChunks += amount;

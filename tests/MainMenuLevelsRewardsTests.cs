@@ -381,7 +381,7 @@ public class MainMenuLevelsRewardsTests : IDisposable
 
 	// MPLevelManager's Start* buttons and the time trial through GPGSActions.
 	[Theory]
-	[InlineData ("Play,Cars,Select,Arena", SceneList.VoxelArena, "", "", 1f)]
+	[InlineData ("Play,Cars,Select,Arena", SceneList.VoxelArena, "No", "No", 1f)]
 	[InlineData ("Play,Cars,Select,Endless", SceneList.ArenaEndless, "No", "No", 1f)]
 	[InlineData ("Play,Cars,Select,Survival", SceneList.ArenaEndless, "Yes", "No", 1f)]
 	[InlineData ("Play,Cars,Select,Hunt", SceneList.ArenaEndless, "No", "Yes", 1f)]

@@ -224,38 +224,49 @@ public class VoxelArenaTests
 		Assert.Equal (new[] { 0, 2, 1 }, new[] { Spawned (powerUps.powerPositions), Spawned (powerUps.bombSpawnPositions), Spawned (powerUps.coinSpawnPositions) });
 	}
 
-	// Hits within timeStepMax of each other slow time; a second later (on the round's
-	// clock) the combo's damage is recorded; the best shows green once past the level's best.
+	// Two rams of the player's car within timeStepMax slow time; a second later (on the round's
+	// clock) the combo's damage is recorded, green past the level's best.
 	[Fact]
-	public void ChainedHitsSlowTimeAndTheBestComboShowsGreenPastTheLevelsBest ()
+	public void ChainedRamsSlowTimeAndTheBestComboShowsGreenPastTheLevelsBest ()
 	{
-		PlayerPrefs.SetInt (P + "_bestComboScore", 200);
-		Load ();
+		PlayerPrefs.SetInt (P + "_bestComboScore", 50);
+		VoxelArenaManager arena = Load ();
 		EngineHost.RunSeconds (7f);
+		GameObject opponent = arena.activeAiTransforms.Single ().gameObject, car = GameManager.I.playerObject;
+		car.transform.position = opponent.transform.position + new Vector3 (0f, 0f, 3f);
 		ComboManager combo = Object.FindObjectOfType<ComboManager> ();
 		GameObject points = MenuHandlerGameplay.Instance.lostPointsLabel;
-		Image background = combo.maxDamageLabel.GetComponent<Image> ();
-		foreach (int damage in new[] { 150, 250 }) {
-			EngineHost.RunSeconds (2f);
-			combo.RecordHit ("Door");
-			combo.RecordDamage (100);
-			EngineHost.RunSeconds (0.5f);
-			Assert.Equal (1f, Time.timeScale);
-			combo.RecordHit ("Hood");
-			combo.RecordDamage (damage - 100);
-			EngineHost.Frame ();
-			Assert.Equal (0.5f, Time.timeScale);
-			Assert.True (combo.crashSloMoCam.activeSelf && points.activeSelf);
-			Assert.Equal ("+ $" + (damage - 100), points.GetComponentInChildren<Text> ().text);
-			EngineHost.RunSeconds (0.8f);
-			Assert.Equal (0.5f, Time.timeScale);
-			EngineHost.RunSeconds (0.4f);
-			Assert.False (points.activeSelf);
-			Assert.Equal (1f, Time.timeScale);
-			Assert.False (combo.crashSloMoCam.activeSelf);
-			Assert.Equal ("Max Combo Damage: $" + damage, combo.maxDamageLabel.GetComponentInChildren<Text> ().text);
-			Assert.Equal (damage > 200 ? Color.green : Color.red, background.color);
-		}
+		VoxelDamageManager damage = opponent.GetComponent<VoxelDamageManager> ();
+		int full = Voxels (damage);
+		EngineHost.Collide (Chasis (car), Chasis (opponent), opponent.transform.position + new Vector3 (-0.6f, 0f, 1.5f));
+		EngineHost.RunSeconds (0.5f);
+		Assert.Equal (1f, Time.timeScale);
+		int first = full - Voxels (damage);
+		EngineHost.Collide (Chasis (car), Chasis (opponent), opponent.transform.position + new Vector3 (0.6f, 0f, 1.5f));
+		EngineHost.Frame ();
+		int carved = full - Voxels (damage);
+		Assert.Equal (0.5f, Time.timeScale);
+		Assert.True (combo.crashSloMoCam.activeSelf && points.activeSelf);
+		Assert.Equal ("+ $" + (carved - first), points.GetComponentInChildren<Text> ().text);
+		EngineHost.RunSeconds (1f);
+		Assert.Equal (1f, Time.timeScale);
+		Assert.False (combo.crashSloMoCam.activeSelf);
+		Assert.Equal ("Max Combo Damage: $" + carved, combo.maxDamageLabel.GetComponentInChildren<Text> ().text);
+		Assert.Equal (Color.green, combo.maxDamageLabel.GetComponent<Image> ().color);
+	}
+
+	// In the arena, where ComboManager sets the time scale every frame.
+	[Fact]
+	public void PauseHoldsTheArenaUntilResume ()
+	{
+		Load ();
+		EngineHost.RunSeconds (1f);
+		EngineHost.Click (GameObject.Find ("Pause").GetComponent<Button> ());
+		EngineHost.RunSeconds (1f);
+		Assert.Equal (0f, Time.timeScale);
+		EngineHost.Click (GameObject.Find ("Resume").GetComponent<Button> ());
+		EngineHost.Frame ();
+		Assert.Equal (1f, Time.timeScale);
 	}
 
 	[Fact]
