@@ -1,11 +1,11 @@
 /*
- * Tracks crash damage for one voxel car, whether it is the player or an AI, and for the racing
- * player it also tracks laps and waypoints. Each collision moves the Exploder to the contact
+ * Tracks crash damage for one voxel car, whether it is the player or an AI, and for a racing car
+ * it also tracks laps and waypoints. Each collision moves the Exploder to the contact
  * point, or to a random spot near the centre of mass, and blasts voxels there. UpdateChunks counts
  * destroyed chunks against totalHP: past half it turns on smoke, and at the limit the player gets
  * game over. AI deaths arrive through AIisDead, which plays effects, may add bonus time and later
  * returns the car to the opponent pool. FixedUpdate runs the lap timer and advances waypoints when
- * the player comes close enough.
+ * the car comes close enough.
  */
 using UnityEngine;
 using System.Collections;
@@ -82,6 +82,13 @@ public class VoxelDamageManager : MonoBehaviour {
 
 
     ApplyUpgradeValues();
+
+    if (isRacing && !isPlayer)
+    {
+      RacingManager.Instance.RegisterRacer(transform, poolCarIndex, wpIndex);
+      nextWaypoint = RacingManager.Instance.racingWaypoints.GetChild(wpIndex);
+      totalWp = RacingManager.Instance.racingWaypoints.childCount;
+    }
   
 
 
@@ -109,7 +116,7 @@ public class VoxelDamageManager : MonoBehaviour {
 	
 	void FixedUpdate () {
 
-    if (isPlayer && isRacing)
+    if (isRacing)
     {
       // These early returns stop both the timers and the waypoint checks before the game starts
       // and after the player finishes.
@@ -122,8 +129,9 @@ public class VoxelDamageManager : MonoBehaviour {
         lapTimer += Time.deltaTime;
         raceTimer += Time.deltaTime;
 
-        RacingManager.Instance.player.lapTime = lapTimer;
-        RacingManager.Instance.player.totalRaceTime = raceTimer;
+        RaceCompetitor racer = isPlayer ? RacingManager.Instance.player : RacingManager.Instance.racingOpponents[poolCarIndex];
+        racer.lapTime = lapTimer;
+        racer.totalRaceTime = raceTimer;
       }
 
 
@@ -162,7 +170,10 @@ public class VoxelDamageManager : MonoBehaviour {
         {
           // The finished lap time is reported before lapTimer is reset. The first pass of waypoint
           // 0 is what starts the timers running.
-          RacingManager.Instance.UpdateLapForPlayer(lap, lapTimer);
+          if (isPlayer)
+            RacingManager.Instance.UpdateLapForPlayer(lap, lapTimer);
+          else
+            RacingManager.Instance.UpdateLapForRacer(poolCarIndex, lap, lapTimer);
 
           lapTimer = 0f;
           timerCanRun = true;
@@ -178,7 +189,14 @@ public class VoxelDamageManager : MonoBehaviour {
         wpIndex = 0;
       }
 
-      RacingManager.Instance.UpdateNextPlayerWaypointIndex(wpIndex);
+      if (isPlayer)
+        RacingManager.Instance.UpdateNextPlayerWaypointIndex(wpIndex);
+      else
+      {
+        RacingManager.Instance.UpdateNextRacerWaypointIndex(poolCarIndex, wpIndex);
+        nextWaypoint = RacingManager.Instance.racingWaypoints.GetChild(wpIndex);
+        SendMessage("SetNextWaypoint", nextWaypoint.name, SendMessageOptions.DontRequireReceiver);
+      }
     }
   }
 

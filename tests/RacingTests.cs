@@ -30,11 +30,16 @@ public class RacingTests
 		return GameObject.Find (name).GetComponent<Text> ().text;
 	}
 
-	// Moves the player's car onto the circuit's waypoints in turn.
+	// Moves the player's car, or another, onto the circuit's waypoints in turn.
 	static void Drive (params int[] waypoints)
 	{
+		Drive (GameManager.I.playerObject.transform, waypoints);
+	}
+
+	static void Drive (Transform car, params int[] waypoints)
+	{
 		foreach (int i in waypoints) {
-			GameManager.I.playerObject.transform.position = RaceScene.Waypoints[i];
+			car.position = RaceScene.Waypoints[i];
 			EngineHost.RunSeconds (0.4f);
 		}
 	}
@@ -79,7 +84,7 @@ public class RacingTests
 		Assert.Equal ("Player", race.activeLabels[0].nameLabel.text);
 		Assert.Equal (Color.green, race.activeLabels[0].nameLabel.color);
 		Assert.Equal ("Racer 1", race.activeLabels[1].nameLabel.text);
-		// Opponents with no waypoints of their own finish at the player's pace, after the player.
+		// Opponents left at the start are given finishing times after the player's.
 		string playerTime = race.activeLabels[0].timeLabel.text;
 		Assert.All (race.activeLabels.Skip (1), l => Assert.True (string.CompareOrdinal (l.timeLabel.text, playerTime) > 0, l.timeLabel.text));
 		Assert.Equal (3, PlayerPrefs.GetInt (P + "_starsForLevel_1"));
@@ -88,17 +93,21 @@ public class RacingTests
 		Assert.True (MenuHandlerGameplay.Instance.gameoverCanvas.activeSelf);
 	}
 
+	// The opponents' cars, moved as physics would, report their waypoints, laps and checkpoints.
 	[Fact]
 	public void PositionCountsRacersAtOrPastThePlayer ()
 	{
 		RacingManager race = Load ();
 		EngineHost.RunSeconds (5.2f);
-		race.RegisterRacer (Object.FindObjectOfType<SAICSmartAICar> ().transform, 0, 1);
-		race.UpdateNextRacerWaypointIndex (0, 1);
-		race.UpdateNextRacerWaypointIndex (0, 2);
-		race.UpdateNextRacerWaypointIndex (1, 1);
+		// The first two start within reach of the start line, as the player does.
+		Assert.Equal (new[] { 1, 1, 0 }, race.racingOpponents.Select (r => r.waypointsPassed));
 		Assert.Equal (Color.white, race.activeLabels[0].nameLabel.color);
+		Transform car = race.racingOpponents[0].competitor;
+		Transform[] checkpoints = SimulatorManager.I.currentActiveLevel.GetComponent<CheckpointManager> ().checkpoints;
+		Assert.Same (checkpoints[2], car.GetComponent<OpponentHandlerAI> ().nextCheckpoint);
+		Drive (car, 1);
 		Assert.Equal (2, race.racingOpponents[0].nextWaypointIndex);
+		Assert.Same (checkpoints[3], car.GetComponent<OpponentHandlerAI> ().nextCheckpoint);
 
 		// Racer 1 has passed as many waypoints as the player (2), racer 2 one fewer.
 		Drive (1);
@@ -106,17 +115,17 @@ public class RacingTests
 		Drive (2);
 		Assert.Equal ("Pos: 1/4", Label ("Position Label"));
 
-		// An opponent's lap past the last ends its race on the last lap.
-		race.UpdateLapForRacer (0, 2, 40f);
+		// Racer 1 goes round its laps; past the last its race ends on the last lap.
+		Drive (car, 2, 3, 0);
 		Assert.Equal (2, race.racingOpponents[0].currentLap);
-		Assert.False (race.racingOpponents[0].finishedRace);
-		race.UpdateLapForRacer (0, 4, 41f);
+		Assert.Equal ("00:00", race.activeLabels[0].timeLabel.text);
+		Drive (car, 1, 2, 3, 0, 1, 2, 3, 0);
 		Assert.Equal (3, race.racingOpponents[0].currentLap);
 		Assert.True (race.racingOpponents[0].finishedRace);
-
-		race.racingOpponents[1].lapTime = 75f;
-		EngineHost.Frame ();
-		Assert.Equal ("01:15", race.activeLabels[1].timeLabel.text);
+		Assert.Same (checkpoints[3], car.GetComponent<OpponentHandlerAI> ().nextCheckpoint);
+		Drive (3);
+		Assert.Equal ("Pos: 2/4", Label ("Position Label"));
+		Assert.Equal ("00:06", race.activeLabels[1].timeLabel.text);
 	}
 
 	// The player ends behind some opponents, with stars from an earlier race on this level.
@@ -134,10 +143,9 @@ public class RacingTests
 		PlayerPrefs.SetInt (P + "PlayerCoins", 50);
 		RacingManager race = Load ();
 		EngineHost.RunSeconds (5.2f);
+		Drive (1);
 		for (int i = 0; i < ahead; i++) {
-			for (int wp = 1; wp <= 3; wp++) {
-				race.UpdateNextRacerWaypointIndex (i, wp);
-			}
+			Drive (race.racingOpponents[i].competitor, 0, 1, 2, 3);
 		}
 
 		race.EndGameRacing ();
@@ -196,13 +204,7 @@ public class RacingTests
 
 		OpponentHandlerAI[] opponents = Object.FindObjectsOfType<OpponentHandlerAI> ();
 		Assert.Equal (3, opponents.Length);
-		Assert.Same (checkpoints.checkpoints[1], opponents[0].nextCheckpoint);
-		opponents[0].SendMessage ("SetNextWaypoint", "Checkpoint");
-		Assert.Same (checkpoints.checkpoints[2], opponents[0].nextCheckpoint);
-		for (int i = 0; i < 4; i++) {
-			opponents[0].SendMessage ("SetNextWaypoint", "Checkpoint");
-		}
-		Assert.Same (checkpoints.checkpoints[3], opponents[0].nextCheckpoint);
+		Assert.Same (checkpoints.checkpoints[1], race.racingOpponents[2].competitor.GetComponent<OpponentHandlerAI> ().nextCheckpoint);
 
 		// Two opponents cross the finish spot in turn.
 		Collider finish = level.transform.Find ("Finish").GetComponent<Collider> ();
