@@ -115,7 +115,8 @@ public static class ZombieScene {
 
 	// A zombie: the walker (CharacterController, Animator, NavMeshAgent, Wander) and VoxelEnemy over
 	// its PicaVoxel parts, each on a bone: the torso on the body (it stays on), the head (shot off, it
-	// kills), an arm on each shoulder and a leg on each hip (shot off, they drop; a leg lames).
+	// kills), an arm on each shoulder and a leg on each hip (shot off, they drop; a leg lames). A shot
+	// part moves the zombie's Exploder to the hit, which carves the part within 0.3 of it.
 	public static void Zombie (GameObject root) {
 		root.tag = "OtherPlayerCar";
 		CharacterController controller = root.Add<CharacterController> ();
@@ -128,6 +129,8 @@ public static class ZombieScene {
 
 		VoxelEnemy enemy = root.Add<VoxelEnemy> ();
 		enemy.charAnimator = animator;
+		enemy.exploder = Vehicles.Child ("Exploder", root.transform, Vector3.zero).Add<Exploder> ();
+		enemy.exploder.ExplosionRadius = 0.3f;
 		enemy.wanderSounds = new AudioClip[] { GameplayScenes.Clip ("Zombie Groan", 1.2f), GameplayScenes.Clip ("Zombie Growl", 0.9f) };
 		Transform body = Vehicles.Child ("Body", root.transform, new Vector3 (0f, 1.2f, 0f)).transform;
 		Transform neck = Vehicles.Child ("Neck", body, new Vector3 (0f, 0.4f, 0f)).transform;

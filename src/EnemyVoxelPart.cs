@@ -30,6 +30,9 @@ public class EnemyVoxelPart : MonoBehaviour {
 
 	isCollided = true;
 	currentHits++;
+	parent.exploder.transform.position = col.contacts[0].point;
+	parent.exploder.SetEnemyVoxelPart(gameObject);
+	parent.exploder.ExplodeOneVolume(gameObject);
 
 	StartCoroutine(ResetCollision());
     }

@@ -42,23 +42,20 @@ public class ZombieShooterTests
 		return zombie.GetComponentsInChildren<Transform> (true).First (t => t.name == name);
 	}
 
-	// A shot's blast at a zombie part: an Exploder there carves the part's voxels within the radius
-	// and charges the part with them. Gives the voxels carved.
-	static int Blast (Transform part, float radius)
+	// A bullet of the player's gun delivered onto the middle of a zombie part. Gives the voxels carved.
+	static int Shoot (Transform part)
 	{
-		Exploder exploder = GameplayScenes.Obj ("Blast", part).AddComponent<Exploder> ();
-		exploder.ExplosionRadius = radius;
 		Frame frame = part.GetComponent<Volume> ().GetCurrentFrame ();
 		int before = frame.CountVoxels ();
-		exploder.SetEnemyVoxelPart (part.gameObject);
-		exploder.ExplodeOneVolume (part.gameObject);
+		Transform bullet = Object.Instantiate (Player ().weaponTransform.GetComponentInChildren<csGun> ().Bullet);
+		EngineHost.Collide (bullet.gameObject, part.gameObject, part.position);
 		return before - frame.CountVoxels ();
 	}
 
 	static void KillWave (VoxelFpsManager fps, int from)
 	{
 		foreach (Transform zombie in fps.activeAiTransforms.Skip (from).ToArray ()) {
-			Blast (Part (zombie, "Head"), 1f);
+			Shoot (Part (zombie, "Head"));
 		}
 	}
 
@@ -70,7 +67,7 @@ public class ZombieShooterTests
 	// ---- 21. Zombie shooter
 
 	[Fact]
-	public void WaveClearedByBlastingZombiesStartsTheNextWave ()
+	public void WaveClearedByShootingZombiesStartsTheNextWave ()
 	{
 		VoxelFpsManager fps = Load (false);
 		Assert.Equal ("Hold the line: 2 waves of zombies are coming!", GameObject.Find ("How To").GetComponent<Text> ().text);
@@ -149,11 +146,11 @@ public class ZombieShooterTests
 		// Half the voxels of each part: torso 72, head 32, forearms 14, shins 16; it dies past 82.
 		Assert.Equal (164, enemy.totalHealth);
 		Transform torso = Part (zombie, "Torso");
-		Assert.Equal (80, Blast (torso, 0.3f));
+		Assert.Equal (80, Shoot (torso));
 		Assert.Equal (80, enemy.currentDamage);
 		Assert.False (enemy.isDead);
 		Assert.Equal ("Body", torso.parent.name);
-		Assert.Equal (4, Blast (Part (zombie, "Left Forearm"), 0.1f));
+		Assert.Equal (20, Shoot (Part (zombie, "Left Forearm")));
 		Assert.True (enemy.isDead);
 		Assert.False (zombie.GetComponent<Wander> ().enabled || zombie.GetComponent<CharacterController> ().enabled
 			|| zombie.GetComponent<Animator> ().enabled || zombie.GetComponent<NavMeshAgent> ().enabled);
@@ -178,7 +175,7 @@ public class ZombieShooterTests
 		VoxelFpsManager fps = Load ();
 		Transform zombie = fps.activeAiTransforms[0];
 		Transform part = Part (zombie, name);
-		Blast (part, 1f);
+		Shoot (part);
 		Assert.Equal (kills, zombie.GetComponent<VoxelEnemy> ().isDead);
 		Assert.Equal (kills ? "Targets: 1/2" : "Targets: 2/2", Player ().targetsInfoLabel.text);
 		Assert.Equal (!kills, part.parent == null);
