@@ -56,6 +56,7 @@ public static class GameplayScenes {
 		EngineHost.RegisterScene (SceneList.Zombies, () => BuildRound (ZombieScene.Build));
 		EngineHost.RegisterScene (SceneList.Highway, () => BuildRound (HighwayScene.Build));
 		EngineHost.RegisterScene (SceneList.Parking, () => BuildRound (ParkingScene.Build));
+		EngineHost.RegisterScene (SceneList.FreeRide, () => BuildRound (null));
 	}
 
 	// ---- the round

@@ -9,8 +9,8 @@
  * PlayerHandler; an opponent is tagged OtherPlayerCar, drives with SAICSmartAICar
  * (HoverController for hovers, TrafficCarController for highway traffic) and shows its health on
  * a HealthBar_AI. A character walks with CharController (a zombie, built in ZombieScene, with
- * Wander), a weapon is a csGun. Missing art is a blank placeholder. The prefabs are made once and
- * shared by every scene, as assets are.
+ * Wander), a weapon is a csGun, a helicopter flies with Helicopter. Missing art is a blank
+ * placeholder. The prefabs are made once and shared by every scene, as assets are.
  */
 using UnityEngine;
 using UnityEngine.AI;
@@ -40,7 +40,7 @@ public static class Vehicles {
 			// The last two cars carry a weapon module: a turret with VehicleWeaponModule.
 			Stars (Player ("Cube Monster", ModeSettings.Type.Car, 3000, carUpgrades, root => { PlayerCar (root); TankScene.WeaponCar (root, true); }), 6),
 			Level (Player ("Brick Racer", ModeSettings.Type.Car, 5000, carUpgrades, root => { PlayerCar (root); TankScene.WeaponCar (root, false); }), 3),
-			Player ("Voxel Chopper", ModeSettings.Type.Heli, 0, carUpgrades, PlayerCar),
+			Player ("Voxel Chopper", ModeSettings.Type.Heli, 0, carUpgrades, root => { PlayerCar (root); Chopper (root); }),
 			Player ("Block Tank", ModeSettings.Type.Tank, 0, carUpgrades, root => { PlayerCar (root); TankScene.PlayerTank (root, false); }),
 			Player ("Heavy Block Tank", ModeSettings.Type.Tank, 4000, carUpgrades, root => { PlayerCar (root); TankScene.PlayerTank (root, true); }),
 			Player ("Voxel Blaster", ModeSettings.Type.Weapon, 0, weaponUpgrades, Weapon),
@@ -173,6 +173,34 @@ public static class Vehicles {
 		VoxelVolume (root.transform, 4, 12, 3, 0.15f, new Vector3 (0f, 0.9f, 0f));
 		Animator animator = Child ("Model", root.transform, Vector3.zero).Add<Animator> ();
 		root.Add<CharController> ().animator = animator;
+	}
+
+	// The helicopter's own parts: Helicopter with its engine on (it runs up by itself, then the
+	// throttle lifts it), the rotors and the engine sound; the engine fire, a trigger that breaks it
+	// when a bullet enters (SendBreakeMenssage); the landing sledge ChopperSledge holds under a wheel.
+	public static Helicopter Chopper (GameObject root) {
+		Helicopter heli = root.Add<Helicopter> ();
+		heli.rb = root.GetComponent<Rigidbody> ();
+		heli.audSource = GameplayScenes.Sound ("Engine Sound", root.transform, GameplayScenes.Clip ("Rotor", 2f));
+		heli.audSource.loop = true;
+		heli.mainRotor = Child ("Main Rotor", root.transform, new Vector3 (0f, 1f, 0f)).transform;
+		heli.tailRotor = Child ("Tail Rotor", root.transform, new Vector3 (0f, 0.6f, -2.5f)).transform;
+		heli.engineConfiguration.engineOn = true;
+
+		GameObject fire = Child ("Engine Fire", root.transform, new Vector3 (0f, 0.6f, -1f));
+		fire.Add<SphereCollider> ().isTrigger = true;
+		SendBreakeMenssage breaker = fire.Add<SendBreakeMenssage> ();
+		breaker.helicopterScript = heli;
+		breaker.audSource = GameplayScenes.Sound ("Fire Sound", fire.transform, GameplayScenes.Clip ("Engine Fire", 3f));
+
+		ChopperSledge sledge = Child ("Sledge Rig", root.transform, Vector3.zero).Add<ChopperSledge> ();
+		foreach (float z in new float[] { 0.8f, -0.8f }) {
+			sledge.col = Child ("Wheel", sledge.transform, new Vector3 (0f, -0.5f, z)).Add<WheelCollider> ();
+			sledge.col.radius = 0.3f;
+			sledge.col.suspensionDistance = 0.2f;
+		}
+		sledge.sledge = Child ("Sledge", root.transform, new Vector3 (0f, -0.7f, 0f)).transform;
+		return heli;
 	}
 
 	// A gun (the zombie shooter puts it in the player's hands): csGun fires a bullet from each child

@@ -43,12 +43,10 @@ public class HelicopterCameraHudTests
 		public Rigidbody rb;
 		public Collider fire;
 		public AudioSource fireSound;
-		public WheelCollider wheel;
 		public Transform sledge;
 	}
 
-	// The helicopter as its prefab holds it: body, rotors, engine sound, the engine-fire trigger
-	// and the landing sledge with its wheel colliders.
+	// The helicopter parts of the example's chopper on a bare body in the air.
 	static Chopper BuildChopper ()
 	{
 		Chopper c = new Chopper ();
@@ -56,29 +54,11 @@ public class HelicopterCameraHudTests
 			GameObject root = Obj ("Helicopter");
 			root.transform.position = new Vector3 (0f, 10f, 0f);
 			c.rb = root.Add<Rigidbody> ();
-			c.heli = root.Add<Helicopter> ();
-			c.heli.rb = c.rb;
-			c.heli.audSource = root.Add<AudioSource> ();
-			c.heli.mainRotor = Obj ("Main Rotor", root.transform).transform;
-			c.heli.tailRotor = Obj ("Tail Rotor", root.transform).transform;
-			c.heli.engineConfiguration.engineOn = true;
-
-			GameObject fire = Obj ("Engine Fire", root.transform);
-			c.fire = fire.Add<SphereCollider> ();
-			c.fire.isTrigger = true;
-			SendBreakeMenssage breaker = fire.Add<SendBreakeMenssage> ();
-			breaker.helicopterScript = c.heli;
-			breaker.audSource = c.fireSound = fire.Add<AudioSource> ();
-			c.fireSound.playOnAwake = false;
-
-			GameObject sledgeRig = Obj ("Sledge Rig", root.transform);
-			ChopperSledge sledge = sledgeRig.Add<ChopperSledge> ();
-			c.wheel = Obj ("Wheel", sledgeRig.transform).Add<WheelCollider> ();
-			c.wheel.radius = 0.5f;
-			c.wheel.suspensionDistance = 0.2f;
-			Obj ("Wheel Back", sledgeRig.transform).Add<WheelCollider> ();
-			sledge.col = c.wheel;
-			sledge.sledge = c.sledge = Obj ("Sledge", root.transform).transform;
+			c.heli = Vehicles.Chopper (root);
+			SendBreakeMenssage breaker = root.GetComponentInChildren<SendBreakeMenssage> ();
+			c.fire = breaker.GetComponent<Collider> ();
+			c.fireSound = breaker.audSource;
+			c.sledge = root.GetComponentInChildren<ChopperSledge> ().sledge;
 		});
 		return c;
 	}
@@ -97,7 +77,7 @@ public class HelicopterCameraHudTests
 
 		// The sledge hangs at full suspension reach below the wheel (nothing under it) and the
 		// wheels are braked.
-		Assert.Equal (9.8f, c.sledge.position.y, 3);
+		Assert.Equal (9.3f, c.sledge.position.y, 3);
 		foreach (WheelCollider w in c.heli.GetComponentsInChildren<WheelCollider> ()) {
 			Assert.Equal (100f, w.brakeTorque);
 		}

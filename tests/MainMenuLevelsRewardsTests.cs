@@ -406,6 +406,21 @@ public class MainMenuLevelsRewardsTests : IDisposable
 		Assert.Equal (scene, Scene ());
 	}
 
+	// Free Ride is a plain round: the chosen helicopter is put there, its engine runs up and the
+	// throttle lifts it.
+	[Fact]
+	public void FreeRideFliesTheChosenHelicopterWithTheThrottle ()
+	{
+		LoadMenu ();
+		Click ("Play", "Helis", "Select", "Free Ride");
+		EngineHost.RunSeconds (6f);
+		Rigidbody body = GameManager.I.playerObject.GetComponent<Rigidbody> ();
+		Assert.Equal ("Voxel Chopper(Clone)", body.name);
+		EngineHost.SetAxis ("Vertical", 1f);
+		EngineHost.RunSeconds (1f);
+		Assert.Equal (3f, body.velocity.y, 3);
+	}
+
 	[Fact]
 	public void EditorButtonSavesTheShownVehicleAndLoadsTheEditor ()
 	{

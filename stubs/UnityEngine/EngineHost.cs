@@ -380,7 +380,7 @@ namespace UnityEngine
             c.m_Destroyed = true;
             c.m_Live = false;
             MonoBehaviour mb = c as MonoBehaviour;
-            if (mb == null) return;
+            if ((object)mb == null) return;
             StopCoroutines(mb);
             s_Invokes.RemoveAll(r => r.owner == (object)mb);
         }
