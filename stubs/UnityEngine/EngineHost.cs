@@ -134,7 +134,6 @@ namespace UnityEngine
             {
                 Time.frameCount++;
                 float dt = FrameStep * Time.timeScale;
-                Time.s_UnscaledDeltaTime = FrameStep;
                 Time.s_DeltaTime = dt;
                 Time.s_Time += dt;
 

@@ -6,7 +6,6 @@ namespace UnityEngine
         internal static double s_Time;
         internal static double s_LevelLoadTime;
         internal static float s_DeltaTime;
-        internal static float s_UnscaledDeltaTime;
         internal static bool s_InFixedUpdate;
         static float s_TimeScale = 1f;
         static float s_FixedDeltaTime = 0.02f;
@@ -14,7 +13,6 @@ namespace UnityEngine
         public static float time { get { return (float)s_Time; } }
         public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
         public static float deltaTime { get { return s_InFixedUpdate ? s_FixedDeltaTime : s_DeltaTime; } }
-        public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
         public static int frameCount { get; internal set; }
 
         public static float fixedDeltaTime
@@ -32,7 +30,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             s_Time = s_LevelLoadTime = 0;
-            s_DeltaTime = s_UnscaledDeltaTime = 0f;
+            s_DeltaTime = 0f;
             s_InFixedUpdate = false;
             s_TimeScale = 1f;
             s_FixedDeltaTime = 0.02f;
