@@ -487,7 +487,7 @@ public static class GameplayScenes {
 		return prefab;
 	}
 
-	public static GameObject Obj (string name, Transform parent, bool active = true) {
+	public static GameObject Obj (string name, Transform parent = null, bool active = true) {
 		GameObject go = new GameObject (name);
 		if (parent != null) {
 			go.transform.SetParent (parent, false);

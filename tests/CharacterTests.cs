@@ -2,17 +2,13 @@ using System.Reflection;
 using EVP;
 using UnityEngine;
 using Xunit;
+using static GameplayScenes;
 
 public class CharacterTests
 {
 	public CharacterTests ()
 	{
 		EngineHost.Reset ();
-	}
-
-	static GameObject Obj (string name, Transform parent = null)
-	{
-		return GameplayScenes.Obj (name, parent);
 	}
 
 	static void Near (Vector3 expected, Vector3 actual)

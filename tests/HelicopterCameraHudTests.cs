@@ -2,21 +2,13 @@ using EVP;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameplayScenes;
 
 public class HelicopterCameraHudTests
 {
 	public HelicopterCameraHudTests ()
 	{
 		EngineHost.Reset ();
-	}
-
-	internal static GameObject Obj (string name, Transform parent = null)
-	{
-		GameObject go = new GameObject (name);
-		if (parent != null) {
-			go.transform.SetParent (parent, false);
-		}
-		return go;
 	}
 
 	// A round of the given scene, built as GameplayScenes builds it with the mode's own objects,

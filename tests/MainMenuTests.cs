@@ -13,21 +13,25 @@ public class MainMenuTests
 		EngineHost.Reset ();
 	}
 
-	static void LoadMenu ()
+	// The main menu loaded as the program loads it (build index 0), with what is saved so far.
+	internal static void LoadMenu ()
 	{
 		EngineHost.RegisterScenes (SceneList.BuildList ());
 		EngineHost.RegisterScene (SceneList.MainMenu, MainMenuScene.Build);
+		GameplayScenes.Register ();
 		EngineHost.LoadScene (0);
 		EngineHost.RunSeconds (1f);
 	}
 
-	// Clicks the shown button of that name, then lets the shop's browse cooldown pass.
-	static void Click (string name)
+	// Clicks the shown buttons of these names in turn, each past the shop's browse cooldown.
+	internal static void Click (params string[] names)
 	{
-		Button button = MainMenuScene.FindButton (name);
-		Assert.True (button != null, name + " is not shown");
-		Assert.True (EngineHost.Click (button), name + " can't be clicked");
-		EngineHost.RunSeconds (0.6f);
+		foreach (string name in names) {
+			Button button = MainMenuScene.FindButton (name);
+			Assert.True (button != null, name + " is not shown");
+			Assert.True (EngineHost.Click (button), name + " can't be clicked");
+			EngineHost.RunSeconds (0.6f);
+		}
 	}
 
 	static bool Clickable (string name)

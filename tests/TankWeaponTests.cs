@@ -3,6 +3,7 @@ using EVP;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static MainMenuTests;
 
 public class TankWeaponTests
 {
@@ -34,21 +35,9 @@ public class TankWeaponTests
 	// The menu as the program loads it, Tanks bought in the store; the named buttons are clicked.
 	static void Menu (params string[] names)
 	{
-		EngineHost.RegisterScenes (SceneList.BuildList ());
-		EngineHost.RegisterScene (SceneList.MainMenu, MainMenuScene.Build);
-		GameplayScenes.Register ();
-		EngineHost.LoadScene (0);
-		EngineHost.RunSeconds (1f);
+		LoadMenu ();
 		Object.FindObjectOfType<LevelHandler> ().Purchase (3);
-		foreach (string name in names) {
-			Assert.True (EngineHost.Click (MainMenuScene.FindButton (name)), name);
-			EngineHost.RunSeconds (0.6f);
-		}
-	}
-
-	static void Click (string name)
-	{
-		Assert.True (EngineHost.Click (Object.FindObjectsOfType<Button> ().First (b => b.gameObject.name == name)));
+		Click (names);
 	}
 
 	static Transform[] Opponents ()

@@ -3,17 +3,13 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static GameplayScenes;
 
 public class TrafficMultiplayerTests
 {
 	public TrafficMultiplayerTests ()
 	{
 		EngineHost.Reset ();
-	}
-
-	static GameObject Obj (string name, Transform parent = null)
-	{
-		return HelicopterCameraHudTests.Obj (name, parent);
 	}
 
 	// ---- 28. Traffic and pickups

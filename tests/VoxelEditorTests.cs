@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static MainMenuTests;
 
 public class VoxelEditorTests
 {
@@ -27,11 +28,6 @@ public class VoxelEditorTests
 		EngineHost.LoadScene (1);
 		EngineHost.Frame ();
 		return Object.FindObjectOfType<VoxelEditorManager> ();
-	}
-
-	static void Click (string name)
-	{
-		Assert.True (EngineHost.Click (Object.FindObjectsOfType<Button> ().First (b => b.gameObject.name == name)));
 	}
 
 	// A finger held on the middle of the screen for that long, then lifted.
