@@ -40,6 +40,16 @@ public class CrashSettingsManager : MonoBehaviour {
 			PlayerPrefs.SetInt (PlayersList.Instance.getPrefsPrefix () + "_difficultyLevelIndex", currentDifficultyLevelIndex);
 		}
 
+		// survival and tank hunt start from the car's defaults.
+		foreach (string mode in new string[] { "Survival", "Tank" }) {
+			if (!PlayerPrefs.HasKey (PlayersList.Instance.getPrefsPrefix () + "_maxOpponents" + mode)) {
+				PlayerPrefs.SetInt (PlayersList.Instance.getPrefsPrefix () + "_maxOpponents" + mode, opponentCountCar);
+			}
+			if (!PlayerPrefs.HasKey (PlayersList.Instance.getPrefsPrefix () + "_spawnDelay" + mode)) {
+				PlayerPrefs.SetInt (PlayersList.Instance.getPrefsPrefix () + "_spawnDelay" + mode, Mathf.RoundToInt (spawnDelayCar));
+			}
+		}
+
 		//car
 		if (PlayerPrefs.HasKey (PlayersList.Instance.getPrefsPrefix () +"_maxOpponentsCar")){
 			opponentCountCar = PlayerPrefs.GetInt (PlayersList.Instance.getPrefsPrefix () +"_maxOpponentsCar");

@@ -148,6 +148,10 @@ public class GameManager : ALRORIOSingleton<GameManager> {
 				
 				newTotalGameScore = totalGameScore
 					+ VoxelFpsManager.Instance.deadOpponentCount * 100;
+			} else if (ALRORIOSingleton<SimulatorManager>.I.gameObject.GetComponent<ArenaEndlessManager>() != null) {
+
+				newTotalGameScore = totalGameScore
+					+ ALRORIOSingleton<SimulatorManager>.I.gameObject.GetComponent<ArenaEndlessManager>().roundScore;
 			} else if (RacingManager.Instance !=null) {
 
 				newTotalGameScore = totalGameScore
@@ -208,6 +212,9 @@ public class GameManager : ALRORIOSingleton<GameManager> {
 			} else if (ALRORIOSingleton<SimulatorManager>.I.gameObject.GetComponent<VoxelFpsManager>() != null) {
 
 				thisRoundScore = VoxelFpsManager.Instance.deadOpponentCount * 100;
+			} else if (ALRORIOSingleton<SimulatorManager>.I.gameObject.GetComponent<ArenaEndlessManager>() != null) {
+
+				thisRoundScore = ALRORIOSingleton<SimulatorManager>.I.gameObject.GetComponent<ArenaEndlessManager>().roundScore;
 			} else if (RacingManager.Instance != null) {
 
 				thisRoundScore = RacingManager.Instance.cashThisRace;

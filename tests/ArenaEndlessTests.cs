@@ -115,6 +115,14 @@ public class ArenaEndlessTests
 		EngineHost.RunSeconds (5f);
 		Assert.True (opponent == null);
 		Assert.All (opponent.parts, p => Assert.True (p == null));
+
+		// Quitting pays the cash earned and keeps it as the best round.
+		PlayerPrefs.SetInt (P + "PlayerCoins", 100);
+		foreach (string name in new[] { "Pause", "Quit" }) {
+			EngineHost.Click (Object.FindObjectsOfType<Button> ().First (b => b.name == name));
+		}
+		Assert.Equal (325, PlayerPrefs.GetInt (P + "PlayerCoins"));
+		Assert.Equal (225, PlayerPrefs.GetInt (P + "BestRoundCash"));
 	}
 
 	[Fact]

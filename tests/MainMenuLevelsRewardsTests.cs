@@ -187,6 +187,25 @@ public class MainMenuLevelsRewardsTests : IDisposable
 		Assert.Equal (0, PlayerPrefs.GetInt (P + "_superBounceMode"));
 	}
 
+	// Survival and, with the tanks bought, tank hunt bring the crash settings' defaults: three
+	// opponents, 7 s apart, from 10 s or 5 s after the scene loads.
+	[Theory]
+	[InlineData ("Cars", "Survival", 10f)]
+	[InlineData ("Tanks", "Hunt", 5f)]
+	public void SurvivalAndHuntBringOpponentsAtTheSavedDelay (string mode, string start, float first)
+	{
+		LoadMenu ();
+		Click ("Play");
+		UnityEngine.Object.FindObjectOfType<LevelHandler> ().Purchase (3);
+		Click (mode, "Select", start);
+		EngineHost.RunSeconds (first + 0.5f);
+		Assert.Single (UnityEngine.Object.FindObjectsOfType<SAICSmartAICar> ());
+		EngineHost.RunSeconds (6.8f);
+		Assert.Single (UnityEngine.Object.FindObjectsOfType<SAICSmartAICar> ());
+		EngineHost.RunSeconds (0.4f);
+		Assert.Equal (2, UnityEngine.Object.FindObjectsOfType<SAICSmartAICar> ().Length);
+	}
+
 	// Saved settings load (bounce mode always starts off) and clamp at the other ends.
 	[Fact]
 	public void SavedCrashSettingsLoadAndClampAtTheOtherEnds ()
