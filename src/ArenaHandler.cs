@@ -107,7 +107,11 @@ public class ArenaHandler : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-	
+		// A wrecked opponent leaves the list as it is counted, so each wreck counts once.
+		foreach (GameObject g in allAiCars.FindAll (car => car.GetComponent<DamageManager> ().isDead)) {
+			allAiCars.Remove (g);
+			LevelProgress ();
+		}
 	}
 
 	IEnumerator CountDown(){

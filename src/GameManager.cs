@@ -124,6 +124,8 @@ public class GameManager : ALRORIOSingleton<GameManager> {
 
 	IEnumerator EndGameDelayed(string status) {
 		if (status == "Win") {
+			MenuHandlerGameplay.Instance.EnableMenu(MenuHandlerGameplay.Instance.gameoverCanvas);
+			MenuHandlerGameplay.Instance.gameoverCanvas.GetComponentInChildren<MagicBox>(true).DisplayScore(this.RoundScore());
 		} else if (status == "Fail") {
 			if (TankArenaManager.Instance != null) {
 				TankArenaManager.Instance.EndTankGame();
@@ -262,12 +264,55 @@ public class GameManager : ALRORIOSingleton<GameManager> {
 	}
 
 	public void ProcessStarsData() {
+		// The level's thresholds, saved by its StarsManager when its button was clicked.
+		if (PlayerPrefs.HasKey(PlayersList.Instance.getPrefsPrefix() + "starTimesData_" + this.StarsLevel())) {
+			this.ProcessStarsSpeed();
+			this.ProcessStarsScore();
+		}
 	}
 
 	private void ProcessStarsSpeed() {
+		int stars = this.StarsEarned("starTimesData_", TimeManager.I.timer, -1);
+		if (stars > this.LevelStars()) {
+			this.setNewStarsTime(stars);
+		}
 	}
 
 	private void ProcessStarsScore() {
+		int stars = this.StarsEarned("starScoreData_", this.RoundScore(), 1);
+		if (stars > this.LevelStars()) {
+			this.setNewStarsScore(stars);
+		}
+	}
+
+	// The level the menu started ("Level N"), under which its thresholds and stars are saved.
+	string StarsLevel() {
+		return PlayerPrefs.GetString(PlayersList.Instance.getPrefsPrefix() + "SceneIndex");
+	}
+
+	int LevelStars() {
+		return PlayerPrefs.GetInt(PlayersList.Instance.getPrefsPrefix() + this.StarsLevel() + "_currentLevelStars");
+	}
+
+	// How many of the level's "one,two,three" star thresholds the value reaches: a time at or
+	// under them (sign -1), a score at or over them (sign 1).
+	int StarsEarned(string data, float value, int sign) {
+		int stars = 0;
+		foreach (string threshold in PlayerPrefs.GetString(PlayersList.Instance.getPrefsPrefix() + data + this.StarsLevel()).Split(',')) {
+			if (sign * value >= sign * int.Parse(threshold)) {
+				stars++;
+			}
+		}
+		return stars;
+	}
+
+	// The round's score: in a crash level, the damage done to its three opponents.
+	int RoundScore() {
+		ArenaManager arena = FindObjectOfType<ArenaManager>();
+		if (arena == null) {
+			return 0;
+		}
+		return arena.ai1.currentDamage + arena.ai2.currentDamage + arena.ai3.currentDamage;
 	}
 
 	public void setNewStarsScore(int newStarsForThisLevel) {

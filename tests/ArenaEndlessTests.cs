@@ -37,7 +37,7 @@ public class ArenaEndlessTests
 	}
 
 	// The car the part belongs to runs it into the ground at that speed.
-	static void Hit (GameObject part, float speed)
+	internal static void Hit (GameObject part, float speed)
 	{
 		part.GetComponentInParent<Rigidbody> ().velocity = new Vector3 (0f, 0f, -speed);
 		EngineHost.Collide (part, GameObject.Find ("Ground"), part.transform.position);
@@ -435,11 +435,14 @@ public class ArenaEndlessTests
 		Assert.True (player.GetComponent<VehicleController> ().enabled && GameManager.I.vcc.enabled);
 		Assert.True (handler.controllerHUD.activeSelf);
 
-		// Each AI car's death counts; the last one wins the round.
-		handler.SendMessage ("LevelProgress");
-		handler.SendMessage ("LevelProgress");
-		Assert.True (GameManager.I.inGame);
-		handler.SendMessage ("LevelProgress");
+		// Each AI car's wreck counts; the last one wins the round.
+		foreach (SAICSmartAICar car in ai) {
+			Assert.True (GameManager.I.inGame);
+			foreach (GameObject part in car.GetComponent<DamageManager> ().parts) {
+				Hit (part, 30f);
+			}
+			EngineHost.Frame ();
+		}
 		Assert.False (GameManager.I.inGame);
 		Assert.Equal (1, PlayerPrefs.GetInt (P + "unlockedLevelCount"));
 	}

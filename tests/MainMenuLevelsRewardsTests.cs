@@ -130,6 +130,31 @@ public class MainMenuLevelsRewardsTests : IDisposable
 		Assert.Equal (SceneList.CrashLevelPrefix + 2, Scene ());
 	}
 
+	// A crash level won from its button shows its score (the damage done) and Restart; the level
+	// keeps the stars its time or its score earned.
+	[Theory]
+	[InlineData (0f, "Three Stars")]
+	[InlineData (120f, "One Star")]
+	public void CrashLevelWonShowsItsScoreAndEarnsStars (float wait, string stars)
+	{
+		LoadMenu ();
+		Click ("Play", "Cars", "Select", "Crash", "1");
+		EngineHost.RunSeconds (0.5f);
+		Click ("Play");
+		EngineHost.RunSeconds (wait);
+		foreach (DamageManager car in UnityEngine.Object.FindObjectsOfType<DamageManager> ()) {
+			foreach (GameObject part in car.isAI ? car.parts : new GameObject[0]) {
+				ArenaEndlessTests.Hit (part, 30f);
+			}
+		}
+		EngineHost.RunSeconds (4.1f);
+		Assert.Equal ("1920", Label ("Total"));
+		Shown ("Restart");
+		LoadMenu ();
+		Click ("Play", "Cars", "Select", "Crash");
+		Assert.Equal (stars, Sprite (Shown ("1").transform.Find ("Stars")));
+	}
+
 	// MenuLevelManager opens level indexes up to the saved count; DiffStars opens level numbers up
 	// to the saved count plus one; a missing count reads as 0.
 	[Theory]

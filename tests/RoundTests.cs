@@ -184,7 +184,7 @@ public class RoundTests
 			GameManager.I.inGame = true;
 			GameManager.I.EndGame ("Win");
 			EngineHost.RunSeconds (2f);
-			Assert.False (round.hud.gameObject.activeSelf || round.gameOver.gameObject.activeSelf);
+			Assert.True (!round.hud.gameObject.activeSelf && round.gameOver.gameObject.activeSelf);
 		}
 		Assert.Equal (2, PlayerPrefs.GetInt (P + "unlockedLevelCount"));
 		Assert.Equal (1, PlayerPrefs.GetInt (P + "passOnce_Level 1"));
