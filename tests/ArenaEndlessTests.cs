@@ -37,7 +37,7 @@ public class ArenaEndlessTests
 	}
 
 	// The car the part belongs to runs it into the ground at that speed.
-	static void Hit (GameObject part, float speed)
+	internal static void Hit (GameObject part, float speed)
 	{
 		part.GetComponentInParent<Rigidbody> ().velocity = new Vector3 (0f, 0f, -speed);
 		EngineHost.Collide (part, GameObject.Find ("Ground"), part.transform.position);
@@ -115,6 +115,14 @@ public class ArenaEndlessTests
 		EngineHost.RunSeconds (5f);
 		Assert.True (opponent == null);
 		Assert.All (opponent.parts, p => Assert.True (p == null));
+
+		// Quitting pays the cash earned and keeps it as the best round.
+		PlayerPrefs.SetInt (P + "PlayerCoins", 100);
+		foreach (string name in new[] { "Pause", "Quit" }) {
+			EngineHost.Click (Object.FindObjectsOfType<Button> ().First (b => b.name == name));
+		}
+		Assert.Equal (325, PlayerPrefs.GetInt (P + "PlayerCoins"));
+		Assert.Equal (225, PlayerPrefs.GetInt (P + "BestRoundCash"));
 	}
 
 	[Fact]
@@ -427,11 +435,14 @@ public class ArenaEndlessTests
 		Assert.True (player.GetComponent<VehicleController> ().enabled && GameManager.I.vcc.enabled);
 		Assert.True (handler.controllerHUD.activeSelf);
 
-		// Each AI car's death counts; the last one wins the round.
-		handler.SendMessage ("LevelProgress");
-		handler.SendMessage ("LevelProgress");
-		Assert.True (GameManager.I.inGame);
-		handler.SendMessage ("LevelProgress");
+		// Each AI car's wreck counts; the last one wins the round.
+		foreach (SAICSmartAICar car in ai) {
+			Assert.True (GameManager.I.inGame);
+			foreach (GameObject part in car.GetComponent<DamageManager> ().parts) {
+				Hit (part, 30f);
+			}
+			EngineHost.Frame ();
+		}
 		Assert.False (GameManager.I.inGame);
 		Assert.Equal (1, PlayerPrefs.GetInt (P + "unlockedLevelCount"));
 	}
