@@ -221,8 +221,8 @@ public static class GameplayScenes {
 		MagicBox magicBox = box.Add<MagicBox> ();
 		magicBox.platform = Obj ("Platform", box.transform);
 		magicBox.platform.Add<Animator> ();
-		magicBox.winLabel = Obj ("Win Label", box.transform);
-		Txt ("Total", magicBox.winLabel.transform, "0").gameObject.Add<DisplayTotal> ();
+		magicBox.winLabel = Txt ("Total", box.transform, "0").gameObject;
+		magicBox.winLabel.Add<DisplayTotal> ();
 		magicBox.winLabel.SetActive (false);
 		magicBox.looseLabel = Txt ("Lose Label", box.transform, "Better luck next time!").gameObject;
 

@@ -34,7 +34,7 @@ public class MagicBox : MonoBehaviour {
 
 		winLabel.SetActive(true);
 
-		if(winLabel.GetComponentInChildren<DisplayTotal>(true))
-			winLabel.GetComponentInChildren<DisplayTotal>(true).Display(score);
+		if(winLabel.GetComponentInChildren<DisplayTotal>())
+			winLabel.GetComponentInChildren<DisplayTotal>().Display(score);
 	}
 }
