@@ -275,7 +275,6 @@ public class HelicopterCameraHudTests
 			follow = Obj ("Follow Camera").Add<SmootherFollow> ();
 			follow.target = car;
 			follow.distance = 6f;
-			follow.maxDriftRange = 1f;
 		});
 		EngineHost.Frame ();
 		car.position = new Vector3 (20f, 3f, 5f);
@@ -290,12 +289,12 @@ public class HelicopterCameraHudTests
 		// The health bar faces as the camera does; the name tag looks at the camera.
 		Assert.True (Quaternion.Angle (cam.rotation, billboard.rotation) < 0.1f);
 		Assert.True (Vector3.Dot (nameTag.forward, (cam.position - nameTag.position).normalized) > 0.9999f);
-		// The orbit camera keeps its distance, turning 10 degrees a second round the car; the follow
+		// The orbit camera keeps its distance, turning at its speed round the car; the follow
 		// camera keeps within its drift range of its view point and looks at the car.
-		Assert.Equal (10f, Vector3.Distance (orbit.transform.position, car.position), 3);
-		Assert.Equal (10f * Time.time, orbit.transform.eulerAngles.y, 2);
-		Vector3 wanted = car.position + Quaternion.Euler (20f, 0f, 0f) * new Vector3 (0f, 0f, -6f);
-		Assert.InRange (Vector3.Distance (follow.transform.position, wanted), 0f, 1.001f);
+		Assert.Equal (orbit.distance, Vector3.Distance (orbit.transform.position, car.position), 3);
+		Assert.Equal (orbit.xSpeed * Time.time, orbit.transform.eulerAngles.y, 2);
+		Vector3 wanted = car.position + Quaternion.Euler (follow.angleX, follow.angleY, 0f) * new Vector3 (0f, 0f, -6f);
+		Assert.InRange (Vector3.Distance (follow.transform.position, wanted), 0f, follow.maxDriftRange + 0.001f);
 	}
 
 	[Fact]

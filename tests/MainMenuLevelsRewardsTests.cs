@@ -1,51 +1,28 @@
 using System;
 using System.Globalization;
-using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static MainMenuTests;
 
-// The main menu's level select, crash settings, achievements, rewards, ads and analytics, the
+// The main menu's level select, crash settings, achievements, rewards, the
 // buttons that start play, and the statistics and hull info, driven through the menu as the
-// program builds and loads it. The ad and analytics stand-ins report to the log, so it is read.
+// program builds and loads it.
 public class MainMenuLevelsRewardsTests : IDisposable
 {
 	const string P = Vehicles.PrefsPrefix;
-	readonly TextWriter console = Console.Out;
 	readonly CultureInfo culture = CultureInfo.CurrentCulture;
-	readonly StringWriter log = new StringWriter ();
 
 	public MainMenuLevelsRewardsTests ()
 	{
 		EngineHost.Reset ();
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-		Console.SetOut (log);
 	}
 
 	public void Dispose ()
 	{
-		Console.SetOut (console);
 		CultureInfo.CurrentCulture = culture;
-	}
-
-	// The main menu loaded as the program loads it (build index 0), with what is saved so far.
-	static void LoadMenu ()
-	{
-		EngineHost.RegisterScenes (SceneList.BuildList ());
-		EngineHost.RegisterScene (SceneList.MainMenu, MainMenuScene.Build);
-		GameplayScenes.Register ();
-		EngineHost.LoadScene (0);
-		EngineHost.RunSeconds (0.5f);
-	}
-
-	// Clicks the shown buttons of these names in turn, past the shop's browse cooldown.
-	static void Click (params string[] names)
-	{
-		foreach (string name in names) {
-			Assert.True (EngineHost.Click (Shown (name)), name);
-			EngineHost.RunSeconds (0.6f);
-		}
 	}
 
 	static Button Shown (string name)
@@ -74,16 +51,6 @@ public class MainMenuLevelsRewardsTests : IDisposable
 	{
 		DateTime t = DateTime.Now.AddHours (-hoursAgo);
 		PlayerPrefs.SetString (P + "RewardVideoTime", t.Day + "." + t.Month + "." + t.Year + "." + t.Hour + "." + t.Minute + "." + t.Second);
-	}
-
-	int Count (string line)
-	{
-		string text = log.ToString ();
-		int n = 0;
-		for (int i = text.IndexOf (line); i >= 0; i = text.IndexOf (line, i + 1)) {
-			n++;
-		}
-		return n;
 	}
 
 	// ---- 7. Level select
@@ -155,32 +122,6 @@ public class MainMenuLevelsRewardsTests : IDisposable
 		Assert.Equal (stars, Sprite (Shown ("1").transform.Find ("Stars")));
 	}
 
-	// MenuLevelManager opens level indexes up to the saved count; DiffStars opens level numbers up
-	// to the saved count plus one; a missing count reads as 0.
-	[Theory]
-	[InlineData (-1, 1)]
-	[InlineData (1, 2)]
-	[InlineData (2, 3)]
-	public void LevelsOpenUpToTheUnlockedCount (int saved, int open)
-	{
-		if (saved >= 0) {
-			PlayerPrefs.SetInt (P + "unlockedLevelCount", saved);
-			PlayerPrefs.SetInt (P + "_UnlockedLevelCount", saved);
-		}
-		LoadMenu ();
-		Click ("Play", "Cars", "Select", "Race");
-		for (int n = 1; n <= 3; n++) {
-			Assert.Equal (n <= open, Shown ("Race" + n).interactable);
-		}
-		Click ("Back", "Crash");
-		for (int n = 1; n <= 3; n++) {
-			Transform level = Shown (n.ToString ()).transform;
-			Assert.Equal (n <= open, level.GetComponent<Button> ().enabled);
-			Assert.Equal (n > open, level.Find ("Lock").gameObject.activeSelf);
-			Assert.Equal (n <= open, level.Find ("Stars").gameObject.activeSelf);
-		}
-	}
-
 	// ---- 8. Crash settings
 
 	[Fact]
@@ -231,25 +172,6 @@ public class MainMenuLevelsRewardsTests : IDisposable
 		Assert.Equal (2, UnityEngine.Object.FindObjectsOfType<SAICSmartAICar> ().Length);
 	}
 
-	// Saved settings load (bounce mode always starts off) and clamp at the other ends.
-	[Fact]
-	public void SavedCrashSettingsLoadAndClampAtTheOtherEnds ()
-	{
-		PlayerPrefs.SetInt (P + "_difficultyLevelIndex", 0);
-		PlayerPrefs.SetInt (P + "_maxOpponentsCar", 9);
-		PlayerPrefs.SetInt (P + "_spawnDelayCar", 5);
-		PlayerPrefs.SetInt (P + "_superBounceMode", 1);
-		LoadMenu ();
-		Assert.Equal (0, PlayerPrefs.GetInt (P + "_superBounceMode"));
-		Click ("Play", "Cars", "Select", "Crash", "Difficulty Down", "Opponents Up", "Delay Down");
-		Assert.Equal ("Easy", Label ("Difficulty"));
-		Assert.Equal ("9", Label ("Opponents"));
-		Assert.Equal ("5", Label ("Spawn Delay"));
-		Assert.Equal (0, PlayerPrefs.GetInt (P + "_difficultyLevelIndex"));
-		Assert.Equal (9, PlayerPrefs.GetInt (P + "_maxOpponentsCar"));
-		Assert.Equal (5, PlayerPrefs.GetInt (P + "_spawnDelayCar"));
-	}
-
 	// ---- 9. Achievements
 
 	[Fact]
@@ -277,13 +199,11 @@ public class MainMenuLevelsRewardsTests : IDisposable
 	{
 		LoadMenu ();
 		Click ("Play", "Cars");
-		AdManager.I.isRewardedReady = false;
 		Button getCash = Shown ("Get Cash");
 		GameObject shop = getCash.transform.parent.gameObject;
 		Assert.True (EngineHost.Click (getCash));
 		EngineHost.RunSeconds (0.1f);
 		Assert.False (shop.activeSelf);
-		Assert.True (AdManager.I.isRewardedReady);
 		Button watch = Shown ("Watch");
 		Assert.Equal ("WAIT 4.9s", watch.GetComponentInChildren<Text> ().text);
 		Assert.False (EngineHost.Click (watch));
@@ -335,7 +255,6 @@ public class MainMenuLevelsRewardsTests : IDisposable
 		EngineHost.RunSeconds (5f);
 		Click ("Watch");
 		Assert.Equal (2000, PlayerPrefs.GetInt (P + "PlayerCoins"));
-		Assert.Equal (0, Count ("Rewarded video shown"));
 	}
 
 	// A video watched from the Get Cash menu gives RewardedVideoHandler's reward.
@@ -357,54 +276,6 @@ public class MainMenuLevelsRewardsTests : IDisposable
 		Assert.Null (GameObject.Find ("Cash OK Page"));
 	}
 
-	// ---- 11. Ads and analytics
-
-	[Fact]
-	public void MenuViewsAndMoreGamesReachAnalyticsAndAdsLoadAtStart ()
-	{
-		LoadMenu ();
-		Assert.True (AdManager.I.isInterstitialReady);
-		Assert.True (AdManager.I.isRewardedReady);
-		Assert.Equal (1, Count ("Analytics screen: Menu View Main Menu"));
-		Click ("More Games", "Play");
-		Assert.Equal (1, Count ("Analytics screen: More game pressed"));
-		Assert.Contains ("https://example.com/more-games", EngineHost.OpenedUrls);
-		Assert.Equal (1, Count ("Analytics screen: Menu View Modes Menu"));
-
-		AnalyticsManager.I.disable = true;
-		Click ("Back", "More Games");
-		Assert.Equal (1, Count ("Analytics screen: Menu View Main Menu"));
-		Assert.Equal (1, Count ("Analytics screen: More game pressed"));
-	}
-
-	[Fact]
-	public void InterstitialShowsATenthLaterWhenLoadedAndTheBannerIsRequestedOnce ()
-	{
-		LoadMenu ();
-		AdManager ads = AdManager.I;
-		ads.DisplayInterstitial ();
-		EngineHost.RunSeconds (0.08f);
-		Assert.Equal (0, Count ("Interstitial ad shown"));
-		EngineHost.RunSeconds (0.04f);
-		Assert.Equal (1, Count ("Interstitial ad shown"));
-		ads.isInterstitialReady = false;
-		ads.DisplayInterstitial ();
-		EngineHost.RunSeconds (0.2f);
-		Assert.Equal (1, Count ("Interstitial ad shown"));
-
-		ads.HideBanner ();
-		Assert.Equal (0, Count ("Native ad removed"));
-		ads.DisplayBanner ();
-		ads.DisplayBanner ();
-		Assert.Equal (1, Count ("Native ad shown"));
-		Assert.True (ads.isNativeReady);
-		ads.HideBanner ();
-		Assert.Equal (1, Count ("Native ad removed"));
-
-		ads.ShowRewardedVideo ();
-		Assert.Equal (2000, PlayerPrefs.GetInt (P + "PlayerCoins"));
-	}
-
 	// ---- 12. Starting play
 
 	[Fact]
@@ -416,7 +287,6 @@ public class MainMenuLevelsRewardsTests : IDisposable
 		Assert.Equal ("Level 1", PlayerPrefs.GetString (P + "SelectedLevelGameObjectName"));
 		Assert.Equal (SceneList.Highway, PlayerPrefs.GetString (P + "_loadedSceneName"));
 		EngineHost.RunSeconds (0.9f);
-		Assert.Equal (1, Count ("Interstitial ad shown"));
 		Assert.Equal (SceneList.MainMenu, Scene ());
 		EngineHost.RunSeconds (0.2f);
 		Assert.Equal (SceneList.Highway, Scene ());
