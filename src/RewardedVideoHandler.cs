@@ -108,6 +108,8 @@ public class RewardedVideoHandler : MonoBehaviour {
 		int coins = PlayerPrefs.GetInt (PlayersList.Instance.getPrefsPrefix() + "PlayerCoins");
 		int addNew = coins + rewardAmount;
 		PlayerPrefs.SetInt (PlayersList.Instance.getPrefsPrefix() + "PlayerCoins", addNew);
+		ShopManager.Instance.playerCoins = addNew;
+		ShopManager.Instance.playerCoinsLabel.text = addNew + "";
 
 		StartCoroutine (DelayedCoinSound ());
 	}

@@ -268,6 +268,7 @@ public class MainMenuLevelsRewardsTests : IDisposable
 		Assert.NotNull (GameObject.Find ("Cash OK Page"));
 		EngineHost.RunSeconds (0.5f);
 		Assert.Equal (10000, PlayerPrefs.GetInt (P + "PlayerCoins"));
+		Assert.Equal ("10000", Label ("Coins"));
 		Assert.Null (GameObject.Find ("Get Cash Menu"));
 		Assert.False (freeCash.gameObject.activeSelf);
 		Assert.True (PlayerPrefs.HasKey (P + "RewardVideoTime"));
