@@ -1,7 +1,6 @@
 /*
  * Stand-in for the AI driver package of the opponent cars (SAIC): holds the driver's settings and
- * state. It does not drive, which would need physics. Its navigator is the NavMeshAgent on its
- * object, added in Awake when the car has none.
+ * state. It does not drive, which would need physics. Its navigator is the car's NavMeshAgent.
  */
 using UnityEngine;
 using UnityEngine.AI;
@@ -26,13 +25,6 @@ public class SAICSmartAICar : MonoBehaviour {
 	public int partValue;
 
 	public Turret_CS tankTurret;
-
-	void Awake () {
-		if (navigator == null)
-			navigator = GetComponent<NavMeshAgent>();
-		if (navigator == null)
-			navigator = gameObject.AddComponent<NavMeshAgent>();
-	}
 
 	public void SetTankTurret (Turret_CS turret) {
 		tankTurret = turret;
