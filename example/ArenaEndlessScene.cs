@@ -8,7 +8,7 @@
  * the player's health slider and the notification and repair labels, and the intro's title. The
  * power-ups and coins wait under an inactive holder until PowerUpManager places them at their
  * spots; EndlessManager's pickup is the boost power-up, which ShowPath on the player's car points
- * the way to.
+ * the way to. A tank plays with the tank scene's controls over a nitro and boost meter.
  *
  * The crash levels (one scene each): ArenaManager with three opponents placed in the arena and
  * their sliders. The crash arena: ArenaHandler's intro, which spawns its three opponents on
@@ -106,6 +106,11 @@ public static class ArenaEndlessScene {
 		pickups.gameObject.SetActive (false);
 
 		simulator.Add<EndlessManager> ().pickupObject = powerUps.powerUps[1];
+
+		if (TankScene.TankMode ()) {
+			GameplayScenes.Boost (round);
+			TankScene.Controls (round);
+		}
 	}
 
 	static GameObject CamConfig (string name, Transform parent, float distance, float angleX) {

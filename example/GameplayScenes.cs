@@ -306,15 +306,7 @@ public static class GameplayScenes {
 
 		// The player's respawn and boost.
 		Btn ("Respawn", hud, round.gameManager.ResetVehicleAtSpawnPoint);
-		NitroUp nitro = Btn ("Nitro", hud).gameObject.Add<NitroUp> ();
-		nitro.mainCamera = round.mainCamera;
-		nitro.GetComponent<Button> ().onClick.AddListener (nitro.DoSuperBoost);
-		Slider boost = Obj ("Boost Meter", hud).Add<Slider> ();
-		GameObject fill = new GameObject ("Fill", typeof (RectTransform));
-		fill.transform.SetParent (boost.transform);
-		fill.Add<Image> ().color = Color.cyan;
-		boost.fillRect = (RectTransform)fill.transform;
-		boost.gameObject.Add<BoostMeter> ();
+		Boost (round);
 
 		// The crash combo: its best shows on the max damage label; a combo slows time and shows the
 		// slow-motion camera with its blinking label.
@@ -334,6 +326,20 @@ public static class GameplayScenes {
 		combo.timeStepMax = 2f;
 		combo.crashSloMoCam = sloMoCamera;
 		combo.maxDamageLabel = maxDamage;
+	}
+
+	// The nitro button and the boost meter on the HUD.
+	public static void Boost (Round round) {
+		Transform hud = round.hud;
+		NitroUp nitro = Btn ("Nitro", hud).gameObject.Add<NitroUp> ();
+		nitro.mainCamera = round.mainCamera;
+		nitro.GetComponent<Button> ().onClick.AddListener (nitro.DoSuperBoost);
+		Slider boost = Obj ("Boost Meter", hud).Add<Slider> ();
+		GameObject fill = new GameObject ("Fill", typeof (RectTransform));
+		fill.transform.SetParent (boost.transform);
+		fill.Add<Image> ().color = Color.cyan;
+		boost.fillRect = (RectTransform)fill.transform;
+		boost.gameObject.Add<BoostMeter> ();
 	}
 
 	public static PowerUpVoxel Pickup (GameObject root) {

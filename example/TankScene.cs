@@ -3,7 +3,7 @@
  * chosen mode is Tank (ModeManager saves it as SelectedGameType) that scene is the tank arena:
  * VoxelArenaManager with the tank opponents, TankArenaManager beside it, a camera that shakes when
  * a tank fires, and the tank controls (TankUISetup) holding the nitro, the shoot and aim buttons
- * and the lock (TankLockTarget).
+ * and the lock (TankLockTarget), which the tank hunt shares.
  *
  * The turret of a prefab: the Turret_CS object turns, its gun pitches; its Turret child holds the
  * TurretUpper part with the gun (csGun, firing rockets) or the laser (csLaserFireController). A
@@ -36,8 +36,14 @@ public static class TankScene {
 
 		game.shakeWhenFire = true;
 		round.vehicleCamera.gameObject.Add<CameraPerlinShake> ();
+		Controls (round);
+	}
 
-		// The tank controls: TankUISetup finds the NitroUP and LockTarget children.
+	// The tank controls over the HUD's nitro and boost meter: TankUISetup finds the NitroUP and
+	// LockTarget children.
+	public static void Controls (GameplayScenes.Round round) {
+		Transform hud = round.hud;
+		GameManager game = round.gameManager;
 		Transform controls = GameplayScenes.Obj ("Tank Controls", hud).transform;
 		Transform nitro = hud.FindChild ("Nitro");
 		nitro.SetParent (controls, false);

@@ -167,6 +167,26 @@ public class TankWeaponTests
 	}
 
 	[Fact]
+	public void TankHuntHasTheTankControlsAndItsLockHoldsTheTurret ()
+	{
+		Menu ("Play", "Tanks", "Select", "Hunt");
+		EngineHost.RunSeconds (1f);
+		Click ("Play");
+		int shells = Shells ();
+		Click ("Shoot");
+		Assert.Equal (shells + 1, Shells ());
+		Assert.NotNull (MainMenuScene.FindButton ("Aim"));
+
+		// The lock links the turret 3 s in; it stops the seeking and a second tap frees it.
+		EngineHost.RunSeconds (3f);
+		Turret_CS turret = GameManager.I.playerObject.GetComponentInChildren<Turret_CS> ();
+		Click ("LockTarget");
+		Assert.False (turret.canSeek);
+		Click ("LockTarget");
+		Assert.True (turret.canSeek);
+	}
+
+	[Fact]
 	public void AiTankFiresOnlyWhenItsRayMeetsThePlayerThenCoolsDown ()
 	{
 		GameObject player = Play (BlockTank, 0, ModeSettings.Type.Tank);
