@@ -184,12 +184,14 @@ public static class MainMenuScene {
 		Btn ("Back", optionsView.transform, Open (menu, mainView));
 
 		// Modes Menu: one button per mode; LevelHandler locks a mode by its collider and shows its price.
+		// Choosing one also shows, in the Game Menu, the rounds that its vehicles can play.
+		Dictionary<GameObject, ModeSettings.Type[]> playedBy = new Dictionary<GameObject, ModeSettings.Type[]> ();
 		ModeSettings[] modeSettings = new ModeSettings[modeNames.Length];
 		GameObject[] modeObjects = new GameObject[modeNames.Length];
 		for (int i = 0; i < modeNames.Length; i++) {
 			int index = i;
 			Button modeButton = Btn (modeNames[i], modesView.transform,
-				() => modes.SetActiveModeIndex (index), Open (menu, shopView), shop.Spawn);
+				() => modes.SetActiveModeIndex (index), () => ShowRounds (playedBy, (ModeSettings.Type)index), Open (menu, shopView), shop.Spawn);
 			modeButton.gameObject.AddComponent<BoxCollider> ();
 			Txt ("Price Label", modeButton.transform, modeNames[i] + ": unlock in the store");
 			modeObjects[i] = modeButton.gameObject;
@@ -255,22 +257,27 @@ public static class MainMenuScene {
 		shop.buyOffColor = Color.gray;
 		shop.spawnTransform = spawnPoint;
 
-		// Game Menu: what to play with the selected vehicle
+		// Game Menu: what to play with the selected vehicle. Beside a round, the mode types whose
+		// vehicles can play it (the others play with every mode): the voxel rounds need a voxel vehicle,
+		// Endless, Survival and the crash levels a DamageManager, Hunt the tank's turret, Zombies a gun.
 		Transform gameUi = gameView.transform;
-		Btn ("Arena", gameUi, mpLevels.StartArenaForSelectedLevelIndex);
-		Btn ("Endless", gameUi, () => mpLevels.StartArenaEndlessForSelectedLevelIndex (SceneList.ArenaEndless));
-		Btn ("Survival", gameUi, () => mpLevels.StartArenaSurvival (SceneList.ArenaEndless));
-		Btn ("Hunt", gameUi, () => mpLevels.StartArenaSpecial (SceneList.ArenaEndless));
+		ModeSettings.Type[] voxelVehicle = { ModeSettings.Type.Car, ModeSettings.Type.Heli, ModeSettings.Type.Tank, ModeSettings.Type.Hover, ModeSettings.Type.Highway };
+		ModeSettings.Type[] damageManager = { ModeSettings.Type.Car, ModeSettings.Type.Tank };
+		playedBy[Btn ("Arena", gameUi, mpLevels.StartArenaForSelectedLevelIndex).gameObject] = voxelVehicle;
+		playedBy[Btn ("Endless", gameUi, () => mpLevels.StartArenaEndlessForSelectedLevelIndex (SceneList.ArenaEndless)).gameObject] = damageManager;
+		playedBy[Btn ("Survival", gameUi, () => mpLevels.StartArenaSurvival (SceneList.ArenaEndless)).gameObject] = damageManager;
+		playedBy[Btn ("Hunt", gameUi, () => mpLevels.StartArenaSpecial (SceneList.ArenaEndless)).gameObject] = new[] { ModeSettings.Type.Tank };
 		Btn ("Free Ride", gameUi, mpLevels.StartFreeForSelectedLevelIndex);
 		Btn ("Crash", gameUi, Open (menu, crashView));
 		Btn ("Race", gameUi, Open (menu, raceView));
-		Btn ("Parking", gameUi, Open (menu, parkingView));
-		Btn ("Highway", gameUi, () => menu.SetLevelNumber (1), () => menu.SetSceneName (SceneList.Highway));
-		Btn ("Zombies", gameUi, () => menu.SetLevelNumber (1), () => menu.SetSceneName (SceneList.Zombies));
+		playedBy[Btn ("Parking", gameUi, Open (menu, parkingView)).gameObject] = voxelVehicle;
+		playedBy[Btn ("Highway", gameUi, () => menu.SetLevelNumber (1), () => menu.SetSceneName (SceneList.Highway)).gameObject] = voxelVehicle;
+		playedBy[Btn ("Zombies", gameUi, () => menu.SetLevelNumber (1), () => menu.SetSceneName (SceneList.Zombies)).gameObject] = new[] { ModeSettings.Type.Weapon, ModeSettings.Type.Tank };
 		Btn ("Back", gameUi, Open (menu, shopView));
 
 		// Crash Menu: the crash levels (one scene each) and the crash settings
 		Transform crashLevels = Obj ("Crash Levels", crashView.transform).transform;
+		playedBy[crashLevels.gameObject] = damageManager;
 		GameObject[] crashLevelObjects = new GameObject[SceneList.CrashLevels];
 		for (int n = 1; n <= SceneList.CrashLevels; n++) {
 			crashLevelObjects[n - 1] = CrashLevel (crashLevels, n, menu, levelManager, menuLevels);
@@ -536,6 +543,13 @@ public static class MainMenuScene {
 			}
 		}
 		return null;
+	}
+
+	// Shows a listed round only to the mode types beside it.
+	static void ShowRounds (Dictionary<GameObject, ModeSettings.Type[]> playedBy, ModeSettings.Type type) {
+		foreach (KeyValuePair<GameObject, ModeSettings.Type[]> round in playedBy) {
+			round.Key.SetActive (System.Array.IndexOf (round.Value, type) >= 0);
+		}
 	}
 
 	static bool HasVehicles (PlayersList players, int modeType) {

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -293,12 +294,33 @@ public class MainMenuLevelsRewardsTests : IDisposable
 		Assert.Equal (SceneList.Highway, Scene ());
 	}
 
+	// Choosing a mode shows only the rounds, and crash levels, that its vehicles can play.
+	[Fact]
+	public void GameMenuShowsTheRoundsTheChosenModeCanPlay ()
+	{
+		LoadMenu ();
+		UnityEngine.Object.FindObjectOfType<LevelHandler> ().Purchase (5);
+		Click ("Play", "Helis", "Select");
+		Assert.Equal ("Arena, Free Ride, Crash, Race, Parking, Highway, Back", Rounds ());
+		Click ("Crash");
+		Assert.Null (MainMenuScene.FindButton ("1"));
+		Click ("Back", "Back", "Back", "Weapons", "Select");
+		Assert.Equal ("Free Ride, Crash, Race, Zombies, Back", Rounds ());
+		Click ("Back", "Back", "Cars", "Select", "Crash", "1");
+	}
+
+	static string Rounds ()
+	{
+		Transform menu = GameObject.Find ("Game Menu").transform;
+		return string.Join (", ", Enumerable.Range (0, menu.childCount).Select (menu.GetChild).Where (round => round.gameObject.activeSelf).Select (round => round.name));
+	}
+
 	// MPLevelManager's Start* buttons and the time trial through GPGSActions.
 	[Theory]
 	[InlineData ("Play,Cars,Select,Arena", SceneList.VoxelArena, "No", "No", 1f)]
 	[InlineData ("Play,Cars,Select,Endless", SceneList.ArenaEndless, "No", "No", 1f)]
 	[InlineData ("Play,Cars,Select,Survival", SceneList.ArenaEndless, "Yes", "No", 1f)]
-	[InlineData ("Play,Cars,Select,Hunt", SceneList.ArenaEndless, "No", "Yes", 1f)]
+	[InlineData ("Play,Tanks,Select,Hunt", SceneList.ArenaEndless, "No", "Yes", 1f)]
 	[InlineData ("Play,Cars,Select,Free Ride", SceneList.FreeRide, "", "", 1f)]
 	[InlineData ("Play,Cars,Select,Race,Quick Race", SceneList.Race, "", "", 1f)]
 	[InlineData ("Play,Cars,Select,Parking,Quick Parking", SceneList.Parking, "", "", 1f)]
@@ -307,6 +329,7 @@ public class MainMenuLevelsRewardsTests : IDisposable
 	public void PlayButtonsSaveTheirChoiceAndLoadTheirScene (string path, string scene, string survival, string special, float delay)
 	{
 		LoadMenu ();
+		UnityEngine.Object.FindObjectOfType<LevelHandler> ().Purchase (3);
 		string[] names = path.Split (',');
 		Click (names[..^1]);
 		Assert.True (EngineHost.Click (Shown (names[^1])));
