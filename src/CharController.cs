@@ -125,22 +125,23 @@ public class CharController : MonoBehaviour {
 	{
 
 		// Calculate how fast we should be moving
-		var targetVelocity = transform.TransformDirection (inputVector);
+		var targetVelocity = inputVector;
 		
 		// Forward input uses the forward speeds. Zero or backward input uses the backward speeds.
-		// Run speeds apply when the flag is set and the jumpAxis button is held.
+		// Run speeds apply when the flag is set and the runAxis button is held.
 		if (inputVector.z > 0)
 		{
-			targetVelocity.z *= canRun && Input.GetButton(jumpAxis) ? runSpeed : walkSpeed;
+			targetVelocity.z *= canRun && Input.GetButton(runAxis) ? runSpeed : walkSpeed;
 		}
 		else
 		{
-			targetVelocity.z *= canRun && Input.GetButton(jumpAxis) ? runBackwardSpeed : walkBackwardSpeed;
+			targetVelocity.z *= canRun && Input.GetButton(runAxis) ? runBackwardSpeed : walkBackwardSpeed;
 		}
 
 
-		// The scaling acts on the world x and z parts of the rotated input vector.
-		targetVelocity.x *= canRunSidestep && Input.GetButton(jumpAxis) ? runSidestepSpeed : sidestepSpeed;
+		// The scaling acts on the character's own x and z, then turns into world space.
+		targetVelocity.x *= canRunSidestep && Input.GetButton(runAxis) ? runSidestepSpeed : sidestepSpeed;
+		targetVelocity = transform.TransformDirection (targetVelocity);
 		
 		// Apply a force that attempts to reach our target velocity
 		var velocity = GetComponent<Rigidbody>().velocity - groundVelocity;
@@ -175,7 +176,7 @@ public class CharController : MonoBehaviour {
 				if ( isKinematic( collision ) )	{
 					groundVelocity = collision.rigidbody.velocity;
 				}
-				else if ( !isStatic( collision ) ) {
+				else {
 					groundVelocity = Vector3.zero;
 				}
 

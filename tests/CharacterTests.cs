@@ -54,17 +54,30 @@ public class CharacterTests
 		Near (new Vector3 (0f, 0f, 8f), body.velocity);
 		Assert.Equal (1f, runner.animator.GetFloat ("Move"));
 
-		// Jump held: the run speed, and the jump to 2 m (sqrt (2 x 2 x 9.81)) at the next step.
+		// Run held: the run speed, no jump; then the jump to 2 m (sqrt (2 x 2 x 9.81)) at the next step.
+		EngineHost.SetButton ("HorizontalRun", true);
+		Step (runner, ground, 0.05f);
+		Near (new Vector3 (0f, 0f, 14f), body.velocity);
 		EngineHost.SetAxis ("Jump", 1f);
-		EngineHost.SetButton ("Jump", true);
 		Step (runner, ground, 0.05f);
 		Step (runner, ground, 0.05f);
 		Near (new Vector3 (0f, 6.264184f, 14f), body.velocity);
 		Assert.Equal (1f, runner.animator.GetFloat ("Jump"));
 
+		EngineHost.SetAxis ("Jump", 0f);
 		EngineHost.SetAxis ("Horizontal", 1f);
 		EngineHost.RunSeconds (1f);
 		Assert.Equal (90f, runner.transform.eulerAngles.y, 2);
+		// Facing +x, the run speed goes along +x; walking back, the backward speed.
+		EngineHost.SetAxis ("Horizontal", 0f);
+		Step (runner, ground, 0.05f);
+		Step (runner, ground, 0.05f);
+		Near (new Vector3 (14f, 6.264184f, 0f), body.velocity);
+		EngineHost.SetButton ("HorizontalRun", false);
+		EngineHost.SetAxis ("Vertical", -1f);
+		Step (runner, ground, 0.05f);
+		Step (runner, ground, 0.05f);
+		Near (new Vector3 (-4f, 6.264184f, 0f), body.velocity);
 	}
 
 	// In the air only inAirControl of the input steers; a contact counts as ground only near the
@@ -94,6 +107,9 @@ public class CharacterTests
 		platform.AddComponent<BoxCollider> ();
 		Step (runner, platform, 0.05f);
 		Near (new Vector3 (2f, 6.264184f, 8f), body.velocity);
+		// Back on the static ground the platform's velocity is dropped.
+		Step (runner, ground, 0.05f);
+		Near (new Vector3 (0f, 6.264184f, 8f), body.velocity);
 	}
 
 	[Fact]
