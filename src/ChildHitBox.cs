@@ -20,6 +20,7 @@ public class ChildHitBox : MonoBehaviour {
 		if(parent == null) {
             parent = base.transform.parent.GetComponent<VoxelFractal>();
             maxHits = parent.maxHitCount;
+            expRadius = parent.exploder.ExplosionRadius;
         }
 
         mycollider = base.gameObject.GetComponent<BoxCollider>();
@@ -43,6 +44,7 @@ public class ChildHitBox : MonoBehaviour {
         currentHits++;
 
         if(col.collider.transform.root.tag == "MapFloor") {
+            StartCoroutine(ResetCollision());
             return;
         }
 

@@ -278,6 +278,7 @@ public class VoxelArenaTests
 			new GameObject ("Voxel Particle System").AddComponent<VoxelParticleSystem> ();
 			GameObject wall = new GameObject ("Wall");
 			GameObject volume = new GameObject ("Volume");
+			volume.tag = "PicaVoxelVolume";
 			volume.transform.SetParent (wall.transform);
 			Volume v = volume.AddComponent<Volume> ();
 			v.XSize = v.YSize = v.ZSize = 9;
@@ -314,6 +315,14 @@ public class VoxelArenaTests
 		Assert.False (box.enabled);
 		fractal.ResetColliders ();
 		Assert.True (box.enabled);
+
+		// The floor's touch wore off; a shell's blast of the default radius takes the exploder's.
+		Vector3 centre = boxes[1].GetComponent<BoxCollider> ().bounds.center;
+		EngineHost.Collide (boxes[1].gameObject, ram, centre);
+		Assert.False (volume.GetVoxelAtWorldPosition (centre).Value.Active);
+		int left = volume.GetCurrentFrame ().CountVoxels ();
+		boxes[2].EnteredCollision (boxes[2].GetComponent<BoxCollider> ().bounds.center);
+		Assert.True (volume.GetCurrentFrame ().CountVoxels () < left - 1);
 	}
 
 	[Fact]
