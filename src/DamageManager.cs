@@ -8,6 +8,7 @@
  */
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class DamageManager : MonoBehaviour {
@@ -211,10 +212,10 @@ public class DamageManager : MonoBehaviour {
 	void ApplyColorValues(){
 		int carIndex = PlayerPrefs.GetInt(PlayersList.Instance.getPrefsPrefix()+"CarIndex");
 		string clr = PlayerPrefs.GetString(PlayersList.Instance.getPrefsPrefix()+"current_color_carIndex_"+carIndex);
-		// The stored string is read as "r,g,b" floats, e.g. "1,0,0" gives red. Fewer than three
-		// parts or non-numeric text throws here.
+		// The stored string is read as "r,g,b" floats with a dot decimal point on any locale, e.g.
+		// "1,0,0" gives red. Fewer than three parts or non-numeric text throws here.
 		string[] clrs = clr.Split(',');
-		Color newColor = new Color(float.Parse(clrs[0]), (float.Parse(clrs[1])), (float.Parse(clrs[2])));
+		Color newColor = new Color(float.Parse(clrs[0], CultureInfo.InvariantCulture), (float.Parse(clrs[1], CultureInfo.InvariantCulture)), (float.Parse(clrs[2], CultureInfo.InvariantCulture)));
 		// Renderers come from the mesh filters listed on VehicleDamage, so only those meshes are
 		// repainted.
 		Renderer[] renderers = new Renderer[gameObject.GetComponent<EVP.VehicleDamage>().meshes.Length];

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using EVP;
 using UnityEngine;
@@ -182,13 +183,19 @@ public class ArenaEndlessTests
 		PlayerPrefs.SetFloat (P + "SpeedValue_0", 40f);
 		PlayerPrefs.SetFloat (P + "ForceValue_0", 3000f);
 		PlayerPrefs.SetFloat (P + "ResistValue_0", 2.5f);
-		PlayerPrefs.SetString (P + "current_color_carIndex_0", "1,0,0");
-		Load ();
+		PlayerPrefs.SetString (P + "current_color_carIndex_0", "1,0.5,0");
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo ("de-DE");
+		try {
+			Load ();
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 		DamageManager player = Player ();
 		VehicleController controller = player.GetComponent<VehicleController> ();
 		Assert.Equal (40f, controller.maxSpeedForward);
 		Assert.Equal (3000f, controller.maxDriveForce);
-		Assert.Equal (Color.red, player.GetComponent<VehicleDamage> ().meshes[0].GetComponent<MeshRenderer> ().materials[0].color);
+		Assert.Equal (new Color (1f, 0.5f, 0f), player.GetComponent<VehicleDamage> ().meshes[0].GetComponent<MeshRenderer> ().materials[0].color);
 		// Part: 20, the resist value in place of the inspector's 5, then the arena's 3; loose 8 + 2 + 2;
 		// the damage's minimum velocity 4 + 2 + 1.
 		Assert.All (player.parts, p => Assert.Equal (25.5f, p.GetComponent<DetachablePart> ().breakForce));
