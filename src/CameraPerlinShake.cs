@@ -1,6 +1,6 @@
 /*
- * ShakeBaby sets isShaking for a given number of seconds through a coroutine; meanwhile Update
- * adds a Perlin-noise offset to the local position each frame.
+ * ShakeBaby sets isShaking for a given number of seconds through a coroutine, replacing a shake
+ * still running; meanwhile Update sets a Perlin-noise offset on the local position each frame.
  */
 using UnityEngine;
 using System.Collections;
@@ -10,6 +10,8 @@ public class CameraPerlinShake : GenericShake
 
     public float magnitude = 2.0f; // Min and Max noise offsets
     public float frequency = 10.0f; // Frequency in Hz
+
+    private Coroutine shake;
 
     void Update()
     {
@@ -33,7 +35,8 @@ public class CameraPerlinShake : GenericShake
 
     public void ShakeBaby(float duration)
     {
-        StartCoroutine(ShakeCam(duration));
+        if (shake != null) StopCoroutine(shake);
+        shake = StartCoroutine(ShakeCam(duration));
     }
 
     IEnumerator ShakeCam(float dur)

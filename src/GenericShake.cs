@@ -1,6 +1,6 @@
 /*
- * Base shake behaviour holding the isShaking flag that subclasses check, plus helpers to offset
- * the local position and to stop and reset the transform.
+ * Base shake behaviour holding the isShaking flag that subclasses check, plus helpers to set the
+ * local x and y to an offset (keeping z) and to stop and reset the transform.
  */
 using UnityEngine;
 
@@ -13,7 +13,7 @@ public class GenericShake : MonoBehaviour {
         Vector3 pos = transform.localPosition;
         pos.x = noise.x;
         pos.y = noise.y;
-        transform.localPosition += pos;
+        transform.localPosition = pos;
     }
 
     public void Enable()

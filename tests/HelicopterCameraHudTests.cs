@@ -315,10 +315,14 @@ public class HelicopterCameraHudTests
 			tank.camSettingIndex = 1;
 		});
 		EngineHost.Frame ();
+		shake.transform.localPosition = Vector3.forward;
 		shake.ShakeBaby (0.5f);
 		EngineHost.RunSeconds (0.3f);
 		Assert.True (shake.isShaking);
-		Assert.NotEqual (Vector3.zero, shake.transform.localPosition);
+		// Within magnitude / 2 around the rest position, which keeps its depth.
+		Vector3 offset = shake.transform.localPosition;
+		Assert.NotEqual (Vector3.forward, offset);
+		Assert.True (Mathf.Abs (offset.x) <= 1f && Mathf.Abs (offset.y) <= 1f && offset.z == 1f);
 		EngineHost.RunSeconds (0.3f);
 		Assert.False (shake.isShaking);
 		shake.Enable ();
