@@ -103,6 +103,7 @@ public class VoxelClickActions : MonoBehaviour {
    
                     //Check for hit
                     buildPos = r.GetPoint(f);
+                    break;
                 }
             }
         }
@@ -111,7 +112,7 @@ public class VoxelClickActions : MonoBehaviour {
     }
 
     public void FindVoxelLine(Vector3 start, Vector3 end) {
-        Ray r = new Ray(start, end);
+        Ray r = new Ray(start, end - start);
 
         bool hitFound = false;
 

@@ -104,7 +104,10 @@ public class VoxelEditorManager : ALRORIOSingleton<VoxelEditorManager> {
 
         foreach (EVP.Wheel w in eoVC.wheels) {
             w.wheelTransform.GetComponent<MeshRenderer>().enabled = false;
-            camTargets[tgtCounter] = w.wheelTransform.transform;
+            //The first four wheels are camera targets, the last one is the body
+            if (tgtCounter < camTargets.Length - 1) {
+                camTargets[tgtCounter] = w.wheelTransform.transform;
+            }
             tgtCounter++;
         }
 

@@ -120,6 +120,7 @@ public class VoxelEditorTests
 		int full = frame.CountVoxels ();
 		Ray ray = CentreRay (vem);
 		Vector3 front = FirstActive (volume, ray);
+		Assert.True (Vector3.Distance (front, vca.FindVoxelVector (ray)) < 0.06f);
 
 		// In front of the outermost voxel is outside the volume: nothing is added.
 		vca.activeVoxelColor = Color.red;
@@ -139,10 +140,10 @@ public class VoxelEditorTests
 		Assert.Equal (Color.green, volume.GetVoxelAtWorldPosition (front).Value.Color);
 		Assert.Equal (1, Count (frame, Color.green));
 
-		// A line through the volume paints every voxel along it.
+		// A line through the volume paints every voxel along it, here the front row.
 		vca.activeVoxelColor = Color.black;
-		vca.FindVoxelLine (ray.origin, ray.origin + ray.direction * 12f);
-		Assert.Equal (frame.ZSize, Count (frame, Color.black));
+		vca.FindVoxelLine (front - Vector3.right * 6f, front + Vector3.right * 6f);
+		Assert.Equal (frame.XSize, Count (frame, Color.black));
 		Assert.Equal (full, frame.CountVoxels ());
 	}
 
@@ -224,8 +225,12 @@ public class VoxelEditorTests
 			GameObject turret = EngineHost.Prefab ("Turret");
 			turret.tag = "Turret";
 			turret.transform.SetParent (PlayersList.Instance.player[5].prefab.transform);
+			// Tracks: eight wheels.
+			VehicleController tracks = PlayersList.Instance.player[5].prefab.GetComponent<VehicleController> ();
+			tracks.wheels = tracks.wheels.Concat (tracks.wheels).ToArray ();
 		});
 		Assert.Same (vem.editingObject.transform.FindChild ("Turret").gameObject, vem.turretObject);
+		Assert.Same (vem.editingObject.transform.FindChild ("BosstDummy"), vem.orbitCam.Target);
 
 		// The turret button shows for indexes of 100 and more (ToggleButtonsTankMode); the list has fewer.
 		vem.ToggleTurret ();
