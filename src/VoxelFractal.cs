@@ -69,9 +69,9 @@ public class VoxelFractal : MonoBehaviour {
 
         int cycleCount = 0;
 
-        for (float x = 0; x < boundHitBox.size.x; x += boundHitBox.size.x / divideFactor) {
-            for (float y = 0; y < boundHitBox.size.y; y += boundHitBox.size.y / divideFactor) {
-                for (float z = 0; z < boundHitBox.size.z; z += boundHitBox.size.z / divideFactor) {
+        for (float x = 0; x < boundHitBox.size.x - colliderSize.x / 2; x += boundHitBox.size.x / divideFactor) {
+            for (float y = 0; y < boundHitBox.size.y - colliderSize.y / 2; y += boundHitBox.size.y / divideFactor) {
+                for (float z = 0; z < boundHitBox.size.z - colliderSize.z / 2; z += boundHitBox.size.z / divideFactor) {
                     cycleCount++;
                     Vector3 offsetPos = new Vector3(startPos.x + x, startPos.y + y, startPos.z + z);
             
