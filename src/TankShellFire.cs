@@ -33,15 +33,17 @@ public class TankShellFire : MonoBehaviour {
 			}
 		}
 
-		if (Ready) {
-			Ready = false;
-		} else {
-			ReloadTimed += 0.1;
+		if (!Ready) {
+			ReloadTimed += Time.deltaTime;
 		}
 
 	}
 	// Projectile go higher based on force
 	public void FireProjectile () {
+		if (!Ready) {
+			return;
+		}
+		Ready = false;
 		if (GameManager.I.shakeWhenFire && GameManager.I.vcc.GetComponent<CameraPerlinShake>()) {
 			GameManager.I.vcc.GetComponent<CameraPerlinShake> ().ShakeBaby (0.5f);
 		}

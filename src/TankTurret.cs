@@ -22,15 +22,16 @@ public class TankTurret : MonoBehaviour {
 		aiming = TargetInRange ();
 
 		if (aiming) {
-			turret.transform.rotation = Quaternion.RotateTowards (transform.rotation, aimRotation, weaponAimSpeed);
+			AimAtTarget ();
+			turret.transform.rotation = Quaternion.RotateTowards (turret.transform.rotation, aimRotation, weaponAimSpeed);
 			Quaternion quatTest = new Quaternion (-aimRotation.x, -aimRotation.y, -aimRotation.z, -aimRotation.w);
 			var dir = target.position - transform.position;
 			var q = Quaternion.LookRotation(dir);
 			var rot = q.eulerAngles;
-			turret.transform.Rotate (turret.transform.up, rot.y);
-			barrel.transform.Rotate (barrel.transform.right, rot.x);
+			turret.transform.Rotate (Vector3.up, rot.y - turret.transform.eulerAngles.y);
+			barrel.transform.Rotate (Vector3.right, rot.x - barrel.transform.eulerAngles.x);
 
-			if (transform.rotation == aimRotation || transform.rotation == quatTest) {
+			if (turret.transform.rotation == aimRotation || turret.transform.rotation == quatTest) {
 				aiming = false;
 			}
 		}

@@ -175,6 +175,15 @@ public class TankWeaponTests
 		int shells = Shells ();
 		Click ("Shoot");
 		Assert.Equal (shells + 1, Shells ());
+		// 0.6 s later the next shell still waits for the reload time (1 s).
+		Button shoot = MainMenuScene.FindButton ("Shoot");
+		shells = Shells ();
+		EngineHost.Click (shoot);
+		Assert.Equal (shells, Shells ());
+		EngineHost.RunSeconds (0.5f);
+		shells = Shells ();
+		EngineHost.Click (shoot);
+		Assert.Equal (shells + 1, Shells ());
 		Assert.NotNull (MainMenuScene.FindButton ("Aim"));
 
 		// The lock links the turret 3 s in; it stops the seeking and a second tap frees it.
@@ -247,11 +256,18 @@ public class TankWeaponTests
 		opponent.position = new Vector3 (10f, 0.5f, 10f);
 		Click ("Aim");
 		EngineHost.Frame ();
-		Transform cupola = player.GetComponent<TankTurret> ().turret.transform;
+		TankTurret tankTurret = player.GetComponent<TankTurret> ();
+		Transform cupola = tankTurret.turret.transform;
 		Assert.True (Angle (cupola.forward, opponent.position - player.transform.position) < 1f);
 		opponent.position = new Vector3 (-20f, 0.5f, 0f);
 		EngineHost.Frame ();
 		Assert.True (Angle (cupola.forward, new Vector3 (1f, 0f, 1f)) < 1f);
+		// Back in range above the tank: the cupola and its barrel turn to it and hold, the aim done.
+		opponent.position = new Vector3 (10f, 4f, 10f);
+		EngineHost.RunFrames (10);
+		Assert.True (Angle (tankTurret.barrel.transform.forward, opponent.position - player.transform.position) < 1f);
+		Assert.True (Angle (cupola.forward, opponent.position - player.transform.position) < 1f);
+		Assert.False (tankTurret.aiming);
 		int shells = Shells ();
 		Click ("Shoot");
 		Assert.Equal (shells + 1, Shells ());
