@@ -116,7 +116,7 @@ public class Helicopter : MonoBehaviour {
 		}
 		//Desligar vai diminuir a pot√™ncia at√© chegar a 0
 		else if (engineConfiguration.enginePower > 0.0)
-			engineConfiguration.enginePower -= Time.deltaTime * engineConfiguration.engineAcceleration;
+			engineConfiguration.enginePower -= Time.deltaTime * engineConfiguration.engineDesacceleration;
 		else
 			engineConfiguration.enginePower = 0.0f;
 	}

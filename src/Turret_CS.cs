@@ -232,12 +232,15 @@ public class Turret_CS : MonoBehaviour
 					return;
 				    }
 				}
+				else {
+				    return;
+				}
 
 				if (hitTag != "MapFloor") {
 				    if (vdm.isDead || !vdm.isActive) {
 					return;
 				    }
-				    if (!isCooling) {
+				    if (!isCooling && !(isLaser && aiLaser.firing)) {
 					if (!isLaser) {
 					    if (TankArenaManager.Instance != null) {
 						tsf.FireProjectile();
@@ -318,7 +321,7 @@ public class Turret_CS : MonoBehaviour
 		    }
 		    float rand1 = UnityEngine.Random.Range(-randomSpread, randomSpread);
 		    float rand2 = UnityEngine.Random.Range(0, randomSpread);
-		    float rand3 = UnityEngine.Random.Range(randomSpread, randomSpread);
+		    float rand3 = UnityEngine.Random.Range(-randomSpread, randomSpread);
 		    aiAimOffset = new Vector3(rand1, rand2, rand3);
 
 		    target = playerObject.transform.FindChild("CoM").transform;

@@ -127,7 +127,7 @@ public class HelicopterCameraHudTests
 
 		// Off, the power runs down to 0 and nothing holds the helicopter up.
 		engine.engineOn = false;
-		EngineHost.RunSeconds (6f);
+		EngineHost.RunSeconds (8.5f);
 		Assert.Equal (0f, engine.enginePower);
 		Assert.False (c.heli.audSource.isPlaying);
 		c.rb.velocity = new Vector3 (50f, -5f, 0f);
