@@ -185,7 +185,9 @@ public class ShopManager : MonoBehaviour {
 					PlayerPrefs.SetInt (PlayersList.Instance.getPrefsPrefix () + "OwnedCarIndex" + PlayersList.Instance.activePlayerIndexes [this.activePlayerIndex], 1);
 					PlayersList.Instance.player [PlayersList.Instance.activePlayerIndexes [this.activePlayerIndex]].isUnlocked = true;
 					this.selectButton.SetActive (true);
+					this.selectButton.GetComponent<Button> ().interactable = true;
 					this.buySelected.SetActive (false);
+					this.priceLabel.transform.parent.gameObject.SetActive (false);
 
 				} else {
 
@@ -210,6 +212,7 @@ public class ShopManager : MonoBehaviour {
 					this.selectButton.SetActive (false);
 					this.buySelected.SetActive (true);
 
+					this.buySelected.GetComponent<Button> ().interactable = true;
 					if (this.playerCoins < PlayersList.Instance.player [PlayersList.Instance.activePlayerIndexes [this.activePlayerIndex]].vehiclePrice) {
 						this.buySelected.GetComponent<Button> ().interactable = false;
 					}
@@ -246,6 +249,7 @@ public class ShopManager : MonoBehaviour {
 				this.selectButton.SetActive (false);
 				this.buySelected.SetActive (true);
 
+				this.buySelected.GetComponent<Button> ().interactable = true;
 				if (this.playerCoins < PlayersList.Instance.player [PlayersList.Instance.activePlayerIndexes [this.activePlayerIndex]].vehiclePrice) {
 					this.buySelected.GetComponent<Button> ().interactable = false;
 				}
@@ -390,6 +394,11 @@ public class ShopManager : MonoBehaviour {
 	}
 
 	public void BuyClip() {
+		//fewer coins than the clip price buy nothing
+		if (this.playerCoins < this.clipPrice) {
+			return;
+		}
+
 		//increment the ammo
 		this.currentAmmo += this.ammoDefaults.clipSize;
 

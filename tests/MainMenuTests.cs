@@ -326,6 +326,14 @@ public class MainMenuTests
 		Assert.Equal ("Current ammo: 60/60", shop.clipInfoLabel.text);
 		Assert.False (Clickable ("Buy Ammo"));
 		Assert.Equal (34, PlayerPrefs.GetInt (P + "PlayerCoins"));
+
+		// Fewer coins than the clip price buy nothing.
+		PlayerPrefs.SetInt (P + "PlayerCoins", 10);
+		PlayerPrefs.SetInt (P + "CurrentAmmo_0", 30);
+		LoadMenu ();
+		Click ("Play", "Tanks", "Buy Ammo");
+		Assert.Equal ("Current ammo: 30/60", ShopManager.Instance.clipInfoLabel.text);
+		Assert.Equal (10, PlayerPrefs.GetInt (P + "PlayerCoins"));
 	}
 
 	// ---- 4. Upgrades
