@@ -81,16 +81,7 @@ public class RewardedVideoHandler : MonoBehaviour {
 	}
 
 	public int CalcTimeDiff (System.DateTime now, System.DateTime before) {
-		int durationInMonthsY = (now.Year - before.Year) * 60 * 60 * 24 * 365;
-		int durationInMonthsM = (now.Month - before.Month) * 60 * 60 * 24 * 30;
-		int durationInMonthsD = (now.Day - before.Day) * 60  * 60 * 24;
-		int durationInMonthsH = (now.Hour - before.Hour) * 60 * 60;
-		int durationInMonthsMN = (now.Minute - before.Minute) * 60;
-		int durationInMonthsS = (now.Second - before.Second);
-
-		int totalDuration = durationInMonthsY + durationInMonthsM +
-							durationInMonthsD + durationInMonthsH +
-							durationInMonthsMN + durationInMonthsS;
+		int totalDuration = (int)(now - before).TotalSeconds;
 		return totalDuration;
 	}
 

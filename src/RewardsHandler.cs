@@ -90,6 +90,7 @@ public class RewardsHandler : MonoBehaviour
 
         string tString = SetPrefString(System.DateTime.Now);
         writePrefString(tString);
+        total = CalcTimeDiff(System.DateTime.Now, GetPrefString());
     }
 
     void SoundEffects(AudioClip sfxClip)
@@ -180,15 +181,7 @@ public class RewardsHandler : MonoBehaviour
     public int CalcTimeDiff(DateTime now, DateTime before)
     {
         int reference = 0;
-        var years = (now.Year - before.Year) * 60 * 60 * 24 * 365;
-        var months = (now.Month - before.Month) * 60 * 60 * 24 * 30;
-        var days = (now.Day - before.Day) * 60 * 60 * 24;
-
-        var hours = (now.Hour - before.Hour) * 60 * 60;
-        var minutes = (now.Minute - before.Minute) * 60;
-        var seconds = now.Second - before.Second;
-
-        reference = years + months + days + hours + minutes + seconds;
+        reference = (int)(now - before).TotalSeconds;
         return reference;
     }
     public void LoadStartWatchView(GameObject lastView)

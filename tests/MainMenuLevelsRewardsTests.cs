@@ -223,6 +223,12 @@ public class MainMenuLevelsRewardsTests : IDisposable
 		Click ("Continue");
 		Assert.Null (GameObject.Find ("Reward OK Screen"));
 		Assert.True (shop.activeSelf);
+		// A button that registers later in the session stays hidden with the others.
+		GameObject late = UnityEngine.Object.Instantiate (getCash.gameObject);
+		late.transform.SetParent (shop.transform);
+		late.SetActive (true);
+		EngineHost.RunSeconds (0.1f);
+		Assert.False (late.activeSelf || getCash.gameObject.activeSelf);
 
 		// The saved time closes the gate of the next visit.
 		LoadMenu ();
@@ -276,6 +282,11 @@ public class MainMenuLevelsRewardsTests : IDisposable
 		Assert.True (handler.GetComponentInChildren<AudioSource> ().isPlaying);
 		Click ("OK");
 		Assert.Null (GameObject.Find ("Cash OK Page"));
+
+		// Two hours across a month's end count as two hours.
+		DateTime end = new DateTime (2024, 3, 31, 23, 0, 0);
+		Assert.Equal (7200, handler.CalcTimeDiff (end.AddHours (2), end));
+		Assert.Equal (7200, RewardsHandler.Instance.CalcTimeDiff (end.AddHours (2), end));
 	}
 
 	// ---- 12. Starting play
