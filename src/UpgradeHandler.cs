@@ -90,6 +90,10 @@ public class UpgradeHandler : MonoBehaviour {
 	public void SetSliderValues () {
 		int i = 0;
 		foreach (Slider item in sliders) {
+			// Sliders past the vehicle's upgrades are left as they are.
+			if (i == currentUpgradeIndex.Length) {
+				break;
+			}
 			item.wholeNumbers = false;
 			//set max values
 			float maxValue = PlayersList.Instance.player[ShopManager.Instance.realPlayerIndex].startingValue[i] + PlayersList.Instance.player[ShopManager.Instance.realPlayerIndex].upgradeValue[i] * maxUpgrades * 2f;

@@ -411,6 +411,13 @@ public class MainMenuTests
 		Assert.Equal (0, PlayerPrefs.GetInt (P + "PlayerCoins"));
 		Click ("Back");
 
+		// A vehicle with fewer upgrades than rows: its rows are still refreshed.
+		PlayersList.Instance.player[0].upgradeName = new[] { "Top Speed", "Fuel", "Armor" };
+		PlayerPrefs.SetInt (P + "UpgradeIndex_1_0", 5);
+		Click ("Upgrades");
+		Assert.False (MainMenuScene.FindButton ("Upgrade2").transform.Find ("Image").GetComponent<Image> ().enabled);
+		Click ("Back");
+
 		Click ("Tank Upgrades");
 		TankUpgradeHandler tank = Object.FindObjectOfType<TankUpgradeHandler> ();
 		Assert.True (tank.speedBuyImage.transform.Find ("Text").GetComponent<Text> ().enabled);
