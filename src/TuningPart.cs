@@ -92,6 +92,8 @@ public class TuningPart : MonoBehaviour {
 			{
 				foreach (MeshRenderer r in renderers)
 				{
+					if (r == null)
+						continue;
 					foreach (Material mat in r.materials)
 					{
 						if (mat.shader.name == "3DAutosports/Car Paint")

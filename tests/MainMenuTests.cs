@@ -476,6 +476,26 @@ public class MainMenuTests
 		Assert.False (car.Find ("Spoiler/Spoiler 1").gameObject.activeSelf);
 	}
 
+	// A variant with no renderer is passed over; the next still takes the saved colour.
+	[Fact]
+	public void TuningColourPassesOverAVariantWithNoRenderer ()
+	{
+		PlayerPrefs.SetString (P + "_carIndex_0_current_color_Hood", "1,0,0");
+		EngineHost.RegisterScenes (SceneList.BuildList ());
+		EngineHost.RegisterScene (SceneList.MainMenu, MainMenuScene.Build);
+		EngineHost.LoadScene (0);
+		Transform car = GameObject.Find ("Tuning Car").transform;
+		GameObject hood = new GameObject ("Hood");
+		hood.transform.SetParent (car);
+		new GameObject ("Hood 1").transform.SetParent (hood.transform);
+		MeshRenderer paint = new GameObject ("Hood 2").AddComponent<MeshRenderer> ();
+		paint.transform.SetParent (hood.transform);
+		paint.sharedMaterial = car.Find ("Rims/Rims 1").GetComponent<MeshRenderer> ().sharedMaterial;
+		hood.AddComponent<TuningPart> ();
+		EngineHost.Frame ();
+		Assert.Equal (Color.red, paint.material.color);
+	}
+
 	[Fact]
 	public void TuningBuyFollowsTheCoinsAndTheShownCar ()
 	{
