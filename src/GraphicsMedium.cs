@@ -1,5 +1,5 @@
 /*
- * Each frame swaps the image to onSprite while quality level 3 is active, and back to its scene
+ * Each frame swaps the image to onSprite while quality level 2 is active, and back to its scene
  * sprite otherwise.
  */
 using UnityEngine;
@@ -22,7 +22,7 @@ public class GraphicsMedium : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		if(QualitySettings.GetQualityLevel() == 3)
+		if(QualitySettings.GetQualityLevel() == 2)
 		{
 			if(sprite.sprite != onSprite)
 				sprite.sprite = onSprite;

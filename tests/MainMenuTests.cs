@@ -117,12 +117,15 @@ public class MainMenuTests
 		Image medium = Find<Image> ("Quality Medium");
 		Assert.Equal (Color.green, high.colors.normalColor);
 		Assert.Equal (Color.gray, low.colors.normalColor);
-		Assert.Equal ("Medium On", medium.sprite.name);
+		Assert.Equal ("Medium Off", medium.sprite.name);
 		EngineHost.QualityLevel = 1;
 		EngineHost.Frame ();
 		Assert.Equal (Color.gray, high.colors.normalColor);
 		Assert.Equal (Color.green, low.colors.normalColor);
 		Assert.Equal ("Medium Off", medium.sprite.name);
+		EngineHost.QualityLevel = 2;
+		EngineHost.Frame ();
+		Assert.Equal ("Medium On", medium.sprite.name);
 
 		Image flares = Find<Image> ("Lens Flares");
 		Assert.Equal ("Lens Flares Off", flares.sprite.name);
