@@ -84,9 +84,10 @@ public class AdManager : ALRORIOSingleton<AdManager> {
 		}
 	}
 	public void HideBanner () {
-		// bannerShown stays true after hiding, so a later DisplayBanner makes no new request.
+		// Hiding clears bannerShown, so a later DisplayBanner requests a new banner.
 		if (bannerShown) {
             amh.DestroyNative();
+			bannerShown = false;
         }
 	}
 

@@ -129,7 +129,8 @@ public class GPGSActions : ALRORIOSingleton<GPGSActions>
     {
         if (_isGameInProgress == true && !isSingle)
         {
-            SceneManager.LoadScene(SceneManager.GetSceneByName("GameSceneSP").buildIndex);
+            SceneManager.LoadScene("GameSceneSP");
+            _isGameInProgress = false;
         }
 
         if (_isGameOver == true && !callOverOnce)
