@@ -117,12 +117,15 @@ public class MainMenuTests
 		Image medium = Find<Image> ("Quality Medium");
 		Assert.Equal (Color.green, high.colors.normalColor);
 		Assert.Equal (Color.gray, low.colors.normalColor);
-		Assert.Equal ("Medium On", medium.sprite.name);
+		Assert.Equal ("Medium Off", medium.sprite.name);
 		EngineHost.QualityLevel = 1;
 		EngineHost.Frame ();
 		Assert.Equal (Color.gray, high.colors.normalColor);
 		Assert.Equal (Color.green, low.colors.normalColor);
 		Assert.Equal ("Medium Off", medium.sprite.name);
+		EngineHost.QualityLevel = 2;
+		EngineHost.Frame ();
+		Assert.Equal ("Medium On", medium.sprite.name);
 
 		Image flares = Find<Image> ("Lens Flares");
 		Assert.Equal ("Lens Flares Off", flares.sprite.name);
@@ -326,6 +329,14 @@ public class MainMenuTests
 		Assert.Equal ("Current ammo: 60/60", shop.clipInfoLabel.text);
 		Assert.False (Clickable ("Buy Ammo"));
 		Assert.Equal (34, PlayerPrefs.GetInt (P + "PlayerCoins"));
+
+		// Fewer coins than the clip price buy nothing.
+		PlayerPrefs.SetInt (P + "PlayerCoins", 10);
+		PlayerPrefs.SetInt (P + "CurrentAmmo_0", 30);
+		LoadMenu ();
+		Click ("Play", "Tanks", "Buy Ammo");
+		Assert.Equal ("Current ammo: 30/60", ShopManager.Instance.clipInfoLabel.text);
+		Assert.Equal (10, PlayerPrefs.GetInt (P + "PlayerCoins"));
 	}
 
 	// ---- 4. Upgrades
@@ -403,6 +414,13 @@ public class MainMenuTests
 		Assert.Equal (0, PlayerPrefs.GetInt (P + "PlayerCoins"));
 		Click ("Back");
 
+		// A vehicle with fewer upgrades than rows: its rows are still refreshed.
+		PlayersList.Instance.player[0].upgradeName = new[] { "Top Speed", "Fuel", "Armor" };
+		PlayerPrefs.SetInt (P + "UpgradeIndex_1_0", 5);
+		Click ("Upgrades");
+		Assert.False (MainMenuScene.FindButton ("Upgrade2").transform.Find ("Image").GetComponent<Image> ().enabled);
+		Click ("Back");
+
 		Click ("Tank Upgrades");
 		TankUpgradeHandler tank = Object.FindObjectOfType<TankUpgradeHandler> ();
 		Assert.True (tank.speedBuyImage.transform.Find ("Text").GetComponent<Text> ().enabled);
@@ -459,6 +477,26 @@ public class MainMenuTests
 		car = GameObject.Find ("Tuning Car").transform;
 		Assert.True (car.Find ("Spoiler/Spoiler 2").gameObject.activeSelf);
 		Assert.False (car.Find ("Spoiler/Spoiler 1").gameObject.activeSelf);
+	}
+
+	// A variant with no renderer is passed over; the next still takes the saved colour.
+	[Fact]
+	public void TuningColourPassesOverAVariantWithNoRenderer ()
+	{
+		PlayerPrefs.SetString (P + "_carIndex_0_current_color_Hood", "1,0,0");
+		EngineHost.RegisterScenes (SceneList.BuildList ());
+		EngineHost.RegisterScene (SceneList.MainMenu, MainMenuScene.Build);
+		EngineHost.LoadScene (0);
+		Transform car = GameObject.Find ("Tuning Car").transform;
+		GameObject hood = new GameObject ("Hood");
+		hood.transform.SetParent (car);
+		new GameObject ("Hood 1").transform.SetParent (hood.transform);
+		MeshRenderer paint = new GameObject ("Hood 2").AddComponent<MeshRenderer> ();
+		paint.transform.SetParent (hood.transform);
+		paint.sharedMaterial = car.Find ("Rims/Rims 1").GetComponent<MeshRenderer> ().sharedMaterial;
+		hood.AddComponent<TuningPart> ();
+		EngineHost.Frame ();
+		Assert.Equal (Color.red, paint.material.color);
 	}
 
 	[Fact]
