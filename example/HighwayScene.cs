@@ -89,7 +89,6 @@ public static class HighwayScene {
 		for (int i = 0; i < Lanes; i++) {
 			pool.trafficCarsSpawnLines[i] = highway.linesParent1.GetChild (i);
 		}
-		pool.distance = 5100f;
 
 		CollectableObjets collectables = GameplayScenes.Obj ("Collectables", null).Add<CollectableObjets> ();
 		collectables.batteryName = "Battery";

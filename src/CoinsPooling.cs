@@ -22,7 +22,7 @@ public class CoinsPooling : MonoBehaviour {
 	public List<GameObject> pooledObjects = new List<GameObject>();
 
 
-	public float distance = 10f;
+	public float distance = 5000f;
 
 	/// <summary>
 	/// Finds the scene's instance on first access and reuses it afterwards.

@@ -102,6 +102,7 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 	private int startingPlayerFuel;
 	private int playerFuel;
 	public bool outOfFuel;
+	private bool playerEnding;
 
 	[Header ("The end!")]
 	public Camera mainCam;
@@ -433,14 +434,14 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 
 	void PoolRoadChars()
 	{
-		int randomIndex = Random.Range(0, roadChars.Count);
 		for(int i = 0; i < maxChars; i++)
 		{
+			int randomIndex = Random.Range(0, roadChars.Count);
 			GameObject g = Instantiate(roadChars[randomIndex], initialPosition.position, initialPosition.rotation) as GameObject;
 			activeRoadChars.Add(g);
 			float xPos = Random.Range(maxCharLeftX, maxCharRightX);
 			float zPos = Random.Range(minCharAhead, maxCharAhead);
-			g.transform.position = new Vector3(xPos, spawnPosY, zPos);
+			g.transform.position = new Vector3(xPos, spawnCharPosY, zPos);
 		}
 	}
 
@@ -502,12 +503,14 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 
 	public void DestroyPlayerEnd()
 	{
-		if(ALRORIOSingleton<GameManager>.I.inGame && !outOfFuel)
+		if(ALRORIOSingleton<GameManager>.I.inGame && !outOfFuel && !playerEnding)
 		{
+			playerEnding = true;
 			StartCoroutine(KinematicEnd());
 		}
-		else if (ALRORIOSingleton<GameManager>.I.inGame && outOfFuel)
+		else if (ALRORIOSingleton<GameManager>.I.inGame && outOfFuel && !playerEnding)
 		{
+			playerEnding = true;
 			StartCoroutine(KinematicEndNoFuel());
 		}
 	}
@@ -683,7 +686,7 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 	public void RepositionCheckpoint()
 	{
 		ALRORIOSingleton<TimeManager>.I.timeToComplete += timePerCheckPoint;
-		speedStep += 1;
+		currentSpeedStep += 1;
 		StartCoroutine(SetupCheckPoint());
 	}
 

@@ -83,6 +83,8 @@ public class HighwayTests
 		Assert.All (highway.activeCars, c => Assert.Equal (highway.activeTrafficLines[c.GetComponent<TrafficCarController> ().lineIndex].position.x, c.transform.position.x));
 		Assert.All (highway.activeCars, c => Assert.InRange (c.transform.position.z, 25f, 51f));
 		Assert.Equal (4, highway.activeRoadChars.Count);
+		// The zombies stand at the characters' height (0), not the road objects' (1).
+		Assert.All (highway.activeRoadChars, c => Assert.Equal (0f, c.transform.position.y));
 		// Never upgraded, the car has its starting fuel, 15.
 		Assert.Equal (15f, highway.playerGasSlider.maxValue);
 		Assert.Equal (1f, car.GetComponent<VehicleController> ().throttleInput);
@@ -247,7 +249,8 @@ public class HighwayTests
 		Assert.Equal (105f, TimeManager.I.timeToComplete);
 		float z = car.transform.position.z;
 		EngineHost.RunSeconds (1.1f);
-		Assert.Equal (1400f + z, checkpoint.transform.position.z, 2);
+		// Each checkpoint reached lays the next one a further speedStep (2) ahead.
+		Assert.Equal (1402f + z, checkpoint.transform.position.z, 2);
 
 		// The last chunk lost: three seconds later the car blows up, four more and the round ends.
 		VoxelDamageManager damage = highway.vdmPlayer;
@@ -271,6 +274,9 @@ public class HighwayTests
 		Load ();
 		Transform pool = GameObject.Find ("Coins Pool").transform;
 		Assert.Equal (2, pool.childCount);
+		Vector3[] placed = pool.Cast<Transform> ().Select (c => c.position).ToArray ();
+		EngineHost.Frame ();
+		Assert.Equal (placed, pool.Cast<Transform> ().Select (c => c.position));
 		float[] lanes = highway.linesParent1.Cast<Transform> ().Select (l => l.position.x).ToArray ();
 		foreach (Transform coin in pool) {
 			Assert.Contains (coin.position.x, lanes);
