@@ -98,8 +98,8 @@ public class RacingManager : MonoBehaviour {
 
 		if (usePosLabels) {
 			posLabelTemplate.transform.parent.gameObject.SetActive (true);
-			InitLabels ();
 		}
+		InitLabels ();
 
 		currentPlayerPos = totalOpponents + 1;
 
@@ -122,7 +122,7 @@ public class RacingManager : MonoBehaviour {
 		posLabelTemplate.GetComponent<PositionLabel> ().playerIndex = plIndex;
 		posLabelTemplate.GetComponent<PositionLabel> ().isPlayer = true;
 
-		posLabelTemplate.GetComponent<PositionLabel> ().useLabel = true;
+		posLabelTemplate.GetComponent<PositionLabel> ().useLabel = usePosLabels;
 		posLabelTemplate.GetComponent<PositionLabel> ().numLabel.text = "#" + (plIndex + 1).ToString ();
 
 		posLabelTemplate.SetActive (true);
@@ -255,7 +255,7 @@ public class RacingManager : MonoBehaviour {
 		int childCount = 0;
 		foreach (Transform pos in startPosParent) {
 			// spawn one opponent car at position
-			int randomCarIndex = Random.Range (0, endIndex);
+			int randomCarIndex = Random.Range (0, endIndex + 1);
 
 			GameObject opponentCar = Instantiate (PlayersList.Instance.opponent [PlayersList.Instance.activeOpponentIndexes [randomCarIndex]].prefab, pos.position, pos.rotation) as GameObject;
 			opponentCar.GetComponent<VoxelDamageManager> ().isRacing = true;
@@ -439,7 +439,7 @@ public class RacingManager : MonoBehaviour {
 				float thisPositiveRandomVariance = wpsc > 0 ? racingOpponents [kvp.Key].totalRaceTime / wpsc : 0;
 
 				if (thisPositiveRandomVariance == 0) {
-					thisPositiveRandomVariance = (player.totalRaceTime / player.waypointsPassed) + Random.Range (0.2f, 1f);
+					thisPositiveRandomVariance = (player.waypointsPassed > 0 ? player.totalRaceTime / player.waypointsPassed : 0) + Random.Range (0.2f, 1f);
 				}
 				float opponentTime = (thisPositiveRandomVariance * wpstotal * totalLaps) + Random.Range (0.0f, 5.0f);
 

@@ -15,11 +15,12 @@ public class RacingTests
 	}
 
 	// The race the menu starts on level 1 with the first car: the scene loads and Play is tapped.
-	static RacingManager Load (string scene = SceneList.Race)
+	static RacingManager Load (string scene = SceneList.Race, bool labels = true)
 	{
 		PlayerPrefs.SetString (P + "SelectedLevelGameObjectName", "Level 1");
 		PlayerPrefs.SetInt (P + "_OrderLevelNumber", 1);
 		EngineHost.LoadScene (scene);
+		RacingManager.Instance.usePosLabels = labels;
 		EngineHost.Frame ();
 		EngineHost.Click (GameObject.Find ("Play").GetComponent<Button> ());
 		return RacingManager.Instance;
@@ -156,6 +157,20 @@ public class RacingTests
 		Assert.Equal (total, PlayerPrefs.GetInt (P + "_totalGameStars"));
 		Assert.Equal (cash, race.cashThisRace);
 		Assert.Equal (50 + cash, PlayerPrefs.GetInt (P + "PlayerCoins"));
+	}
+
+	// With the position board off, a race ended before the player's first pass still ranks all
+	// four, and the opponents that passed nothing are given a time.
+	[Fact]
+	public void RaceEndedBeforeAnyPassRanksEveryRacerWithTheBoardOff ()
+	{
+		RacingManager race = Load (labels: false);
+		GameManager.I.playerObject.transform.position = new Vector3 (0f, 0.5f, -30f);
+		EngineHost.RunSeconds (5.2f);
+		Assert.Equal (new[] { 1, 1, 0, 0 }, race.racingOpponents.Select (r => r.waypointsPassed).Append (race.player.waypointsPassed));
+		race.EndGameRacing ();
+		Assert.InRange (race.finalPlayerPos, 3, 4);
+		Assert.All (race.activeLabels.Where (l => l.nameLabel.text != "Player"), l => Assert.NotEqual ("00:00", l.timeLabel.text));
 	}
 
 	[Fact]
