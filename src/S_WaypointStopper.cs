@@ -5,6 +5,8 @@ public class S_WaypointStopper : MonoBehaviour {
 
 	private bool isColliding;
     private s_Waypoints wp;
+    private Coroutine carWait;
+    private Coroutine chasisWait;
     public bool inCrossRoads;
 
 	// Use this for initialization
@@ -55,13 +57,21 @@ public class S_WaypointStopper : MonoBehaviour {
         {
             isColliding = true;
             wp.StopCollider(true);
-            StartCoroutine(WaitAndEvenSpeed(col.gameObject));
+            if(carWait != null)
+            {
+                StopCoroutine(carWait);
+            }
+            carWait = StartCoroutine(WaitAndEvenSpeed(col.gameObject));
         }
         if(col.gameObject.tag == "Chasis")
         {
             isColliding = true;
             wp.StopCollider(true);
-            StartCoroutine(Wait());
+            if(chasisWait != null)
+            {
+                StopCoroutine(chasisWait);
+            }
+            chasisWait = StartCoroutine(Wait());
         }
         if(col.gameObject.tag == "SemaphoreColliderSTOP" && inCrossRoads == false)
         {

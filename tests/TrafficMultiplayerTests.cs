@@ -101,10 +101,13 @@ public class TrafficMultiplayerTests
 			return go.Add<BoxCollider> ();
 		};
 
-		// The player's chassis ahead: a beep, a stop for 3 s.
+		// The player's chassis ahead: a beep, a stop until 3 s after the last contact.
 		EngineHost.Trigger (stopper, chassis);
 		Assert.True (beep.isPlaying);
-		EngineHost.TriggerStay (stopper, chassis);
+		for (int i = 0; i < 50; i++) {
+			EngineHost.TriggerStay (stopper, chassis);
+			EngineHost.Frame ();
+		}
 		Moves (car, 2.9f, false);
 		Moves (car, 0.2f, true);
 
