@@ -165,7 +165,7 @@ public class ArenaEndlessManager : MonoBehaviour {
 
 		if (totalOpponents != maxOpponents) {
 
-			int r = Random.Range (0, spawnPositions.childCount - 1);
+			int r = Random.Range (0, spawnPositions.childCount);
 
 			int r2 = 0;
 			int OppLimiter = 0;
@@ -426,6 +426,7 @@ public class ArenaEndlessManager : MonoBehaviour {
 	public void CashOnImpact (int amount)
 	{
 		roundScore += amount;
+		dmgCounterLabel.text = "Cash Earned: $" + roundScore.ToString ();
 		StartCoroutine (BlinkScore ());
 	}
 }

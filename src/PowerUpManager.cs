@@ -38,12 +38,12 @@ public class PowerUpManager : MonoBehaviour {
 			}
 
 			// Gets random index from spawnPosition array
-			int pIndex = Random.Range (0, spawnPosition.Length - 1);
+			int pIndex = Random.Range (0, spawnPosition.Length);
 
 			// Checks if the transform is already assigned, if it is, reassigns new spot
 			if (spawnPosition [pIndex].transform.childCount > 0) {
 				Debug.Log ("Already occupied spawn transform, calculating new one...");
-				pIndex = Random.Range (0, spawnPosition.Length - 1);
+				pIndex = Random.Range (0, spawnPosition.Length);
 			} 
 
 			// Spawns Powerup
@@ -80,12 +80,12 @@ public class PowerUpManager : MonoBehaviour {
 		}
 		foreach (GameObject c in coins) {
 			// Generates random spawn index from array
-			int cIndex = Random.Range (0, coinSpawnPosition.Length - 1);
+			int cIndex = Random.Range (0, coinSpawnPosition.Length);
 
 			// Checks if the transform is already assigned to a coin gameobject. If it is, then it reassigns a new one
 			if (coinSpawnPosition [cIndex].transform.childCount > 0) {
 				Debug.Log ("Already occupied spawn transform, calculating new one...");
-				cIndex = Random.Range (0, coinSpawnPosition.Length - 1);
+				cIndex = Random.Range (0, coinSpawnPosition.Length);
 			} 
 
 			// Spawns Coins
@@ -96,12 +96,12 @@ public class PowerUpManager : MonoBehaviour {
 
 	private IEnumerator AssignNewCoinPosition (GameObject g) {
 		// Generates random spawn index from array
-		int cIndex = Random.Range (0, coinSpawnPosition.Length - 1);
+		int cIndex = Random.Range (0, coinSpawnPosition.Length);
 
 		// Checks if the transform is already assigned to a coin gameobject. If it is, then it reassigns a new one
 		if (coinSpawnPosition [cIndex].transform.childCount > 0) {
 			Debug.Log ("Already occupied spawn transform, calculating new one...");
-			cIndex = Random.Range (0, coinSpawnPosition.Length - 1);
+			cIndex = Random.Range (0, coinSpawnPosition.Length);
 		} 
 
 		// Moves Coin into new transform position and sets parent transform
@@ -115,12 +115,12 @@ public class PowerUpManager : MonoBehaviour {
 
 	private IEnumerator AssignNewPowerUpPosition (GameObject g) {
 		// Generates random spawn index from array
-		int pIndex = Random.Range (0, spawnPosition.Length - 1);
+		int pIndex = Random.Range (0, spawnPosition.Length);
 
 		// Checks if the transform is already assigned, most likely to have already assigned to a powerup gameobject. If it is, then it reassigns a new one
 		if (spawnPosition [pIndex].transform.childCount > 0) {
 			Debug.Log ("Already occupied spawn transform, calculating new one...");
-			pIndex = Random.Range (0, spawnPosition.Length - 1);
+			pIndex = Random.Range (0, spawnPosition.Length);
 		} 
 
 		// Moves powerup into new transform position and sets parent transform

@@ -78,7 +78,7 @@ public class PowerUpManagerVoxel : MonoBehaviour {
 
 		if(randomPowerUp){
 			int powerUpIndex = Random.Range(0,powerUps.Length);
-			int randomLocationIndex = Random.Range(0,powerPosition.Count-1);
+			int randomLocationIndex = Random.Range(0,powerPosition.Count);
 
             GameObject newPowerUp = (GameObject)Instantiate(powerUps[powerUpIndex], powerPosition[randomLocationIndex].transform.position, powerPosition[randomLocationIndex].transform.rotation);
             newPowerUp.transform.parent = powerPosition[randomLocationIndex].transform;
@@ -91,6 +91,7 @@ public class PowerUpManagerVoxel : MonoBehaviour {
 				{
                     GameObject newPowerUp = (GameObject)Instantiate(powerUps[0], t.transform.position, t.transform.rotation);
                     newPowerUp.transform.parent = t.transform;
+					break;
 				}
 			}
 		}

@@ -111,7 +111,7 @@ public class VoxelArenaManager : MonoBehaviour {
 
 		for(int i = 0; i < maxPoolSize; i++)
 		{
-			int spawnedCarIndex = UnityEngine.Random.Range(0, maxRandomRange);
+			int spawnedCarIndex = UnityEngine.Random.Range(0, maxRandomRange + 1);
 
 			GameObject opponentCar = (GameObject)Instantiate(PlayersList.Instance.opponent[PlayersList.Instance.activeOpponentIndexes[spawnedCarIndex]].prefab, inactivePosition.position, inactivePosition.rotation);
 			allAiTransforms[i] = opponentCar.transform;
@@ -208,12 +208,13 @@ public class VoxelArenaManager : MonoBehaviour {
 			mono.enabled = true;
 		}
 		
-		int randomSpawn = UnityEngine.Random.Range(0, allSpanPositions.Count - 1);
+		int randomSpawn = UnityEngine.Random.Range(0, allSpanPositions.Count);
 		g.transform.position = allSpanPositions[randomSpawn].position;
 		g.transform.position = allSpanPositions[randomSpawn].position;
 
+		int spawnIndex = Array.IndexOf(spawnPositions, allSpanPositions[randomSpawn]);
 		allSpanPositions.RemoveAt(randomSpawn);
-		StartCoroutine(RestoreSpawnAtIndex(randomSpawn));
+		StartCoroutine(RestoreSpawnAtIndex(spawnIndex));
 
 		g.GetComponent<Rigidbody>().isKinematic = false;
 		
@@ -362,9 +363,9 @@ public class VoxelArenaManager : MonoBehaviour {
 		
 		if (isItSpecial == "Yes")
 		{
-			amount = Mathf.CeilToInt(amount / 6);
+			amount = Mathf.CeilToInt(amount / 6f);
         }else{
-			amount = Mathf.CeilToInt(amount / 3);
+			amount = Mathf.CeilToInt(amount / 3f);
         }
 
 		if (isItWar)

@@ -69,7 +69,7 @@ public class VoxelArenaTests
 		int carved = full - Voxels (opponent), lost = full - Voxels (player);
 		Assert.True (carved > 0 && lost > 0);
 		Assert.Equal (carved + lost, opponent.destroyedChunks);
-		Assert.Equal ("Total Damage: $" + lost / 3, arena.scoreLabel.text);
+		Assert.Equal ("Total Damage: $" + (lost + 2) / 3, arena.scoreLabel.text);
 		Assert.NotEqual (Vector3.zero, opponent.GetComponent<Rigidbody> ().velocity);
 		EngineHost.RunSeconds (0.1f);
 		Assert.Equal (6000 - player.destroyedChunks, arena.playerSlider.value);
@@ -123,9 +123,9 @@ public class VoxelArenaTests
 	}
 
 	[Theory]
-	[InlineData ("No", false, "Total Damage: $66", Exploder.ExplodeTargets.AllButSelf)]
-	[InlineData ("Yes", false, "Total Damage: $32", Exploder.ExplodeTargets.SelfOnly)]
-	[InlineData ("No", true, "Total Damage: $44", Exploder.ExplodeTargets.AllButSelf)]
+	[InlineData ("No", false, "Total Damage: $68", Exploder.ExplodeTargets.AllButSelf)]
+	[InlineData ("Yes", false, "Total Damage: $34", Exploder.ExplodeTargets.SelfOnly)]
+	[InlineData ("No", true, "Total Damage: $46", Exploder.ExplodeTargets.AllButSelf)]
 	public void DamageScoresByTheModesDivision (string special, bool war, string label, Exploder.ExplodeTargets target)
 	{
 		PlayerPrefs.SetString (P + "isSpecial", special);
