@@ -8,9 +8,9 @@ public class CashStartScreen : MonoBehaviour
 {
     void OnEnable()
     {
-        if (ALRORIOSingleton<AdManager>.I)
+        if (AdManager.I)
         {
-            ALRORIOSingleton<AdManager>.I.RequestRewardedVideo();
+            AdManager.I.RequestRewardedVideo();
         }
     }
 

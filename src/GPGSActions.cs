@@ -115,14 +115,14 @@ public class GPGSActions : ALRORIOSingleton<GPGSActions>
     {
         Time.timeScale = 1;
 
-        ALRORIOSingleton<AdManager>.I.DisplayBanner();
-        ALRORIOSingleton<GameManager>.I.EndGame("Fail");
+        AdManager.I.DisplayBanner();
+        GameManager.I.EndGame("Fail");
     }
 
     public void QuitMatchNoAdSwitch()
     {
         Time.timeScale = 1;
-        ALRORIOSingleton<GameManager>.I.EndGame("Fail");
+        GameManager.I.EndGame("Fail");
     }
     
     void Update()

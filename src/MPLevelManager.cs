@@ -19,7 +19,7 @@ public class MPLevelManager : ALRORIOSingleton<MPLevelManager> {
 
 	public void ShowLeaderboardForSelectedLevelIndex() {
 
-		ALRORIOSingleton<GPGSActions>.I.ShowLeaderboard(leaderboardIds[selectedLevelIndex]);
+		GPGSActions.I.ShowLeaderboard(leaderboardIds[selectedLevelIndex]);
 	}
 
     public void StartTimeTrialForSelectedLevelIndex()
@@ -27,7 +27,7 @@ public class MPLevelManager : ALRORIOSingleton<MPLevelManager> {
 
         int levelNum = 1 + selectedLevelIndex;
 
-		ALRORIOSingleton <GPGSActions>.I.QuickSceneMatchSingle(levelNum.ToString());
+		GPGSActions.I.QuickSceneMatchSingle(levelNum.ToString());
     }
 
     public void StartMuliplayerForSelectedLevelIndex()
@@ -35,7 +35,7 @@ public class MPLevelManager : ALRORIOSingleton<MPLevelManager> {
 
         int levelNum = 1 + selectedLevelIndex;
 
-		ALRORIOSingleton<GPGSActions>.I.QuickSceneMatch(levelNum.ToString());
+		GPGSActions.I.QuickSceneMatch(levelNum.ToString());
     }
 
     public void StartTimeTrialEndlessForSelectedLevelIndex()
@@ -46,7 +46,7 @@ public class MPLevelManager : ALRORIOSingleton<MPLevelManager> {
         PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix() + "SceneIndex", "Level " + levelNum.ToString());
         PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix() + "SelectedLevelGameObjectName", "Level " + levelNum.ToString());
 
-        ALRORIOSingleton<AdManager>.I.DisplayInterstitial();
+        AdManager.I.DisplayInterstitial();
 
         StartCoroutine(LoadScene("GameSceneSP_Endless"));
     }
@@ -59,7 +59,7 @@ public class MPLevelManager : ALRORIOSingleton<MPLevelManager> {
         PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix() + "SceneIndex", "Level " + levelNum.ToString());
         PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix() + "SelectedLevelGameObjectName", "Level " + levelNum.ToString());
 
-        ALRORIOSingleton<AdManager>.I.DisplayInterstitial();
+        AdManager.I.DisplayInterstitial();
 
         StartCoroutine(LoadScene("GameSceneSP_Free"));
     }
@@ -72,7 +72,7 @@ public class MPLevelManager : ALRORIOSingleton<MPLevelManager> {
         PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix() + "SceneIndex", "Level " + levelNum.ToString());
         PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix() + "SelectedLevelGameObjectName", "Level " + levelNum.ToString());
 
-        ALRORIOSingleton<AdManager>.I.DisplayInterstitial();
+        AdManager.I.DisplayInterstitial();
 
         StartCoroutine(LoadScene("GameSceneSP_Race"));
     }
@@ -85,7 +85,7 @@ public class MPLevelManager : ALRORIOSingleton<MPLevelManager> {
         PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix() + "SceneIndex", "Level " + levelNum.ToString());
         PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix() + "SelectedLevelGameObjectName", "Level " + levelNum.ToString());
 
-        ALRORIOSingleton<AdManager>.I.DisplayInterstitial();
+        AdManager.I.DisplayInterstitial();
 
         StartCoroutine(LoadScene("GameSceneSP_Speed"));
     }
@@ -98,7 +98,7 @@ public class MPLevelManager : ALRORIOSingleton<MPLevelManager> {
         PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix() + "SceneIndex", "Level " + levelNum.ToString());
         PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix() + "SelectedLevelGameObjectName", "Level " + levelNum.ToString());
 
-        ALRORIOSingleton<AdManager>.I.DisplayInterstitial();
+        AdManager.I.DisplayInterstitial();
 
         StartCoroutine(LoadScene("GameSceneSP_Crash"));
     }
@@ -113,7 +113,7 @@ public class MPLevelManager : ALRORIOSingleton<MPLevelManager> {
         PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix() + "SceneIndex", "Level " + levelNum.ToString());
         PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix() + "SelectedLevelGameObjectName", "Level " + levelNum.ToString());
 
-        ALRORIOSingleton<AdManager>.I.DisplayInterstitial();
+        AdManager.I.DisplayInterstitial();
 
         StartCoroutine(LoadScene("GameSceneSP_Arena"));
     }
@@ -128,7 +128,7 @@ public class MPLevelManager : ALRORIOSingleton<MPLevelManager> {
         PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix() + "SceneIndex", "Level " + levelNum.ToString());
         PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix() + "SelectedLevelGameObjectName", "Level " + levelNum.ToString());
 
-        ALRORIOSingleton<AdManager>.I.DisplayInterstitial();
+        AdManager.I.DisplayInterstitial();
 
         StartCoroutine(LoadScene(sceneName));
     }
@@ -144,7 +144,7 @@ public class MPLevelManager : ALRORIOSingleton<MPLevelManager> {
         PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix() + "SceneIndex", "Level " + levelNum.ToString());
         PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix() + "SelectedLevelGameObjectName", "Level " + levelNum.ToString());
 
-        ALRORIOSingleton<AdManager>.I.DisplayInterstitial();
+        AdManager.I.DisplayInterstitial();
 
         StartCoroutine(LoadScene(sceneName));
     }
@@ -160,7 +160,7 @@ public class MPLevelManager : ALRORIOSingleton<MPLevelManager> {
         PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix() + "SceneIndex", "Level " + levelNum.ToString());
         PlayerPrefs.SetString(PlayersList.Instance.getPrefsPrefix() + "SelectedLevelGameObjectName", "Level " + levelNum.ToString());
 
-        ALRORIOSingleton<AdManager>.I.DisplayInterstitial();
+        AdManager.I.DisplayInterstitial();
 
         StartCoroutine(LoadScene(sceneName));
     }
@@ -172,6 +172,6 @@ public class MPLevelManager : ALRORIOSingleton<MPLevelManager> {
     }
 
 	public void ShowLeaderboardForEndless(string lid) {
-		ALRORIOSingleton<GPGSActions>.I.ShowLeaderboard (lid);
+		GPGSActions.I.ShowLeaderboard (lid);
 	}
 }

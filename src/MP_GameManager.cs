@@ -12,7 +12,7 @@ public class MP_GameManager : MonoBehaviour
     void Start()
     {
         mp = gameObject.GetComponent<GPGSActions>();
-        playerCar = ALRORIOSingleton<GameManager>.I.playerObject;
+        playerCar = GameManager.I.playerObject;
 
         playerTransform = playerCar.GetComponent<Transform>();
         playerRigid = playerCar.GetComponent<Rigidbody>();
@@ -23,7 +23,7 @@ public class MP_GameManager : MonoBehaviour
         }
         opponentEndLabel.SetActive(false);
 
-        cm = ALRORIOSingleton<SimulatorManager>.I.currentActiveLevel.GetComponent<CheckpointManager>();
+        cm = SimulatorManager.I.currentActiveLevel.GetComponent<CheckpointManager>();
     }
 
     public bool mpEnabled;
@@ -51,9 +51,9 @@ public class MP_GameManager : MonoBehaviour
     IEnumerator EndGameDisconnected()
     {
         yield return new WaitForSeconds(0.1f);
-        ALRORIOSingleton<GameManager>.I.inGame = false;
-        ALRORIOSingleton<GPGSActions>.I.LeaveRoom();
-        ALRORIOSingleton<GameManager>.I.EndGame("Win");
+        GameManager.I.inGame = false;
+        GPGSActions.I.LeaveRoom();
+        GameManager.I.EndGame("Win");
         yield break;
     }
     public GameObject opponentEndLabel;
@@ -64,7 +64,7 @@ public class MP_GameManager : MonoBehaviour
 
     public void ShowLeaderboardForEndless(string lid)
     {
-        ALRORIOSingleton<GPGSActions>.I.ShowLeaderboard(lid);
+        GPGSActions.I.ShowLeaderboard(lid);
     }
 
     public CheckpointManager cm;

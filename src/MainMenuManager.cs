@@ -268,7 +268,7 @@ public class MainMenuManager : ALRORIOSingleton<MainMenuManager> {
 
 	IEnumerator LoadScene(string sceneName){
 		
-		ALRORIOSingleton<AdManager>.I.DisplayInterstitial();
+		AdManager.I.DisplayInterstitial();
 		yield return new WaitForSeconds(1);
 		SceneManager.LoadScene(sceneName);
 	}

@@ -60,27 +60,27 @@ public class ModeManager : MonoBehaviour {
 		ShopManager.Instance.activePlayerIndex = 0;
 
 		//set cam position 
-		ALRORIOSingleton<MainMenuManager>.I.MoveCamTo(this.modeSettings [index].showroomCamPos);
+		MainMenuManager.I.MoveCamTo(this.modeSettings [index].showroomCamPos);
 
 		this.RefreshActivePlayerList ();
 
 		//let ui know if it should show the editor button
 		if (this.modeSettings [index].useEditor) {
-			ALRORIOSingleton<MainMenuManager>.I.voxelEditorButton.SetActive (true);
+			MainMenuManager.I.voxelEditorButton.SetActive (true);
 		} else {
-			ALRORIOSingleton<MainMenuManager>.I.voxelEditorButton.SetActive (false);
+			MainMenuManager.I.voxelEditorButton.SetActive (false);
 		}
 
 		if (this.modeSettings [index].buyAmmo) {
 				
 			//show the ammo info
-			ALRORIOSingleton<MainMenuManager>.I.weaponAmmoControl.SetActive (true);
+			MainMenuManager.I.weaponAmmoControl.SetActive (true);
 			ShopManager.Instance.clipInfoLabel.transform.parent.gameObject.SetActive (true);
 			ShopManager.Instance.buyAmmo = true;
 		} else {
 			
 			//hide the ammo info
-			ALRORIOSingleton<MainMenuManager>.I.weaponAmmoControl.SetActive (false);
+			MainMenuManager.I.weaponAmmoControl.SetActive (false);
 			ShopManager.Instance.clipInfoLabel.transform.parent.gameObject.SetActive (false);
 			ShopManager.Instance.buyAmmo = false;
 		}

@@ -32,7 +32,7 @@ public class MultiPlayerTypeManager : MonoBehaviour
 	void Start () 
 	{
 		realPlayerIndex = PlayerPrefs.GetInt(PlayersList.Instance.getPrefsPrefix() + "RealPlayerIndex");
-		primaryPlayer = ALRORIOSingleton<GameManager>.I.playerObject;
+		primaryPlayer = GameManager.I.playerObject;
 		PrepareAltPlayer();
 	}
 
@@ -96,7 +96,7 @@ public class MultiPlayerTypeManager : MonoBehaviour
 				primaryPlayer.GetComponent<BlobFollow>().blob.SetActive(true);
 			}
 
-			ALRORIOSingleton<GameManager>.I.vcc.GetComponent<CameraSwitch>().SetupCamera();
+			GameManager.I.vcc.GetComponent<CameraSwitch>().SetupCamera();
 		}
 		else
 		{
@@ -137,7 +137,7 @@ public class MultiPlayerTypeManager : MonoBehaviour
 
 			isAltActive = true;
             
-			ALRORIOSingleton<GameManager>.I.vcc.GetComponent<CameraSwitch>().SetupCamera();
+			GameManager.I.vcc.GetComponent<CameraSwitch>().SetupCamera();
 		}
 	}
 

@@ -25,7 +25,7 @@ public class RewardedVideoHandler : MonoBehaviour {
 
 	void Start () {
 		// request a rewarded video file on startup of monetization manager
-		ALRORIOSingleton<AdManager>.I.RequestRewardedVideo ();
+		AdManager.I.RequestRewardedVideo ();
 
 		// check if X hours used ... if yes, enable get money labels
 		System.DateTime lastTime = GetPrefString();
@@ -92,7 +92,7 @@ public class RewardedVideoHandler : MonoBehaviour {
 	}
 
 	public void ShowAd () {
-		ALRORIOSingleton<AdManager>.I.ShowRewardedVideo ();
+		AdManager.I.ShowRewardedVideo ();
 	}
 
 	void RewardPlayer () {

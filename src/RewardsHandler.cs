@@ -44,9 +44,9 @@ public class RewardsHandler : MonoBehaviour
     {
         if (!useUnity)
         {
-            if (ALRORIOSingleton<AdManager>.I.isRewardedReady)
+            if (AdManager.I.isRewardedReady)
             {
-                 ALRORIOSingleton<AdManager>.I.ShowRewardedVideo();
+                 AdManager.I.ShowRewardedVideo();
             }
         }
         else
