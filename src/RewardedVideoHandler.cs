@@ -81,8 +81,7 @@ public class RewardedVideoHandler : MonoBehaviour {
 	}
 
 	public int CalcTimeDiff (System.DateTime now, System.DateTime before) {
-		int totalDuration = (int)(now - before).TotalSeconds;
-		return totalDuration;
+		return (int)(now - before).TotalSeconds;
 	}
 
 	public void TriggerReward () {

@@ -68,18 +68,18 @@ public class RewardsHandler : MonoBehaviour
 
         PlayerPrefs.SetInt(PlayersList.Instance.getPrefsPrefix() + "PlayerCoins", ShopManager.Instance.playerCoins);
 
-        int totalSeconds = 0;
+        int totalStars = 0;
         if (PlayerPrefs.HasKey(PlayersList.Instance.getPrefsPrefix() + "_totalGameStars"))
         {
-            totalSeconds = PlayerPrefs.GetInt(PlayersList.Instance.getPrefsPrefix() + "_totalGameStars");
+            totalStars = PlayerPrefs.GetInt(PlayersList.Instance.getPrefsPrefix() + "_totalGameStars");
         }
         else
         {
-            totalSeconds = 0;
+            totalStars = 0;
         }
 
-        totalSeconds = (totalSeconds + 2);
-        PlayerPrefs.SetInt(PlayersList.Instance.getPrefsPrefix() + "_totalGameStars", totalSeconds);
+        totalStars = (totalStars + 2);
+        PlayerPrefs.SetInt(PlayersList.Instance.getPrefsPrefix() + "_totalGameStars", totalStars);
 
 
         foreach (GameObject btn in rewardButtons)
@@ -143,14 +143,14 @@ public class RewardsHandler : MonoBehaviour
             string time = PlayerPrefs.GetString(PlayersList.Instance.getPrefsPrefix() + "RewardVideoTime");
             string[] tsplit = time.Split('.');
 
-            int dayT = int.Parse(tsplit[2]);
+            int yearT = int.Parse(tsplit[2]);
             int monthT = int.Parse(tsplit[1]);
-            int yearT = int.Parse(tsplit[0]);
+            int dayT = int.Parse(tsplit[0]);
             int hourT = int.Parse(tsplit[3]);
             int minuteT = int.Parse(tsplit[4]);
             int secondT = int.Parse(tsplit[5]);
 
-            DateTime dTime = new DateTime(dayT, monthT, yearT, hourT, minuteT, secondT);
+            DateTime dTime = new DateTime(yearT, monthT, dayT, hourT, minuteT, secondT);
 
             return dTime;
         }
@@ -180,9 +180,7 @@ public class RewardsHandler : MonoBehaviour
 
     public int CalcTimeDiff(DateTime now, DateTime before)
     {
-        int reference = 0;
-        reference = (int)(now - before).TotalSeconds;
-        return reference;
+        return (int)(now - before).TotalSeconds;
     }
     public void LoadStartWatchView(GameObject lastView)
     {
