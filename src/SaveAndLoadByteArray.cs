@@ -22,17 +22,17 @@ public class SaveAndLoadByteArray : MonoBehaviour {
   {
     List<string> dataList = new List<string>();
     XDocument xml = new XDocument(new XElement("root", from x in byteArray select new XElement("item", x)));
-    string re = AllStringToOneLine(xml.ToString());
+    string oneLine = AllStringToOneLine(xml.ToString());
 
-    int X = 200000;
-    int z = re.Length / X;
+    int chunkLength = 200000;
+    int breakCount = oneLine.Length / chunkLength;
 
-    for (int i = 1; i <= z; i++) {
-      int index = X * i;
-      re = re.Insert(index, "\n");
+    for (int i = 1; i <= breakCount; i++) {
+      int index = chunkLength * i;
+      oneLine = oneLine.Insert(index, "\n");
     }
 
-    dataList = re.Split(new string[] { "\n" }, System.StringSplitOptions.None).ToList();
+    dataList = oneLine.Split(new string[] { "\n" }, System.StringSplitOptions.None).ToList();
     for (int i = 0; i <= dataList.ToArray().Length - 1; i++) {
       PlayerPrefs.SetString(key + i, dataList[i]);
     }
@@ -48,15 +48,15 @@ public class SaveAndLoadByteArray : MonoBehaviour {
   public byte[] LoadBytes(string key)
   {
     byte[] bytes;
-    string GetKey = string.Empty;
-    int sizeKey = PlayerPrefs.GetInt(key + "size");
-    for (int i = 0; i <= sizeKey - 1; i++) {
-      GetKey += PlayerPrefs.GetString(key + i);
+    string xmlText = string.Empty;
+    int pieceCount = PlayerPrefs.GetInt(key + "size");
+    for (int i = 0; i <= pieceCount - 1; i++) {
+      xmlText += PlayerPrefs.GetString(key + i);
     }
 
-    XDocument xml = XDocument.Parse(GetKey);
-    int[] second = xml.Descendants("item").Select(x => (int)x).ToArray();
-    bytes = second.Select(x => (byte)x).ToArray();
+    XDocument xml = XDocument.Parse(xmlText);
+    int[] values = xml.Descendants("item").Select(x => (int)x).ToArray();
+    bytes = values.Select(x => (byte)x).ToArray();
 
     Debug.Log("Loaded");
     return bytes;

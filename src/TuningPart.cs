@@ -31,32 +31,31 @@ public class TuningPart : MonoBehaviour {
 			partInd = 999;
 		}
 		transform.root.SendMessage ("AddPart", this, SendMessageOptions.DontRequireReceiver);
-		int childCount = transform.childCount;
-		parts = new GameObject[childCount];
-		int num = 0;
+		parts = new GameObject[transform.childCount];
+		int childIndex = 0;
 		foreach (Transform child in transform) {
-			parts [num] = child.gameObject;
+			parts [childIndex] = child.gameObject;
 			child.gameObject.SetActive (false);
-			if (partInd == num) {
+			if (partInd == childIndex) {
 				Debug.Log ("Setting " + child.gameObject.name + " as active part due to Prefs Part Index value: " + partInd);
 				child.gameObject.SetActive (true);
 				currentActivePart = child.gameObject;
-				activePartIndex = num;
-			} else if (firstPartEnabled && num == 0) {
+				activePartIndex = childIndex;
+			} else if (firstPartEnabled && childIndex == 0) {
 				child.gameObject.SetActive (true);
 				currentActivePart = child.gameObject;
-				activePartIndex = num;
+				activePartIndex = childIndex;
 			}
-			num++;
+			childIndex++;
 		}
 		CheckPrefs ();
 
-		int num2 = 0;
+		int partIndex = 0;
 		foreach (Transform child in transform) {
-			if (num2 == oldActivePartIndex) {
+			if (partIndex == oldActivePartIndex) {
 				child.gameObject.SetActive (true);
 			}
-			num2++;
+			partIndex++;
 		}
 
 		ApplyColorValues ();
@@ -186,18 +185,18 @@ public class TuningPart : MonoBehaviour {
 			currentActivePart.SetActive (true);
 		}
 
-		int num = 0;
+		int childIndex = 0;
 
 		foreach (Transform child in transform)
 		{
-			if (firstPartEnabled && num == 0) {
+			if (firstPartEnabled && childIndex == 0) {
 				child.gameObject.SetActive (true);
 			}
 			if (child.gameObject.activeInHierarchy) {
 				currentActivePart = child.gameObject;
-				activePartIndex = num;
+				activePartIndex = childIndex;
 			}
-			num++;
+			childIndex++;
 		}
 	}
 }
