@@ -152,18 +152,18 @@ public class CrashSettingsManager : MonoBehaviour {
 	{
 		isBounceOn = !isBounceOn;
 
-		int k;
+		int bounceMode;
 		if (isBounceOn) {
-			k = 1;
+			bounceMode = 1;
 			bounceOnButton.SetActive (true);
 			bounceOffButton.SetActive (false);
 			} else {
-			k = 0;
+			bounceMode = 0;
 			bounceOnButton.SetActive (false);
 			bounceOffButton.SetActive (true);
 			}
 
-			PlayerPrefs.SetInt (PlayersList.Instance.getPrefsPrefix () + "_superBounceMode", k);
+			PlayerPrefs.SetInt (PlayersList.Instance.getPrefsPrefix () + "_superBounceMode", bounceMode);
 	}
 
 }

@@ -10,10 +10,10 @@ public static class Initiate {
 		GameObject init = new GameObject();
 		init.name = "Fader";
 		init.AddComponent<Fader>();
-		Fader s = init.GetComponent<Fader>();
-		s.fadeDamp = damp;
-		s.fadeScene = scene;
-		s.fadeColor = col;
-		s.start = true;
+		Fader fader = init.GetComponent<Fader>();
+		fader.fadeDamp = damp;
+		fader.fadeScene = scene;
+		fader.fadeColor = col;
+		fader.start = true;
 	}
 }

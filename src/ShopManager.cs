@@ -121,13 +121,13 @@ public class ShopManager : MonoBehaviour {
 		PlayerPrefs.SetInt (PlayersList.Instance.getPrefsPrefix () + "OwnedCarIndex" + PlayersList.Instance.activePlayerIndexes[0], 1);
 		//check all cars in active list to see if they are unlocked
 
-		foreach (int activePlayerIndex in PlayersList.Instance.activePlayerIndexes) {
-			if (PlayerPrefs.HasKey (PlayersList.Instance.getPrefsPrefix () + "OwnedCarIndex" + activePlayerIndex)) {
-				PlayersList.Instance.player [activePlayerIndex].isUnlocked = true;
+		foreach (int playerIndex in PlayersList.Instance.activePlayerIndexes) {
+			if (PlayerPrefs.HasKey (PlayersList.Instance.getPrefsPrefix () + "OwnedCarIndex" + playerIndex)) {
+				PlayersList.Instance.player [playerIndex].isUnlocked = true;
 				this.buyAmmoButton.interactable = true; // if it is unlocked, should be able to buy ammo
 
 			} else {
-				PlayersList.Instance.player [activePlayerIndex].isUnlocked = false;
+				PlayersList.Instance.player [playerIndex].isUnlocked = false;
 				this.buyAmmoButton.interactable = false; // if it is locked, should not be able to buy ammo
 
 			}
