@@ -135,11 +135,11 @@ public class MainMenuManager : ALRORIOSingleton<MainMenuManager> {
 		exitMenu.SetActive(false);
 		optionsMenu.SetActive(false);
 		
-		foreach(GameObject obj in menuViews){
+		foreach(GameObject menuView in menuViews){
 			
-			obj.SetActive(false);
-			if(obj.name == menu.name){
-				obj.SetActive(true);
+			menuView.SetActive(false);
+			if(menuView.name == menu.name){
+				menuView.SetActive(true);
 				
 				currentActiveMenu = menu;
 			}
