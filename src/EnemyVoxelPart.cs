@@ -19,7 +19,7 @@ public class EnemyVoxelPart : MonoBehaviour {
 	}
 	fr = gameObject.GetComponent<Volume>().GetCurrentFrame();
 
-	maxHealth = (int)(fr.CountVoxels() / 2);
+	maxHealth = fr.CountVoxels() / 2;
 	parent.totalHealth += maxHealth;
     }
 

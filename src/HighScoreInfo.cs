@@ -41,7 +41,7 @@ public class HighScoreInfo : MonoBehaviour {
 
             // A missing key reads as 0, so the first scored round always shows as a new high. This
             // class only reads the best value and never writes it.
-            roundGameScore = PlayerPrefs.GetInt(PlayersList.Instance.getPrefsPrefix()+"BestRoundCash");;
+            roundGameScore = PlayerPrefs.GetInt(PlayersList.Instance.getPrefsPrefix()+"BestRoundCash");
 
             // A tie also counts as a new high score.
             if(thisRoundTotal >= roundGameScore){

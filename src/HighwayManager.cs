@@ -158,7 +158,7 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 			trafficSpawnParent = linesParent2;
 			mod = 0.2f;
 		}
-		earningFactor = (float)(difficultyValue - 2) / 10f + mod;
+		earningFactor = (difficultyValue - 2) / 10f + mod;
 
 		PoolTrafficLines();
 		PoolRoadGameObjects();
@@ -177,7 +177,7 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 		PoolRoadStuff();
 		InvokeRepeating("ManageStuff", 3f, 1f);
 
-		redText = redTextLabel.GetComponentInChildren<Text>() as Text;
+		redText = redTextLabel.GetComponentInChildren<Text>();
 		StartCoroutine(SetupCheckPoint());
 	}
 
@@ -217,7 +217,7 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 
 	IEnumerator AssignData()
 	{
-		vdmPlayer = ALRORIOSingleton<GameManager>.I.playerObject.GetComponent<VoxelDamageManager>() as VoxelDamageManager;
+		vdmPlayer = ALRORIOSingleton<GameManager>.I.playerObject.GetComponent<VoxelDamageManager>();
 		if(useFuel)
 		{
 			// Until the Upgrades screen saves it, the car has its starting fuel.
@@ -230,19 +230,19 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 
 		yield return new WaitForSeconds(2f);
 		int maxDamage = vdmPlayer.totalHP;
-		mainCam = GameObject.FindGameObjectWithTag("MainCamera").GetComponentInChildren<Camera>() as Camera;
+		mainCam = GameObject.FindGameObjectWithTag("MainCamera").GetComponentInChildren<Camera>();
 
 		if(mainCam.transform.parent.GetComponent<OrbitCamera>())
 		{
-			oc = mainCam.transform.parent.GetComponent<OrbitCamera>() as OrbitCamera;
+			oc = mainCam.transform.parent.GetComponent<OrbitCamera>();
 		}
 		else
 		{
-			oc = mainCam.transform.parent.gameObject.AddComponent<OrbitCamera>() as OrbitCamera;
+			oc = mainCam.transform.parent.gameObject.AddComponent<OrbitCamera>();
 		}
-		vcc = oc.GetComponent<EVP.VehicleCameraController>() as EVP.VehicleCameraController;
+		vcc = oc.GetComponent<EVP.VehicleCameraController>();
 
-		EVP.VehicleController vc = vdmPlayer.GetComponent<EVP.VehicleController>() as EVP.VehicleController;
+		EVP.VehicleController vc = vdmPlayer.GetComponent<EVP.VehicleController>();
 		defaultTireFric = vc.tireFriction;
 
 		playerSlider.maxValue = vdmPlayer.totalHP;
@@ -272,7 +272,7 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 	{
 		foreach(GameObject b in activeObjects)
 		{
-			Transform trans = b.transform as Transform;
+			Transform trans = b.transform;
 			float distance = trans.position.z + blockLenght/6 - ALRORIOSingleton<GameManager>.I.playerObject.transform.position.z;
 			if(distance < 0 && Mathf.Abs(distance) > trafficRepoDist)
 			{
@@ -320,7 +320,7 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 		{
 			foreach(GameObject b in activeRoadChars)
 			{
-				Transform trans = b.transform as Transform;
+				Transform trans = b.transform;
 				float distance = trans.position.z + blockLenght/6 - ALRORIOSingleton<GameManager>.I.playerObject.transform.position.z;
 				if(distance < 0 && Mathf.Abs(distance) > trafficRepoDist)
 				{
@@ -349,8 +349,8 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 		}
 		foreach(GameObject b in activeCars)
 		{
-			Transform trans = b.transform as Transform;
-			TrafficCarController tcc = b.GetComponent<TrafficCarController>() as TrafficCarController;
+			Transform trans = b.transform;
+			TrafficCarController tcc = b.GetComponent<TrafficCarController>();
 
 			float distance = trans.position.z + blockLenght/6 - ALRORIOSingleton<GameManager>.I.playerObject.transform.position.z;
 			if(distance < 0 && Mathf.Abs(distance) > trafficRepoDist)
@@ -482,7 +482,7 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 	{
 		foreach(GameObject t in activeRoadParts)
 		{
-			Transform trans = t.transform as Transform;
+			Transform trans = t.transform;
 			float distance = trans.position.z + blockLenght - ALRORIOSingleton<GameManager>.I.playerObject.transform.position.z;
 			if(distance < 0 && Mathf.Abs(distance) > blockRepoDist)
 			{
@@ -522,7 +522,7 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 		oc.target = vdmPlayer.transform;
 		Time.timeScale = 0.5f;
 		MenuHandlerGameplay.Instance.gameplayCanvas.SetActive(false);
-		Transform com = vdmPlayer.GetComponent<EVP.VehicleController>().centerOfMass as Transform;
+		Transform com = vdmPlayer.GetComponent<EVP.VehicleController>().centerOfMass;
 		vdmPlayer.GetComponent<EVP.VehicleController>().enabled = false;
 
 		alwaysGas = false;
@@ -541,12 +541,12 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 		oc.target = vdmPlayer.transform;
 		Time.timeScale = 0.5f;
 		MenuHandlerGameplay.Instance.gameplayCanvas.SetActive(false);
-		Transform com = vdmPlayer.GetComponent<EVP.VehicleController>().centerOfMass as Transform;
+		Transform com = vdmPlayer.GetComponent<EVP.VehicleController>().centerOfMass;
 		vdmPlayer.GetComponent<EVP.VehicleController>().enabled = false;
 
 		float xOffset = Random.Range(-2f, 2f);
 		Vector3 expPos = new Vector3(com.position.x + xOffset, com.position.y - 2, com.position.z + 3);
-		Rigidbody rb = vdmPlayer.GetComponent<Rigidbody>() as Rigidbody;
+		Rigidbody rb = vdmPlayer.GetComponent<Rigidbody>();
 		rb.AddExplosionForce(50000, expPos, 50, 2);
 		SoundEffects(MenuHandlerGameplay.Instance.blastSFX);
 		vdmPlayer.explosionParticle.SetActive(true);
@@ -567,7 +567,7 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 
 	void RepositionCoin(GameObject g)
 	{
-		Transform trans = g.transform as Transform;
+		Transform trans = g.transform;
 		float xPos = Random.Range(maxLeftX, maxRightX);
 		float randVar = Random.Range(minObjectAhead, maxObjectAhead);
 		Vector3 newPos = new Vector3(xPos, trans.position.y, trans.position.z + randVar);
@@ -587,8 +587,8 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 
 	public void RepositionCar(GameObject g)
 	{
-		Transform trans = g.transform as Transform;
-		TrafficCarController tcc = g.GetComponent<TrafficCarController>() as TrafficCarController;
+		Transform trans = g.transform;
+		TrafficCarController tcc = g.GetComponent<TrafficCarController>();
 
 		int index = Random.Range(0, activeTrafficLines.Length);
 		float zPos = ALRORIOSingleton<GameManager>.I.playerObject.transform.position.z + Random.Range(minCarAhead, maxCarAhead);
@@ -678,8 +678,7 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 		}
 		else
 		{
-			GameObject g = Instantiate(checkPointPrefab, checkPointPos, Quaternion.identity) as GameObject;
-			spawnedCheckpoint = g;
+			spawnedCheckpoint = Instantiate(checkPointPrefab, checkPointPos, Quaternion.identity) as GameObject;
 		}
 	}
 
@@ -718,7 +717,7 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 
 	public void RepairPowerUp(GameObject g)
 	{
-		PowerUpVoxel puv = g.GetComponent<PowerUpVoxel>() as PowerUpVoxel;
+		PowerUpVoxel puv = g.GetComponent<PowerUpVoxel>();
 		vdmPlayer.destroyedChunks -= puv.coinValue;
 		if(vdmPlayer.destroyedChunks <= 0)
 		{
@@ -728,7 +727,7 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 
 	public void FuelPowerUp(GameObject g)
 	{
-		playerFuel += (int)g.GetComponentInChildren<PowerUpVoxel>().coinValue;
+		playerFuel += g.GetComponentInChildren<PowerUpVoxel>().coinValue;
 		if(playerFuel > startingPlayerFuel)
 		{
 			playerFuel = startingPlayerFuel;

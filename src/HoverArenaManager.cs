@@ -21,7 +21,7 @@ public class HoverArenaManager : MonoBehaviour {
 		{
 			if (_Instance == null)
 			{
-				_Instance = FindObjectOfType<HoverArenaManager>() as HoverArenaManager;
+				_Instance = FindObjectOfType<HoverArenaManager>();
 			}
 			return _Instance;
 		}

@@ -94,7 +94,7 @@ public class VoxelArenaManager : MonoBehaviour {
             }
         }
 
-		gameMode = (int)0;
+		gameMode = 0;
     }
 
 	void PoolAllCars()

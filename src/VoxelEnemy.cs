@@ -71,7 +71,7 @@ public class VoxelEnemy : MonoBehaviour
 	if (isDead) {
 	    return;
 	}
-	int halfOfVoxels = (int)(totalHealth / 2);
+	int halfOfVoxels = totalHealth / 2;
 	currentDamage += amount;
 	if (currentDamage > halfOfVoxels) {
 	    EnemyDied();
@@ -196,7 +196,7 @@ public class VoxelEnemy : MonoBehaviour
 
     IEnumerator DisposeBody(int rand) {
 
-	yield return new WaitForSeconds((float)rand);
+	yield return new WaitForSeconds(rand);
 
 	mapBlip.gameObject.SetActive(false);
 	gameObject.SetActive(false);
