@@ -67,11 +67,11 @@ public class ArenaEndlessManager : MonoBehaviour {
 		huntCamSettings.SetActive (false);
 
 		//special check
-		string s = "No";
+		string special = "No";
 		if (PlayerPrefs.HasKey (PlayersList.Instance.getPrefsPrefix () + "isSpecial")) {
-			s = PlayerPrefs.GetString (PlayersList.Instance.getPrefsPrefix () + "isSpecial");
+			special = PlayerPrefs.GetString (PlayersList.Instance.getPrefsPrefix () + "isSpecial");
 		} 
-		if (s == "Yes") {
+		if (special == "Yes") {
 			specialMode = true;
 			overrideAIData = false;
 			maxOpponents = maxOpponents + specialModeMaxOpponents;
@@ -82,11 +82,11 @@ public class ArenaEndlessManager : MonoBehaviour {
 		}
 
 		//survival check
-		string k = "No";
+		string survival = "No";
 		if (PlayerPrefs.HasKey (PlayersList.Instance.getPrefsPrefix () + "isSurvival")) {
-			k = PlayerPrefs.GetString (PlayersList.Instance.getPrefsPrefix()+ "isSurvival");
+			survival = PlayerPrefs.GetString (PlayersList.Instance.getPrefsPrefix()+ "isSurvival");
 		} 
-		if (k == "Yes") {
+		if (survival == "Yes") {
 			isSurvival = true;
 			overrideAIData = true;
 		}

@@ -420,23 +420,23 @@ public class GameManager : ALRORIOSingleton<GameManager> {
 	}
 
 	IEnumerator RespawnVehiclePosition() {
-		VoxelArenaManager aem = ALRORIOSingleton<SimulatorManager>.I.GetComponent<VoxelArenaManager>();
+		VoxelArenaManager vam = ALRORIOSingleton<SimulatorManager>.I.GetComponent<VoxelArenaManager>();
 
-		Text text = aem.redTextLabel.GetComponentInChildren<Text>();
+		Text text = vam.redTextLabel.GetComponentInChildren<Text>();
 		text.text = "Respawn in 3 sec...";
-		aem.redTextLabel.SetActive(true);
+		vam.redTextLabel.SetActive(true);
 		yield return new WaitForSeconds(1.0f);
-		aem.redTextLabel.SetActive(false);
+		vam.redTextLabel.SetActive(false);
 
 		text.text = "Respawn in 2 sec...";
-		aem.redTextLabel.SetActive(true);
+		vam.redTextLabel.SetActive(true);
 		yield return new WaitForSeconds(1.0f);
-		aem.redTextLabel.SetActive(false);
+		vam.redTextLabel.SetActive(false);
 
 		text.text = "Respawn in 1 sec...";
-		aem.redTextLabel.SetActive(true);
+		vam.redTextLabel.SetActive(true);
 		yield return new WaitForSeconds(1.0f);
-		aem.redTextLabel.SetActive(false);
+		vam.redTextLabel.SetActive(false);
 
 		playerObject.GetComponent<Rigidbody>().velocity = Vector3.zero;
 		playerObject.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;

@@ -24,7 +24,7 @@ public class OpponentHandlerAI : MonoBehaviour {
 	}
 
 	// events
-	public void SetNextWaypoint (string kef) {
+	public void SetNextWaypoint (string waypointName) {
 		if (startingCheckpointIndex >= maxCheckpoints) {
 			startingCheckpointIndex = maxCheckpoints;
 		} else {

@@ -5,11 +5,11 @@ public class ZombieEndLine : MonoBehaviour {
 	
 	void OnCollisionEnter(Collision col){
 		if(col.gameObject.transform.root.GetComponent<VoxelEnemy>() != null){
-			Wander ww = col.gameObject.transform.root.GetComponent<Wander>();
-			VoxelFpsManager.Instance.DamagePlayer(ww.attackDamage);
+			Wander wander = col.gameObject.transform.root.GetComponent<Wander>();
+			VoxelFpsManager.Instance.DamagePlayer(wander.attackDamage);
 			
-			VoxelEnemy iz = col.gameObject.transform.root.GetComponent<VoxelEnemy>();
-			iz.EnemyDied();
+			VoxelEnemy enemy = col.gameObject.transform.root.GetComponent<VoxelEnemy>();
+			enemy.EnemyDied();
 		}
 
 
