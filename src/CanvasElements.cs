@@ -1,11 +1,7 @@
 /*
- * An empty component whose only member is a constructor with no body.
+ * An empty component.
  */
 using UnityEngine;
 
 public class CanvasElements : MonoBehaviour {
-
-	public CanvasElements()
-	{
-	}
 }

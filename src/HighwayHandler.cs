@@ -29,12 +29,6 @@ public class HighwayHandler : MonoBehaviour {
 		}
 	}
 
-	public HighwayHandler()
-	{
-
-
-	}
-
 	void Start()
 	{
 		nearMissAudio = GetComponent<AudioSource>();
