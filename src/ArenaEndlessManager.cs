@@ -133,18 +133,18 @@ public class ArenaEndlessManager : MonoBehaviour {
 		}
 
 		maxOpponents = maxOpp;
-		float spawnDelayn = spawnD;
+		float spawnDelay = spawnD;
 
 
 		if (specialMode) {
-			InvokeRepeating ("SpawnThings", 5, spawnDelayn);
+			InvokeRepeating ("SpawnThings", 5, spawnDelay);
 			huntCamSettings.SetActive (true);
 
 			EVP.VehicleCameraController cc = GameObject.FindGameObjectWithTag ("MainCamera").GetComponent<EVP.VehicleCameraController> ();
 			cc.target = GameObject.FindGameObjectWithTag ("Turret").transform;
 
 		} else {
-			InvokeRepeating ("SpawnThings", 10, spawnDelayn);
+			InvokeRepeating ("SpawnThings", 10, spawnDelay);
 			normalCamSettings.SetActive (true);
 		}
 
@@ -165,17 +165,17 @@ public class ArenaEndlessManager : MonoBehaviour {
 
 		if (totalOpponents != maxOpponents) {
 
-			int r = Random.Range (0, spawnPositions.childCount);
+			int spawnIndex = Random.Range (0, spawnPositions.childCount);
 
-			int r2 = 0;
+			int opponentIndex = 0;
 			int OppLimiter = 0;
 			
 					
 			OppLimiter = currentCarIndex + 4; // Average opponents for each car.
-			r2 = Random.Range (0, OppLimiter);
+			opponentIndex = Random.Range (0, OppLimiter);
 					
 
-			GameObject spawnCar = Instantiate (opponentCars [r2], spawnPosition [r].transform.position, spawnPosition [r].transform.rotation) as GameObject;
+			GameObject spawnCar = Instantiate (opponentCars [opponentIndex], spawnPosition [spawnIndex].transform.position, spawnPosition [spawnIndex].transform.rotation) as GameObject;
 
 			if (isSurvival && overrideAIData) {
 				StartCoroutine (OverrideAIValues (spawnCar));

@@ -162,12 +162,12 @@ public class RacingManager : MonoBehaviour {
 		int wpIndex = 0;
 		foreach (Transform wp in racingWaypoints) {
 			for (int i = 0; i < subWaypointCount; i++) {
-				GameObject obj = new GameObject ("SubWP_" + wpIndex);
-				obj.transform.parent = wp;
-				obj.transform.position = Vector3.zero;
+				GameObject subWaypoint = new GameObject ("SubWP_" + wpIndex);
+				subWaypoint.transform.parent = wp;
+				subWaypoint.transform.position = Vector3.zero;
 
 				int xpos = Random.Range (radiusX * -1, radiusX);
-				obj.transform.localPosition = new Vector3 (xpos, obj.transform.position.y, obj.transform.position.z);
+				subWaypoint.transform.localPosition = new Vector3 (xpos, subWaypoint.transform.position.y, subWaypoint.transform.position.z);
 			}
 			wpIndex++;
 		}
@@ -200,8 +200,8 @@ public class RacingManager : MonoBehaviour {
 	void SetUpVisualWaypoints () {
 		// go through all currently set up waypoints and instantiate a checkpoint visual
 		foreach (Transform wp in racingWaypoints) {
-			GameObject obj = Instantiate (visualCheckpoint, wp.position, wp.rotation) as GameObject;
-			obj.transform.parent = wp;
+			GameObject checkpoint = Instantiate (visualCheckpoint, wp.position, wp.rotation) as GameObject;
+			checkpoint.transform.parent = wp;
 			wp.gameObject.SetActive (false);
 		}
 	}
