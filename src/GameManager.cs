@@ -46,7 +46,7 @@ public class GameManager : ALRORIOSingleton<GameManager> {
 		string isSurvival = PlayerPrefs.GetString(PlayersList.Instance.getPrefsPrefix() + "isSurvival");
 
 		if (isSpecial == "Yes" || isSurvival == "Yes") {
-			ALRORIOSingleton<SimulatorManager>.I.currentActiveLevel.GetComponent <LevelTime>().isEnabled = true;
+			SimulatorManager.I.currentActiveLevel.GetComponent <LevelTime>().isEnabled = true;
 		}
 			
 		Application.targetFrameRate = this.globalTargetFrameRate;
@@ -107,11 +107,11 @@ public class GameManager : ALRORIOSingleton<GameManager> {
 
 	void SetUnlockedLevelCount () {
 
-		int isPassedOnce = PlayerPrefs.GetInt(PlayersList.Instance.getPrefsPrefix() + "passOnce_" + ALRORIOSingleton<SimulatorManager>.I.currentLevelName);
+		int isPassedOnce = PlayerPrefs.GetInt(PlayersList.Instance.getPrefsPrefix() + "passOnce_" + SimulatorManager.I.currentLevelName);
 
 		if (isPassedOnce == 0) {
 			
-			PlayerPrefs.SetInt(PlayersList.Instance.getPrefsPrefix() + "passOnce_" + ALRORIOSingleton<SimulatorManager>.I.currentLevelName, 1);
+			PlayerPrefs.SetInt(PlayersList.Instance.getPrefsPrefix() + "passOnce_" + SimulatorManager.I.currentLevelName, 1);
 
 			int unlockedLevelCount = PlayerPrefs.GetInt(PlayersList.Instance.getPrefsPrefix() + "unlockedLevelCount");
 			int newUnlockedLevelCount = unlockedLevelCount + 1;
@@ -143,25 +143,25 @@ public class GameManager : ALRORIOSingleton<GameManager> {
 			int totalGameScore = PlayerPrefs.GetInt(PlayersList.Instance.getPrefsPrefix() + "PlayerCoins");
 			int newTotalGameScore = totalGameScore;
 
-			if (ALRORIOSingleton<SimulatorManager>.I.gameObject.GetComponent<VoxelArenaManager>() != null) {
+			if (SimulatorManager.I.gameObject.GetComponent<VoxelArenaManager>() != null) {
 				newTotalGameScore = totalGameScore
-				+ ALRORIOSingleton<SimulatorManager>.I.gameObject.GetComponent<VoxelArenaManager>().totalDamage;
-			} else if (ALRORIOSingleton<SimulatorManager>.I.gameObject.GetComponent<VoxelFpsManager>() != null) {
+				+ SimulatorManager.I.gameObject.GetComponent<VoxelArenaManager>().totalDamage;
+			} else if (SimulatorManager.I.gameObject.GetComponent<VoxelFpsManager>() != null) {
 				
 				newTotalGameScore = totalGameScore
 					+ VoxelFpsManager.Instance.deadOpponentCount * 100;
-			} else if (ALRORIOSingleton<SimulatorManager>.I.gameObject.GetComponent<ArenaEndlessManager>() != null) {
+			} else if (SimulatorManager.I.gameObject.GetComponent<ArenaEndlessManager>() != null) {
 
 				newTotalGameScore = totalGameScore
-					+ ALRORIOSingleton<SimulatorManager>.I.gameObject.GetComponent<ArenaEndlessManager>().roundScore;
+					+ SimulatorManager.I.gameObject.GetComponent<ArenaEndlessManager>().roundScore;
 			} else if (RacingManager.Instance !=null) {
 
 				newTotalGameScore = totalGameScore
 					+ RacingManager.Instance.cashThisRace;
-			} else if (ALRORIOSingleton<HighwayManager>.I != null) {
+			} else if (HighwayManager.I != null) {
 
 				newTotalGameScore = totalGameScore
-					+ (int)(ALRORIOSingleton<HighwayManager>.I.distancePassed + ALRORIOSingleton<HighwayManager>.I.charsHit * 100);
+					+ (int)(HighwayManager.I.distancePassed + HighwayManager.I.charsHit * 100);
 			} else if (SpeedParkingManager.Instance != null) {
 
 
@@ -209,20 +209,20 @@ public class GameManager : ALRORIOSingleton<GameManager> {
 			int roundGameScore = PlayerPrefs.GetInt(PlayersList.Instance.getPrefsPrefix() + "BestRoundCash");
 			int thisRoundScore = 0;
 
-			if (ALRORIOSingleton<SimulatorManager>.I.gameObject.GetComponent<VoxelArenaManager>() != null) {
-				thisRoundScore = ALRORIOSingleton<SimulatorManager>.I.gameObject.GetComponent<VoxelArenaManager>().totalDamage;
-			} else if (ALRORIOSingleton<SimulatorManager>.I.gameObject.GetComponent<VoxelFpsManager>() != null) {
+			if (SimulatorManager.I.gameObject.GetComponent<VoxelArenaManager>() != null) {
+				thisRoundScore = SimulatorManager.I.gameObject.GetComponent<VoxelArenaManager>().totalDamage;
+			} else if (SimulatorManager.I.gameObject.GetComponent<VoxelFpsManager>() != null) {
 
 				thisRoundScore = VoxelFpsManager.Instance.deadOpponentCount * 100;
-			} else if (ALRORIOSingleton<SimulatorManager>.I.gameObject.GetComponent<ArenaEndlessManager>() != null) {
+			} else if (SimulatorManager.I.gameObject.GetComponent<ArenaEndlessManager>() != null) {
 
-				thisRoundScore = ALRORIOSingleton<SimulatorManager>.I.gameObject.GetComponent<ArenaEndlessManager>().roundScore;
+				thisRoundScore = SimulatorManager.I.gameObject.GetComponent<ArenaEndlessManager>().roundScore;
 			} else if (RacingManager.Instance != null) {
 
 				thisRoundScore = RacingManager.Instance.cashThisRace;
-			} else if(ALRORIOSingleton<HighwayManager>.I != null) {
+			} else if(HighwayManager.I != null) {
 			
-				thisRoundScore = (int)(ALRORIOSingleton<HighwayManager>.I.distancePassed + ALRORIOSingleton<HighwayManager>.I.charsHit * 100);
+				thisRoundScore = (int)(HighwayManager.I.distancePassed + HighwayManager.I.charsHit * 100);
 
 				}  else if (SpeedParkingManager.Instance != null) {
 
@@ -346,7 +346,7 @@ public class GameManager : ALRORIOSingleton<GameManager> {
 
 		yield return new WaitForSeconds (f);
 
-		ALRORIOSingleton<GameManager>.I.inGame = true;
+		GameManager.I.inGame = true;
 	}
 
 	public void SetPlayerReady() {
@@ -420,7 +420,7 @@ public class GameManager : ALRORIOSingleton<GameManager> {
 	}
 
 	IEnumerator RespawnVehiclePosition() {
-		VoxelArenaManager vam = ALRORIOSingleton<SimulatorManager>.I.GetComponent<VoxelArenaManager>();
+		VoxelArenaManager vam = SimulatorManager.I.GetComponent<VoxelArenaManager>();
 
 		Text text = vam.redTextLabel.GetComponentInChildren<Text>();
 		text.text = "Respawn in 3 sec...";
@@ -467,7 +467,7 @@ public class GameManager : ALRORIOSingleton<GameManager> {
 		Time.timeScale = 0.5f;
 
 		yield return new WaitForSeconds (0.5f);
-		Time.timeScale = ALRORIOSingleton<GameManager>.I.globalTimeScale;
+		Time.timeScale = GameManager.I.globalTimeScale;
 	
 	}
 }

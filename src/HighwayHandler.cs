@@ -36,8 +36,8 @@ public class HighwayHandler : MonoBehaviour {
 
 	void Update()
 	{
-		GameObject car = ALRORIOSingleton<GameManager>.I.playerObject;
-		if(car == null || !ALRORIOSingleton<GameManager>.I.inGame)
+		GameObject car = GameManager.I.playerObject;
+		if(car == null || !GameManager.I.inGame)
 		{
 			return;
 		}
@@ -51,7 +51,7 @@ public class HighwayHandler : MonoBehaviour {
 			else if(hit.collider != passing[side] && !hit.transform.root.GetComponent<TrafficCarController>().crashed)
 			{
 				passing[side] = hit.collider;
-				ALRORIOSingleton<HighwayManager>.I.RegisterNearMiss(Vector3.Dot(hit.transform.forward, car.transform.forward) < 0);
+				HighwayManager.I.RegisterNearMiss(Vector3.Dot(hit.transform.forward, car.transform.forward) < 0);
 				nearMissAudio.clip = nearMissClips[Random.Range(0, nearMissClips.Length)];
 				nearMissAudio.Play();
 			}

@@ -183,12 +183,12 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 
 	void Update()
 	{
-		if(ALRORIOSingleton<GameManager>.I.playerObject != null && ALRORIOSingleton<GameManager>.I.inGame)
+		if(GameManager.I.playerObject != null && GameManager.I.inGame)
 		{
-			distancePassed = ALRORIOSingleton<GameManager>.I.playerObject.transform.position.z - SceneVehicleSpawner.Instance.startingPosition.position.z;
+			distancePassed = GameManager.I.playerObject.transform.position.z - SceneVehicleSpawner.Instance.startingPosition.position.z;
 		}
 
-		if(ALRORIOSingleton<GameManager>.I.inGame && vdmPlayer)
+		if(GameManager.I.inGame && vdmPlayer)
 		{
 			playerSlider.value = vdmPlayer.totalHP - vdmPlayer.destroyedChunks;
 		}
@@ -217,7 +217,7 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 
 	IEnumerator AssignData()
 	{
-		vdmPlayer = ALRORIOSingleton<GameManager>.I.playerObject.GetComponent<VoxelDamageManager>();
+		vdmPlayer = GameManager.I.playerObject.GetComponent<VoxelDamageManager>();
 		if(useFuel)
 		{
 			// Until the Upgrades screen saves it, the car has its starting fuel.
@@ -254,7 +254,7 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 		while(true)
 		{
 			yield return new WaitForSeconds(1f);
-			if(ALRORIOSingleton<GameManager>.I.inGame && !outOfFuel)
+			if(GameManager.I.inGame && !outOfFuel)
 			{
 				playerFuel -= 1;
 				playerGasSlider.value = playerFuel;
@@ -273,7 +273,7 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 		foreach(GameObject b in activeObjects)
 		{
 			Transform trans = b.transform;
-			float distance = trans.position.z + blockLenght/6 - ALRORIOSingleton<GameManager>.I.playerObject.transform.position.z;
+			float distance = trans.position.z + blockLenght/6 - GameManager.I.playerObject.transform.position.z;
 			if(distance < 0 && Mathf.Abs(distance) > trafficRepoDist)
 			{
 				if(b.name == "Speed(Clone)")
@@ -321,7 +321,7 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 			foreach(GameObject b in activeRoadChars)
 			{
 				Transform trans = b.transform;
-				float distance = trans.position.z + blockLenght/6 - ALRORIOSingleton<GameManager>.I.playerObject.transform.position.z;
+				float distance = trans.position.z + blockLenght/6 - GameManager.I.playerObject.transform.position.z;
 				if(distance < 0 && Mathf.Abs(distance) > trafficRepoDist)
 				{
 					float xPos = Random.Range(maxCharLeftX, maxCharRightX);
@@ -343,7 +343,7 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 
 	void ManageTraffic()
 	{
-		if(!ALRORIOSingleton<GameManager>.I.inGame)
+		if(!GameManager.I.inGame)
 		{
 			return;
 		}
@@ -352,11 +352,11 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 			Transform trans = b.transform;
 			TrafficCarController tcc = b.GetComponent<TrafficCarController>();
 
-			float distance = trans.position.z + blockLenght/6 - ALRORIOSingleton<GameManager>.I.playerObject.transform.position.z;
+			float distance = trans.position.z + blockLenght/6 - GameManager.I.playerObject.transform.position.z;
 			if(distance < 0 && Mathf.Abs(distance) > trafficRepoDist)
 			{
 				int index = Random.Range(0, activeTrafficLines.Length);
-				float zPos = ALRORIOSingleton<GameManager>.I.playerObject.transform.position.z + Random.Range(minCarAhead, maxCarAhead);
+				float zPos = GameManager.I.playerObject.transform.position.z + Random.Range(minCarAhead, maxCarAhead);
 				b.GetComponent<TrafficCarController>().lineIndex = index;
 				Vector3 newPos = new Vector3(activeTrafficLines[index].position.x, b.transform.position.y, zPos);
 				Collider[] cols = Physics.OverlapSphere(newPos, 10f);
@@ -483,7 +483,7 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 		foreach(GameObject t in activeRoadParts)
 		{
 			Transform trans = t.transform;
-			float distance = trans.position.z + blockLenght - ALRORIOSingleton<GameManager>.I.playerObject.transform.position.z;
+			float distance = trans.position.z + blockLenght - GameManager.I.playerObject.transform.position.z;
 			if(distance < 0 && Mathf.Abs(distance) > blockRepoDist)
 			{
 				t.transform.position = new Vector3(t.transform.position.x, t.transform.position.y, t.transform.position.z + activeRoadParts.Length * blockLenght);
@@ -503,12 +503,12 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 
 	public void DestroyPlayerEnd()
 	{
-		if(ALRORIOSingleton<GameManager>.I.inGame && !outOfFuel && !playerEnding)
+		if(GameManager.I.inGame && !outOfFuel && !playerEnding)
 		{
 			playerEnding = true;
 			StartCoroutine(KinematicEnd());
 		}
-		else if (ALRORIOSingleton<GameManager>.I.inGame && outOfFuel && !playerEnding)
+		else if (GameManager.I.inGame && outOfFuel && !playerEnding)
 		{
 			playerEnding = true;
 			StartCoroutine(KinematicEndNoFuel());
@@ -529,8 +529,8 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 		yield return new WaitForSeconds(1f);
 
 		yield return new WaitForSeconds(3f);
-		ALRORIOSingleton<AdManager>.I.DisplayBanner();
-		ALRORIOSingleton<GameManager>.I.EndGame("Fail");
+		AdManager.I.DisplayBanner();
+		GameManager.I.EndGame("Fail");
 		Time.timeScale = 1f;
 	}
 
@@ -554,8 +554,8 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 		vdmPlayer.fireParticle.SetActive(true);
 
 		yield return new WaitForSeconds(3f);
-		ALRORIOSingleton<AdManager>.I.DisplayBanner();
-		ALRORIOSingleton<GameManager>.I.EndGame("Fail");
+		AdManager.I.DisplayBanner();
+		GameManager.I.EndGame("Fail");
 		Time.timeScale = 1f;
 	}
 
@@ -591,7 +591,7 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 		TrafficCarController tcc = g.GetComponent<TrafficCarController>();
 
 		int index = Random.Range(0, activeTrafficLines.Length);
-		float zPos = ALRORIOSingleton<GameManager>.I.playerObject.transform.position.z + Random.Range(minCarAhead, maxCarAhead);
+		float zPos = GameManager.I.playerObject.transform.position.z + Random.Range(minCarAhead, maxCarAhead);
 		g.GetComponent<TrafficCarController>().lineIndex = index;
 		Vector3 newPos = new Vector3(activeTrafficLines[index].position.x, g.transform.position.y, zPos);
 		Collider[] cols = Physics.OverlapSphere(newPos, 10f);
@@ -664,14 +664,14 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 			value *=2;
 		}
 		nearMissScore += value;
-		ALRORIOSingleton<HighwayManager>.I.ShowRed("Near miss! $" + value + "+");
+		HighwayManager.I.ShowRed("Near miss! $" + value + "+");
 	}
 
 	IEnumerator SetupCheckPoint()
 	{
 		yield return new WaitForSeconds(1f);
 		float stepValue = currentSpeedStep * speedStep;
-		checkPointPos = new Vector3(0, spawnPosY, ((startingAvgSpeed/60) * 1000) + ALRORIOSingleton<GameManager>.I.playerObject.transform.position.z + stepValue);
+		checkPointPos = new Vector3(0, spawnPosY, ((startingAvgSpeed/60) * 1000) + GameManager.I.playerObject.transform.position.z + stepValue);
 		if(spawnedCheckpoint != null)
 		{
 			spawnedCheckpoint.transform.position = checkPointPos;
@@ -684,14 +684,14 @@ public class HighwayManager : ALRORIOSingleton<HighwayManager>
 
 	public void RepositionCheckpoint()
 	{
-		ALRORIOSingleton<TimeManager>.I.timeToComplete += timePerCheckPoint;
+		TimeManager.I.timeToComplete += timePerCheckPoint;
 		currentSpeedStep += 1;
 		StartCoroutine(SetupCheckPoint());
 	}
 
 	public void AddCharHit()
 	{
-		if(ALRORIOSingleton<GameManager>.I.inGame)
+		if(GameManager.I.inGame)
 		{
 			if(!comboStarted)
 			{

@@ -11,7 +11,7 @@ public class HighwayUI : MonoBehaviour
 	}
 
 	void Update () {
-		speedLabel.text = "Distance: " + ((int)ALRORIOSingleton<HighwayManager>.I.distancePassed).ToString("0000") + "m";
+		speedLabel.text = "Distance: " + ((int)HighwayManager.I.distancePassed).ToString("0000") + "m";
 		
 	}
 }

@@ -30,7 +30,7 @@ public class HoverArenaManager : MonoBehaviour {
 	IEnumerator StartGameOverride()
 	{
 		yield return new WaitForSeconds(3f);
-		ALRORIOSingleton<GameManager>.I.inGame = true;
+		GameManager.I.inGame = true;
 	}
 
 }

@@ -11,7 +11,7 @@ public class LevelTime : MonoBehaviour {
 	{
 		if(isEnabled)
 		{
-			ALRORIOSingleton<TimeManager>.I.timeToComplete = timeToComplete;
+			TimeManager.I.timeToComplete = timeToComplete;
 		}
 	}
 

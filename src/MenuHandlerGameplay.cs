@@ -40,13 +40,13 @@ public class MenuHandlerGameplay : MonoBehaviour {
 	}
 
 	public void PauseGame () {
-		bool pause = !ALRORIOSingleton<TimeManager>.I.isGamePaused;
-		ALRORIOSingleton<TimeManager>.I.isGamePaused = pause;
+		bool pause = !TimeManager.I.isGamePaused;
+		TimeManager.I.isGamePaused = pause;
 
 		if (pause) {
 			Time.timeScale = 0f;
 		} else {
-			Time.timeScale = ALRORIOSingleton<GameManager>.I.globalTimeScale;
+			Time.timeScale = GameManager.I.globalTimeScale;
 		}
 	}
 }

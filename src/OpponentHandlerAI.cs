@@ -18,9 +18,9 @@ public class OpponentHandlerAI : MonoBehaviour {
 	IEnumerator AssignFirstCheckpoint () {
 		yield return new WaitForSeconds (0.3f);
 
-		nextCheckpoint = ALRORIOSingleton<SimulatorManager>.I.currentActiveLevel.GetComponent<CheckpointManager> ().
+		nextCheckpoint = SimulatorManager.I.currentActiveLevel.GetComponent<CheckpointManager> ().
 											checkpoints [startingCheckpointIndex].transform;
-		maxCheckpoints = ALRORIOSingleton<SimulatorManager>.I.currentActiveLevel.GetComponent<CheckpointManager> ().totalCheckPoints - 1;
+		maxCheckpoints = SimulatorManager.I.currentActiveLevel.GetComponent<CheckpointManager> ().totalCheckPoints - 1;
 	}
 
 	// events
@@ -30,17 +30,17 @@ public class OpponentHandlerAI : MonoBehaviour {
 		} else {
 			startingCheckpointIndex++;
 		}
-		nextCheckpoint = ALRORIOSingleton<SimulatorManager>.I.currentActiveLevel.GetComponent<CheckpointManager> ().
+		nextCheckpoint = SimulatorManager.I.currentActiveLevel.GetComponent<CheckpointManager> ().
 												checkpoints [startingCheckpointIndex].transform;
 	}
 
 	void OnTriggerEnter (Collider col) {
 		if (col.gameObject.tag == "ParkingSpot") {
 			gameObject.GetComponent<SAICSmartAICar> ().brakeOnEnd = true;
-			ALRORIOSingleton<SimulatorManager>.I.currentActiveLevel.SendMessage ("UpdatePositionName", 
+			SimulatorManager.I.currentActiveLevel.SendMessage ("UpdatePositionName", 
 				gameObject.name, SendMessageOptions.DontRequireReceiver);
-			ALRORIOSingleton<SimulatorManager>.I.currentActiveLevel.SendMessage ("UpdatePositionTime", 
-				ALRORIOSingleton<TimeManager>.I.timer, SendMessageOptions.DontRequireReceiver);
+			SimulatorManager.I.currentActiveLevel.SendMessage ("UpdatePositionTime", 
+				TimeManager.I.timer, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

@@ -40,7 +40,7 @@ public class ParkingSpot : MonoBehaviour {
 		if(thisParkingSpot == null)
 			thisParkingSpot = gameObject.GetComponent<ParkingSpot>();
 
-		playerVoxelHitBox = ALRORIOSingleton<GameManager>.I.playerObject.GetComponent<VoxelDamageManager>().voxelVolume.Hitbox;
+		playerVoxelHitBox = GameManager.I.playerObject.GetComponent<VoxelDamageManager>().voxelVolume.Hitbox;
 
 	}
 
@@ -106,7 +106,7 @@ public class ParkingSpot : MonoBehaviour {
 					SpeedParkingManager.Instance.ToggleNextLevel(true);
 				}
 
-				ALRORIOSingleton<GameManager>.I.EndGame("Fail");
+				GameManager.I.EndGame("Fail");
 			}
 			
 		}

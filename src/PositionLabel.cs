@@ -21,7 +21,7 @@ public class PositionLabel : MonoBehaviour
 
     void LateUpdate()
     {
-        if (!ALRORIOSingleton<GameManager>.I.inGame || !useLabel)
+        if (!GameManager.I.inGame || !useLabel)
         {
             return;
         }

@@ -21,23 +21,23 @@ public class PowerUp : MonoBehaviour {
 		}
 
 		if (isCoin) {
-			ALRORIOSingleton<SimulatorManager>.I.gameObject.SendMessage ("CoinCollected", gameObject, SendMessageOptions.DontRequireReceiver);
+			SimulatorManager.I.gameObject.SendMessage ("CoinCollected", gameObject, SendMessageOptions.DontRequireReceiver);
 		}
 
 		if (giveHealth) {
-			ALRORIOSingleton<SimulatorManager>.I.gameObject.SendMessage ("RepairPowerUp", gameObject, SendMessageOptions.DontRequireReceiver);
+			SimulatorManager.I.gameObject.SendMessage ("RepairPowerUp", gameObject, SendMessageOptions.DontRequireReceiver);
 		}
 
 		if (giveBoost) {
-			ALRORIOSingleton<SimulatorManager>.I.gameObject.SendMessage ("BoostPowerUp", gameObject, SendMessageOptions.DontRequireReceiver);
+			SimulatorManager.I.gameObject.SendMessage ("BoostPowerUp", gameObject, SendMessageOptions.DontRequireReceiver);
 		}
 
 		if (explode) {
-			ALRORIOSingleton<SimulatorManager>.I.gameObject.SendMessage ("ExplosionPowerUp", gameObject, SendMessageOptions.DontRequireReceiver);
+			SimulatorManager.I.gameObject.SendMessage ("ExplosionPowerUp", gameObject, SendMessageOptions.DontRequireReceiver);
 		}
 
 		if (giveStrength) {
-			ALRORIOSingleton<SimulatorManager>.I.gameObject.SendMessage ("StrengthPowerUp", gameObject, SendMessageOptions.DontRequireReceiver);
+			SimulatorManager.I.gameObject.SendMessage ("StrengthPowerUp", gameObject, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

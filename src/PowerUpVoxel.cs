@@ -45,7 +45,7 @@ public class PowerUpVoxel : MonoBehaviour {
 			SoundEffects(MenuHandlerGameplay.Instance.blastSFX);
 
 			explodeParticle.SetActive(true);
-			ALRORIOSingleton<SimulatorManager>.I.gameObject.SendMessage("BombPowerUp", gameObject, SendMessageOptions.DontRequireReceiver );
+			SimulatorManager.I.gameObject.SendMessage("BombPowerUp", gameObject, SendMessageOptions.DontRequireReceiver );
 			int minRadiusType = Random.Range(1,4);
 			Vector3 m_Center = new Vector3(0,0,0);
 
@@ -82,25 +82,25 @@ public class PowerUpVoxel : MonoBehaviour {
 
 			if(isCoin)
 			{
-				ALRORIOSingleton<SimulatorManager>.I.gameObject.SendMessage("CoinCollected", gameObject, SendMessageOptions.DontRequireReceiver );
+				SimulatorManager.I.gameObject.SendMessage("CoinCollected", gameObject, SendMessageOptions.DontRequireReceiver );
 				SoundEffects(MenuHandlerGameplay.Instance.coinsSFX);
 			}
 
 			if(giveHealth)
 			{
-				ALRORIOSingleton<SimulatorManager>.I.gameObject.SendMessage("RepairPowerUp", gameObject, SendMessageOptions.DontRequireReceiver );
+				SimulatorManager.I.gameObject.SendMessage("RepairPowerUp", gameObject, SendMessageOptions.DontRequireReceiver );
 				SoundEffects(MenuHandlerGameplay.Instance.coinsSFX);
 			}
 
 			if(giveBoost)
 			{
-				ALRORIOSingleton<SimulatorManager>.I.gameObject.SendMessage("BoostPowerUp", gameObject, SendMessageOptions.DontRequireReceiver );
+				SimulatorManager.I.gameObject.SendMessage("BoostPowerUp", gameObject, SendMessageOptions.DontRequireReceiver );
 				SoundEffects(MenuHandlerGameplay.Instance.batterySFX);
 			}
 
 			if(isFuel)
 			{
-				ALRORIOSingleton<SimulatorManager>.I.gameObject.SendMessage("FuelPowerUp", gameObject, SendMessageOptions.DontRequireReceiver );
+				SimulatorManager.I.gameObject.SendMessage("FuelPowerUp", gameObject, SendMessageOptions.DontRequireReceiver );
 				SoundEffects(MenuHandlerGameplay.Instance.batterySFX);
 			}
 

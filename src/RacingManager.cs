@@ -136,9 +136,9 @@ public class RacingManager : MonoBehaviour {
 
 	IEnumerator KinematicCamera (bool start) {
 		if (start) {
-			oc = ALRORIOSingleton<GameManager>.I.vcc.gameObject.AddComponent<OrbitCamera> ();
-			ALRORIOSingleton<GameManager>.I.vcc.enabled = false;
-			oc.target = ALRORIOSingleton<GameManager>.I.playerObject.transform;
+			oc = GameManager.I.vcc.gameObject.AddComponent<OrbitCamera> ();
+			GameManager.I.vcc.enabled = false;
+			oc.target = GameManager.I.playerObject.transform;
 			oc.enabled = true;
 
 			oc.distance = 10;
@@ -151,7 +151,7 @@ public class RacingManager : MonoBehaviour {
 			yield return new WaitForSeconds (racingStartDelay);
 
 			oc.enabled = false;
-			ALRORIOSingleton<GameManager>.I.vcc.enabled = true;
+			GameManager.I.vcc.enabled = true;
 			oc.target = null;
 			MenuHandlerGameplay.Instance.gameplayCanvas.SetActive (true);
 		}
@@ -175,9 +175,9 @@ public class RacingManager : MonoBehaviour {
 
 	void InitLevelSettings () {
 		// get relevant gameobjects and define settings
-		rl = ALRORIOSingleton<SimulatorManager>.I.currentActiveLevel.GetComponent<RacingLevels>();
+		rl = SimulatorManager.I.currentActiveLevel.GetComponent<RacingLevels>();
 		racingWaypoints = rl.transform.GetComponentInChildren<WaypointCircuit>().transform;
-		startPosParent = ALRORIOSingleton<SimulatorManager>.I.currentActiveLevel.transform.FindChild ("SpawnPositions").transform;
+		startPosParent = SimulatorManager.I.currentActiveLevel.transform.FindChild ("SpawnPositions").transform;
 
 		if (!rl.timeTrial) {
 			totalLaps = rl.levelSettings.maxLaps;
@@ -220,10 +220,10 @@ public class RacingManager : MonoBehaviour {
 	IEnumerator InitializePlayer () {
 		yield return new WaitForSeconds (3);
 
-		if (ALRORIOSingleton<GameManager>.I.playerObject) {
-			vdmPlayer = ALRORIOSingleton<GameManager>.I.playerObject.GetComponent<VoxelDamageManager> ();
+		if (GameManager.I.playerObject) {
+			vdmPlayer = GameManager.I.playerObject.GetComponent<VoxelDamageManager> ();
 
-			player.competitor = ALRORIOSingleton<GameManager>.I.playerObject.transform;
+			player.competitor = GameManager.I.playerObject.transform;
 			player.isPlayer = true;
 			player.currentLap = 1;
 			player.lapTime = 0;
@@ -341,12 +341,12 @@ public class RacingManager : MonoBehaviour {
 
 	public void EndGameRacing () {
 		CalculateGameEndStuff ();
-		ALRORIOSingleton<GameManager>.I.EndGame ("Fail");
+		GameManager.I.EndGame ("Fail");
 	}
 
 	IEnumerator EndRacingKinematic () {
-		ALRORIOSingleton<GameManager>.I.vcc.enabled = false;
-		oc.target = ALRORIOSingleton<GameManager>.I.playerObject.transform;
+		GameManager.I.vcc.enabled = false;
+		oc.target = GameManager.I.playerObject.transform;
 		oc.enabled = true;
 
 		oc.distance = 10;
@@ -359,20 +359,20 @@ public class RacingManager : MonoBehaviour {
 		yield return new WaitForSeconds (kinematicTime);
 
 		oc.enabled = false;
-		ALRORIOSingleton<GameManager>.I.vcc.enabled = true;
+		GameManager.I.vcc.enabled = true;
 		oc.target = null;
 		MenuHandlerGameplay.Instance.gameplayCanvas.SetActive (true);
 
 		CalculateGameEndStuff ();
-		ALRORIOSingleton<GameManager>.I.EndGame ("Fail");
+		GameManager.I.EndGame ("Fail");
 	}
 
 	public void DisplayAdBanner () {
-		ALRORIOSingleton<AdManager>.I.DisplayBanner ();
+		AdManager.I.DisplayBanner ();
 	}
 
 	public void HideAdBanner () {
-		ALRORIOSingleton<AdManager>.I.HideBanner ();
+		AdManager.I.HideBanner ();
 	}
 
 	public void CalculateGameEndStuff () {
@@ -495,7 +495,7 @@ public class RacingManager : MonoBehaviour {
 	#endregion
 
 	void Update () {
-		if (ALRORIOSingleton<GameManager>.I.inGame && !player.finishedRace) {
+		if (GameManager.I.inGame && !player.finishedRace) {
 			// UI Settings
 			playerLapLabel.text = "Lap: " + player.currentLap + "/" + totalLaps;
 

@@ -16,7 +16,7 @@ public class ShowPath : MonoBehaviour {
 	
 	void Start()
 	{
-		target = ALRORIOSingleton<SimulatorManager>.I.GetComponent<EndlessManager>().pickupObject.transform;
+		target = SimulatorManager.I.GetComponent<EndlessManager>().pickupObject.transform;
 		StartCoroutine(GetPath());
 	}
 	IEnumerator GetPath()

@@ -15,7 +15,7 @@ public class SimulatorManager : ALRORIOSingleton<SimulatorManager> {
 
 		this.currentLevelName = PlayerPrefs.GetString (PlayersList.Instance.getPrefsPrefix () + "SelectedLevelGameObjectName");
 
-		foreach (GameObject level in ALRORIOSingleton<SimpleLevelManager>.I.levels) {
+		foreach (GameObject level in SimpleLevelManager.I.levels) {
 			if (level.name == this.currentLevelName) {
 				this.currentActiveLevel = level;
 				level.SetActive (true);

@@ -43,7 +43,7 @@ public class SpeedParkingManager : MonoBehaviour {
 
 		if (this.bumps > this.maxBumps) {
 			this.endByBumps = true;
-			ALRORIOSingleton<GameManager>.I.EndGame ("Fail");
+			GameManager.I.EndGame ("Fail");
 		}
 	}
 

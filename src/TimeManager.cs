@@ -26,12 +26,12 @@ public class TimeManager : ALRORIOSingleton<TimeManager>
 	
 	void Update () {
 
-		if(ALRORIOSingleton<GameManager>.I.inGame ==false || isGamePaused == true)
+		if(GameManager.I.inGame ==false || isGamePaused == true)
 		{
 			return;
 		}
 		
-		if(!ALRORIOSingleton<GameManager>.I.brakeOnStart)
+		if(!GameManager.I.brakeOnStart)
 		{
 		
 			float temp = timer;
@@ -54,8 +54,8 @@ public class TimeManager : ALRORIOSingleton<TimeManager>
 				// hasEnded and deactivating this object together keep the fail path to a single
 				// call.
 				hasEnded = true;
-				ALRORIOSingleton<AdManager>.I.DisplayBanner();
-				ALRORIOSingleton<GameManager>.I.EndGame("Fail");
+				AdManager.I.DisplayBanner();
+				GameManager.I.EndGame("Fail");
 				gameObject.SetActive(false);	// to limit execution.
 			}
 			
@@ -75,7 +75,7 @@ public class TimeManager : ALRORIOSingleton<TimeManager>
 	{
 		float temp = 0f;
 		
-		if(!ALRORIOSingleton<GameManager>.I.brakeOnStart)
+		if(!GameManager.I.brakeOnStart)
 		{
 			//show seconds for the end result.
 			if(timeToComplete >0){

@@ -15,7 +15,7 @@ public class TimerUI : MonoBehaviour {
 	void Start () 
 	{
 		timeLabel = gameObject.GetComponentInChildren<Text>();
-		timeLabel.text = "Time: " + ALRORIOSingleton<TimeManager>.I.GetFormatedTime();
+		timeLabel.text = "Time: " + TimeManager.I.GetFormatedTime();
 		// The first repeat comes after one second because Start has already set the text.
 		InvokeRepeating("UpdateUI",1f,1f);
 	
@@ -27,7 +27,7 @@ public class TimerUI : MonoBehaviour {
 	}
 	void UpdateUI()
 	{
-		timeLabel.text = "Time: " + ALRORIOSingleton<TimeManager>.I.GetFormatedTime();
+		timeLabel.text = "Time: " + TimeManager.I.GetFormatedTime();
 	}
 	
 	IEnumerator SlowUpdate()

@@ -160,7 +160,7 @@ public class VoxelArenaManager : MonoBehaviour {
 
 	void ActivateOpponents()
 	{
-		if(currentOpponentCount >= maxOpponents || !ALRORIOSingleton<GameManager>.I.inGame){
+		if(currentOpponentCount >= maxOpponents || !GameManager.I.inGame){
 			return;
 		}
 
@@ -239,7 +239,7 @@ public class VoxelArenaManager : MonoBehaviour {
 
 	IEnumerator PreparePlayerValues(){
 		yield return new WaitForSeconds(.5f);
-		vdmPlayer = ALRORIOSingleton<GameManager>.I.playerObject.GetComponent<VoxelDamageManager>();
+		vdmPlayer = GameManager.I.playerObject.GetComponent<VoxelDamageManager>();
 		playerSlider.maxValue = vdmPlayer.totalHP;
 		playerSlider.value = vdmPlayer.totalHP;	
 
@@ -249,7 +249,7 @@ public class VoxelArenaManager : MonoBehaviour {
 	void Update()
 	{
 		//player HP
-		if(ALRORIOSingleton<GameManager>.I.inGame && Time.timeSinceLevelLoad > 1)
+		if(GameManager.I.inGame && Time.timeSinceLevelLoad > 1)
 		{
 			playerSlider.value = vdmPlayer.totalHP - vdmPlayer.destroyedChunks;
 		}

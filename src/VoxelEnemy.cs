@@ -41,12 +41,12 @@ public class VoxelEnemy : MonoBehaviour
 		p.gameObject.GetComponent<EnemyVoxelPart>().isHead = true;
 	    }
 
-	    if(ALRORIOSingleton<HighwayManager>.I) { //since the enemies used to have the picavoxs
+	    if(HighwayManager.I) { //since the enemies used to have the picavoxs
 		p.gameObject.GetComponent<BoxCollider>().enabled = false;
 	    }
 	}
 
-	if (ALRORIOSingleton<HighwayManager>.I) {
+	if (HighwayManager.I) {
 	    highwayTriggerCollider.enabled = true;
 	    highwayTriggerCollider.isTrigger = true; //set it into trigger
 
@@ -99,9 +99,9 @@ public class VoxelEnemy : MonoBehaviour
 	    }
 	}
 
-	ALRORIOSingleton<HighwayManager>.I.AddCharHit();
+	HighwayManager.I.AddCharHit();
         int rand = Random.Range(5, 10);
-	if(ALRORIOSingleton<HighwayManager>.I) {
+	if(HighwayManager.I) {
 	    StartCoroutine(RecycleBody(rand));
 	}
     }
@@ -125,7 +125,7 @@ public class VoxelEnemy : MonoBehaviour
 		p.GetComponent<Rigidbody>().isKinematic = false;
 		p.GetComponent<Rigidbody>().interpolation = RigidbodyInterpolation.Interpolate;
 
-		if (ALRORIOSingleton<HighwayManager>.I) {
+		if (HighwayManager.I) {
 		    p.GetComponent<BoxCollider>().enabled = true;
 		    p.GetComponent<BoxCollider>().isTrigger = false;
 		}
@@ -171,7 +171,7 @@ public class VoxelEnemy : MonoBehaviour
     IEnumerator SloMo() {
 	Time.timeScale = 0.667f;
 	yield return new WaitForSeconds(1f);
-	Time.timeScale = ALRORIOSingleton<GameManager>.I.globalTimeScale;
+	Time.timeScale = GameManager.I.globalTimeScale;
     }
 
     IEnumerator RecycleBody(int rand) {
@@ -219,7 +219,7 @@ public class VoxelEnemy : MonoBehaviour
 	    EnemyReachedDeadZone();
 	}
 
-	if (ALRORIOSingleton<HighwayManager>.I && col.transform.root.tag == "Player") {
+	if (HighwayManager.I && col.transform.root.tag == "Player") {
 	    highwayTriggerCollider.enabled = false;
 	    isTriggered = true;
 	    if (col.transform.root.GetComponent<EVP.VehicleController>()) {

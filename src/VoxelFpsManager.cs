@@ -59,7 +59,7 @@ public class VoxelFpsManager : MonoBehaviour {
 
 		PlayersList.Instance.CreateActiveOpponentListByMode((int)enemyType);
 		
-		ALRORIOSingleton<GameManager>.I.inGame = false;
+		GameManager.I.inGame = false;
 		
 		spawnPositions = new Transform[spawnPositionsParent.childCount];
 		int scount = 0;
@@ -74,8 +74,8 @@ public class VoxelFpsManager : MonoBehaviour {
 		totalDamage = 0;
 		
 		//Level Setup
-		foreach(GameObject level in ALRORIOSingleton<SimpleLevelManager>.I.levels){
-			if(level.name.ToString() == ALRORIOSingleton<SimulatorManager>.I.currentLevelName.ToString()){
+		foreach(GameObject level in SimpleLevelManager.I.levels){
+			if(level.name.ToString() == SimulatorManager.I.currentLevelName.ToString()){
 				Debug.Log(level.name);
 				startingPos = level.gameObject.transform.FindChild("Start/StartingPosition").transform;
 				activeEndPoint = level.gameObject.transform.FindChild("End/EndTarget").transform;
@@ -103,8 +103,8 @@ public class VoxelFpsManager : MonoBehaviour {
 		vfp.hpSlider.maxValue = playerHealth;
 		vfp.hpSlider.minValue = 0;
 		vfp.hpSlider.value = playerHealth;
-		ALRORIOSingleton<GameManager>.I.mainPlayerCam = vfp.mainCamera.GetComponent<Camera>();
-		ALRORIOSingleton<GameManager>.I.uiPlayerCam = vfp.uiCamera.GetComponent<Camera>();
+		GameManager.I.mainPlayerCam = vfp.mainCamera.GetComponent<Camera>();
+		GameManager.I.uiPlayerCam = vfp.uiCamera.GetComponent<Camera>();
 		
 		GameObject player = (GameObject)Instantiate(PlayersList.Instance.player[currentPlayerIndex].prefab, Vector3.zero, Quaternion.identity);
 		player.transform.SetParent(vfp.weaponTransform);
@@ -120,11 +120,11 @@ public class VoxelFpsManager : MonoBehaviour {
 			
 		int graphicsLevel = PlayerPrefs.GetInt(PlayersList.Instance.getPrefsPrefix()+"GraphicsLevel");
 		if(graphicsLevel == 0)
-			ALRORIOSingleton<GameManager>.I.mainPlayerCam.farClipPlane = ALRORIOSingleton<GameManager>.I.lowDistance;
+			GameManager.I.mainPlayerCam.farClipPlane = GameManager.I.lowDistance;
 		else
-			ALRORIOSingleton<GameManager>.I.mainPlayerCam.farClipPlane = ALRORIOSingleton<GameManager>.I.highDistance;
+			GameManager.I.mainPlayerCam.farClipPlane = GameManager.I.highDistance;
 		
-		ALRORIOSingleton<GameManager>.I.playerObject = playerObj;
+		GameManager.I.playerObject = playerObj;
 		
 		miniMap = vfp.miniMap.GetComponent<MiniMap>();
 
@@ -154,7 +154,7 @@ public class VoxelFpsManager : MonoBehaviour {
 		SpawnPlayer();
 		
 		menuCamera.SetActive(false);
-		ALRORIOSingleton<GameManager>.I.inGame = true;
+		GameManager.I.inGame = true;
 		SpawnEnemy();
 	}
 	
@@ -209,7 +209,7 @@ public class VoxelFpsManager : MonoBehaviour {
 	
 	IEnumerator EndGameDelayed(){
 		yield return new WaitForSeconds(waveDelay);
-		ALRORIOSingleton<GameManager>.I.EndGame("Fail");
+		GameManager.I.EndGame("Fail");
 	}
 	
 	IEnumerator InitWaveDelayed(){

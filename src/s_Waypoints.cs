@@ -40,7 +40,7 @@ public class s_Waypoints : MonoBehaviour
     //With LateCustomUpdate we assure our update is ordered with Cars.cs script update method.
     public void LateCustomUpdate()
     {
-		if(Stop || !ALRORIOSingleton<GameManager>.I.inGame)
+		if(Stop || !GameManager.I.inGame)
         {
             return;
         }
