@@ -18,19 +18,19 @@ public class ChildHitBox : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		if(parent == null) {
-            parent = base.transform.parent.GetComponent<VoxelFractal>();
+            parent = transform.parent.GetComponent<VoxelFractal>();
             maxHits = parent.maxHitCount;
             expRadius = parent.exploder.ExplosionRadius;
         }
 
-        mycollider = base.gameObject.GetComponent<BoxCollider>();
+        mycollider = gameObject.GetComponent<BoxCollider>();
 	}
 
     public void SetCustomFractal(VoxelFractal vf) {
         parent = vf;
         expRadius = parent.exploder.ExplosionRadius;
         maxHits = parent.maxHitCount;
-        parent.RegisterCollider(base.gameObject.GetComponent<BoxCollider>());
+        parent.RegisterCollider(gameObject.GetComponent<BoxCollider>());
     }
 
     void OnCollisionEnter(Collision col) {

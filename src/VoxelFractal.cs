@@ -38,7 +38,7 @@ public class VoxelFractal : MonoBehaviour {
     // Use this for initialization
     void Start () {
 
-        picaVolume = base.gameObject.GetComponent<Volume>();
+        picaVolume = gameObject.GetComponent<Volume>();
         activeFrame = picaVolume.GetCurrentFrame();
 
         //Get volume hitbox
