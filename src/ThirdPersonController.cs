@@ -45,9 +45,9 @@ public class ThirdPersonController : MonoBehaviour {
             {
                 // Only the z input counts and its sign is dropped: bob frequency 2 with z = -0.5
                 // gives 1; sideways-only input gives 0, which also sets the animator speed to 0.
-                float animSibc = Mathf.Abs(bobCycle * moveInfo.z);
-                charAnimator.SetFloat("Walking", animSibc);
-                charAnimator.speed = animSibc;
+                float animSpeed = Mathf.Abs(bobCycle * moveInfo.z);
+                charAnimator.SetFloat("Walking", animSpeed);
+                charAnimator.speed = animSpeed;
             }
             else
             {
