@@ -209,8 +209,7 @@ public class VehicleWeaponModule : MonoBehaviour
 
         foreach(Transform t in pooledBullets)
         {
-            Transform t1 = Instantiate(template, template.transform.position, template.transform.rotation) as Transform;
-            pooledBullets[i] = t1;
+            pooledBullets[i] = Instantiate(template, template.transform.position, template.transform.rotation);
             pooledBullets[i].transform.parent = turret.transform;
 
             pooledBullets[i].GetComponent<Rigidbody>().isKinematic = true;
