@@ -64,8 +64,8 @@ public class CamSwitchTank : MonoBehaviour {
 		
 		// Saves the field of view before and after the change, then sets the new value at once.
 		oldTempValue = mainCamera.fieldOfView;
-		newTempValue = (float)camSettings[camSettingIndex].fieldOfView;
+		newTempValue = camSettings[camSettingIndex].fieldOfView;
 
-		mainCamera.fieldOfView = (float)camSettings[camSettingIndex].fieldOfView;
+		mainCamera.fieldOfView = camSettings[camSettingIndex].fieldOfView;
 	}
 }

@@ -30,7 +30,7 @@ public class SceneVehicleSpawner : MonoBehaviour {
 		this.currentPlayerIndex = PlayerPrefs.GetInt (PlayersList.Instance.getPrefsPrefix () + "CarIndex");
 		int realPlayerIndex = PlayerPrefs.GetInt (PlayersList.Instance.getPrefsPrefix () + "RealPlayerIndex");
 
-		this.playerObject = Instantiate (PlayersList.Instance.player [realPlayerIndex].prefab, this.startingPosition.position, this.startingPosition.rotation) as GameObject;
+		this.playerObject = Instantiate (PlayersList.Instance.player [realPlayerIndex].prefab, this.startingPosition.position, this.startingPosition.rotation);
 		this.playerObject.tag = "Player";
 
 		ALRORIOSingleton<GameManager>.I.playerObject = this.playerObject;

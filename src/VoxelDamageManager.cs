@@ -224,9 +224,9 @@ public class VoxelDamageManager : MonoBehaviour {
       if (PlayerPrefs.HasKey(PlayersList.Instance.getPrefsPrefix() + "ResistValue_" + CarIndex))
         resistValue = PlayerPrefs.GetFloat(PlayersList.Instance.getPrefsPrefix() + "ResistValue_" + CarIndex);
 
-      Debug.Log("Setting maxHP: " + totalHP + ", + " + Mathf.CeilToInt((float)resistValue));
+      Debug.Log("Setting maxHP: " + totalHP + ", + " + Mathf.CeilToInt(resistValue));
 
-      totalHP += Mathf.CeilToInt((float)resistValue);
+      totalHP += Mathf.CeilToInt(resistValue);
     }
   }
 
@@ -301,7 +301,7 @@ public class VoxelDamageManager : MonoBehaviour {
       exploder.Explode(new Vector3(0, 0.5f, 0));
 
     //If speedpark manager is present, and collider is death type, send message that player just bumped into something
-    if ((bool)SpeedParkingManager.Instance && SpeedParkingManager.Instance.useBumps && col.collider.tag == "Death")
+    if (SpeedParkingManager.Instance && SpeedParkingManager.Instance.useBumps && col.collider.tag == "Death")
     {
       SpeedParkingManager.Instance.RegisterBump();
     }

@@ -91,7 +91,7 @@ public class VoxelEditorManager : ALRORIOSingleton<VoxelEditorManager> {
         PlayersList.Instance.CreateActivePlayerListByMode(gameMode);
 
         //Instatiate the vehicle
-        editingObject = Instantiate(PlayersList.Instance.player[vehicleIndex].prefab, spawnPoint.position, spawnPoint.rotation) as GameObject;
+        editingObject = Instantiate(PlayersList.Instance.player[vehicleIndex].prefab, spawnPoint.position, spawnPoint.rotation);
 
         if (tankMode) {
             turretObject = GameObject.FindGameObjectWithTag("Turret").gameObject;

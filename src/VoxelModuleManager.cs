@@ -207,7 +207,7 @@ public class VoxelModuleManager : MonoBehaviour
             Destroy(t.gameObject);
         }
 
-        currentSpawnedModule = Instantiate(activeModules[modIndex], currentModuleTransform.position, currentModuleTransform.rotation) as GameObject;
+        currentSpawnedModule = Instantiate(activeModules[modIndex], currentModuleTransform.position, currentModuleTransform.rotation);
         currentSpawnedModule.name = currentSpawnedModule.name.Replace("(Clone)", string.Empty);
         currentSpawnedModule.transform.SetParent(currentModuleTransform);
     }

@@ -59,15 +59,15 @@ public class VoxelVehicleModules : MonoBehaviour
         //Or in the case I set some modules info in them and
         //not just to have gameobjects sitting in the hierarchy
         //after instancing one and put them outside the module holder.
-        GameObject tempAmmoMod = Instantiate(vmm.ammoModules[ammoModIndex], ammoModule.transform.position, ammoModule.transform.rotation) as GameObject;
+        GameObject tempAmmoMod = Instantiate(vmm.ammoModules[ammoModIndex], ammoModule.transform.position, ammoModule.transform.rotation);
         tempAmmoMod.transform.SetParent(ammoModule.transform);
-        GameObject tempArmorMod = Instantiate(vmm.armorModules[armorModIndex], armorModule.transform.position, armorModule.transform.rotation) as GameObject;
+        GameObject tempArmorMod = Instantiate(vmm.armorModules[armorModIndex], armorModule.transform.position, armorModule.transform.rotation);
         tempArmorMod.transform.SetParent(armorModule.transform);
-        GameObject tempEngineMod = Instantiate(vmm.engineModules[engineModIndex], engineModule.transform.position, engineModule.transform.rotation) as GameObject;
+        GameObject tempEngineMod = Instantiate(vmm.engineModules[engineModIndex], engineModule.transform.position, engineModule.transform.rotation);
         tempEngineMod.transform.SetParent(engineModule.transform);
-        GameObject tempSpecialMod = Instantiate(vmm.specialModules[specialModIndex], specialModule.transform.position, specialModule.transform.rotation) as GameObject;
+        GameObject tempSpecialMod = Instantiate(vmm.specialModules[specialModIndex], specialModule.transform.position, specialModule.transform.rotation);
         tempSpecialMod.transform.SetParent(specialModule.transform);
-        GameObject tempWeaponMod = Instantiate(vmm.weaponModules[weaponModIndex], weaponModule.transform.position, weaponModule.transform.rotation) as GameObject;
+        GameObject tempWeaponMod = Instantiate(vmm.weaponModules[weaponModIndex], weaponModule.transform.position, weaponModule.transform.rotation);
         tempWeaponMod.transform.SetParent(weaponModule.transform);
     }
 
