@@ -19,7 +19,7 @@ public class BoostMeter : MonoBehaviour {
 	IEnumerator GetPlayerData () {
 		yield return new WaitForSeconds (0.7f);
 
-		ph = ALRORIOSingleton<GameManager>.I.playerObject.GetComponent<PlayerHandler> ();
+		ph = GameManager.I.playerObject.GetComponent<PlayerHandler> ();
 		bs = gameObject.GetComponent<Slider> ();
 
 		fillSprite = bs.fillRect.GetComponent<Image> ();
@@ -32,7 +32,7 @@ public class BoostMeter : MonoBehaviour {
 	}
 
 	void Update () {
-		if (ALRORIOSingleton<GameManager>.I.inGame && ph != null && bs != null) {
+		if (GameManager.I.inGame && ph != null && bs != null) {
 			bs.value = ph.currentBoost;
 
 			if (bs.value <= 50) {

@@ -19,14 +19,14 @@ public class NitroUp : MonoBehaviour {
 	public void DoSuperBoost()
 	{
 		//Player cars
-		if(ALRORIOSingleton<GameManager>.I.inGame)
+		if(GameManager.I.inGame)
 		{
-			if (ALRORIOSingleton<GameManager>.I.playerObject.GetComponent<PlayerHandler>() != null)
-                {ALRORIOSingleton<GameManager>.I.playerObject.GetComponent<PlayerHandler>().DoSuperBoost();}
+			if (GameManager.I.playerObject.GetComponent<PlayerHandler>() != null)
+                {GameManager.I.playerObject.GetComponent<PlayerHandler>().DoSuperBoost();}
 
-			if (ALRORIOSingleton<GameManager>.I.playerObject.GetComponent<HoverController>() != null)
+			if (GameManager.I.playerObject.GetComponent<HoverController>() != null)
 			{
-				ALRORIOSingleton<GameManager>.I.playerObject.GetComponent<HoverController>().DoSuperBoost();
+				GameManager.I.playerObject.GetComponent<HoverController>().DoSuperBoost();
 			}
 		}
 	}

@@ -39,12 +39,12 @@ public class PlayerHandler : MonoBehaviour {
 	}
 
 	public void GameWin () {
-		ALRORIOSingleton<GameManager>.I.EndGame ("Win");
+		GameManager.I.EndGame ("Win");
 	}
 
 	void OnTriggerEnter (Collider col) {
 		if (col.gameObject.tag == "Checkpoint") {
-			ALRORIOSingleton<HighwayManager>.I.RepositionCheckpoint ();
+			HighwayManager.I.RepositionCheckpoint ();
 		}
 	}
 }

@@ -33,13 +33,13 @@ public class SceneVehicleSpawner : MonoBehaviour {
 		this.playerObject = Instantiate (PlayersList.Instance.player [realPlayerIndex].prefab, this.startingPosition.position, this.startingPosition.rotation);
 		this.playerObject.tag = "Player";
 
-		ALRORIOSingleton<GameManager>.I.playerObject = this.playerObject;
+		GameManager.I.playerObject = this.playerObject;
 
-		ALRORIOSingleton<GameManager>.I.vcc.target = this.playerObject.transform;
+		GameManager.I.vcc.target = this.playerObject.transform;
 	}
 
 	void Start () {
-		ALRORIOSingleton<GameManager>.I.SetPlayerReady ();
+		GameManager.I.SetPlayerReady ();
 
 		ArenaHandler arenaHandler = FindObjectOfType<ArenaHandler> ();
 		if (arenaHandler != null) {

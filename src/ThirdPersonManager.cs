@@ -33,9 +33,9 @@ public class ThirdPersonManager : MonoBehaviour
 	
     public void StartThirdPersonGame()
     {
-        if(ALRORIOSingleton<GameManager>.I.playerObject != null)
+        if(GameManager.I.playerObject != null)
         {
-            tpc = ALRORIOSingleton<GameManager>.I.playerObject.GetComponent<ThirdPersonController>();
+            tpc = GameManager.I.playerObject.GetComponent<ThirdPersonController>();
 
             mainMenu.SetActive(false);
             menuCameraRig.SetActive(false);

@@ -101,9 +101,9 @@ public class Turret_CS : MonoBehaviour
 
 	    //We have this test because we don't want to go through this in the garage
 	    if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex > 1) {
-		vam = ALRORIOSingleton<SimulatorManager>.I.GetComponent<VoxelArenaManager>();
+		vam = SimulatorManager.I.GetComponent<VoxelArenaManager>();
 
-		playerObject = ALRORIOSingleton<GameManager>.I.playerObject;
+		playerObject = GameManager.I.playerObject;
 
 		//are we controlled by the person or is it AI?
 		if (!isFps)
@@ -224,7 +224,7 @@ public class Turret_CS : MonoBehaviour
 			}
 
 			//if the player is active and we're in the game, only then we should shoot the player
-			if (vdm.isActive && ALRORIOSingleton<GameManager>.I.inGame) {
+			if (vdm.isActive && GameManager.I.inGame) {
 			    if (!isPlayer) {
 				if (Physics.Raycast(gun.transform.position, gun.forward, out hit, maxTargetingDistance)) {
 				    hitTag = hit.collider.gameObject.transform.root.tag;
